@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class AlbumController : MonoBehaviour
+{
+	void Start ()
+	{
+	
+	}
+	
+	void Update ()
+	{
+	
+	}
+}

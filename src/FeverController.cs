@@ -1,0 +1,121 @@
+using UnityEngine;
+
+public class FeverController : MonoBehaviour
+{
+    public enum EVENT
+    {
+        GAUGE_UP,
+        GAUGE_DOWN,
+        GAUGE_RESET,
+        CHANGE_STATUS,
+    }
+
+    public enum STATUS
+    {
+        NORMAL,
+        FEVER,
+    }
+
+    public static STATUS status = STATUS.NORMAL;
+
+    public UISlider slider;
+    public UISlider shine_slider;
+    public UISprite spr_fever;
+    
+    public float gaugeValue { get; set; }
+
+    void Start()
+    {
+        spr_fever.gameObject.SetActive(false);
+        slider.value = 0.0f;
+
+        EventManager.AddListener<float>(EVENT.GAUGE_UP, UpGauge);
+        EventManager.AddListener<float>(EVENT.GAUGE_DOWN, DownGauge);
+    }
+
+    void UpGauge(float f)
+    {
+        if (status == STATUS.FEVER)
+            return;
+
+        SetGauge(gaugeValue + f);
+    }
+
+    void DownGauge(float f)
+    {
+        SetGauge(gaugeValue - f);
+    }
+
+    void SetGauge(float f)
+    {
+        if (f < 0)
+            f = 0;
+        else if (f > 100)
+            f = 100;
+        
+        gaugeValue = f;
+        slider.value = f * 0.01f;
+        shine_slider.value = slider.value;
+
+        if(gaugeValue >= 100)
+        {
+            spr_fever.gameObject.SetActive(true);
+            status = STATUS.FEVER;
+
+            EventManager.Broadcast<FieldController.EFFECT>(FieldController.EVENT.CHANGE_EFFECT, FieldController.EFFECT.DARK);
+            EventManager.Broadcast<STATUS>(EVENT.CHANGE_STATUS,status);
+        }
+    }
+
+    void Update()
+    {
+        UpdateGuage();
+    }
+
+    float downPower
+    {
+        get
+        {
+            if (status == STATUS.FEVER)
+            {
+                if (UserData.Instance.equipCostumeID == 5)
+                    return Defines.timeScale * 5;
+                else
+                    return Defines.timeScale * 10;
+            }
+            else
+                return Defines.timeScale * 5;
+        }
+    }
+
+    void UpdateGuage()
+    {
+        switch(status)
+        {
+            case STATUS.FEVER:
+                {
+                    float value = gaugeValue - downPower;
+
+                    SetGauge(value);
+
+                    if (gaugeValue <= 0)
+                    {
+                         spr_fever.gameObject.SetActive(false);
+                         status = STATUS.NORMAL;
+
+                         EventManager.Broadcast<FieldController.EFFECT>(FieldController.EVENT.CHANGE_EFFECT, FieldController.EFFECT.NORMAL);
+                         EventManager.Broadcast<STATUS>(EVENT.CHANGE_STATUS, status);
+                    }
+                }
+                break;
+            case STATUS.NORMAL:
+                {
+                    if (gaugeValue <= 0)
+                        return;
+
+                    DownGauge(downPower);
+                }
+                break;
+        }
+    }
+}
