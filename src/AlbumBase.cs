@@ -57,13 +57,13 @@ public class AlbumBase
     public string detailName;
     public string titleKey;
 
-    public AlbumBase(int ID,int index,string bgName,string detailName,string titleKey)
+    public AlbumBase(int id,int code,string spriteName,string subSpriteName,string nameKey)
     {
-        this.ID = ID;
-        this.index = index;
-        this.kind = (KIND)ID;
-        this.bgName = bgName;
-        this.detailName = detailName;
-        this.titleKey = titleKey;
+        this.ID = id;
+        this.index = code;
+        this.kind = (KIND)id;
+        this.bgName = spriteName;
+        this.detailName = subSpriteName;
+        this.titleKey = nameKey;
     }
 }

@@ -583,7 +583,7 @@ public class UserData
         }
 
         buildBaseList.Clear();
-        buildBaseList.Add(new BuildBase(id: 0, useSpeedCoolDown: true, priceValue: 0, priceCount: 0, pricType: BuildBase.PRICE_KIND.CONTRACT, level: 1, spriteName: string.Empty, subSpriteName: string.Empty, nameKey: "Name_Build0_Detail", descKey: "Name_Build0_Detail"));
+        buildBaseList.Add(new BuildBase(id: 0, isShow: true, coinPower: 0, cooltime: 0, priceKind: BuildBase.PRICE_KIND.CONTRACT, priceValue: 1, iconName: string.Empty, buildName: string.Empty, nameKey: "Name_Build0_Detail", detailKey: "Name_Build0_Detail"));
         for (int i = 1; i <= 16; i++)
         {
             buildBaseList.Add(CSVData.GetBuildData(i));
