@@ -245,4 +245,10 @@ namespace UnityEngine {
 		public Vector3 size;
 		public Vector3 center;
 	}
+	/// <summary>Here a kind of Collider, so that one GetComponent&lt;Collider&gt;() finds either for tap gating.</summary>
+	public class Collider2D : Collider { }
+	public class BoxCollider2D : Collider2D {
+		public Vector2 size;
+		public Vector2 offset;
+	}
 }
