@@ -151,7 +151,7 @@ namespace UnityEngine {
 	[AttributeUsage(AttributeTargets.Field)]
 	public class HideInInspector : Attribute { }
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
-	public class RequireComponent : Attribute { public RequireComponent(Type t) { } }
+	public class RequireComponent : Attribute { public Type type; public RequireComponent(Type t) { type = t; } }
 	[AttributeUsage(AttributeTargets.Class)]
 	public class ExecuteInEditMode : Attribute { }
 	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
