@@ -18,12 +18,25 @@ namespace UnityEngine {
 		public void AddEvent(AnimationEvent e) { events.Add(e); if (e.time > length) length = e.time; }
 	}
 
+	public class AnimationState {
+		internal Animation owner;
+		internal AnimationClip clip;
+		public string name { get { return clip.name; } }
+		public float length { get { return clip.length; } }
+		public float time {
+			get { return owner.current == clip ? owner.time : 0; }
+			set { if (owner.current == clip) owner.time = value; }
+		}
+	}
+
 	public class Animation : MonoBehaviour {
 		public AnimationClip clip;
 		public bool playAutomatically;
 		public List<AnimationClip> clips = new List<AnimationClip>();
-		AnimationClip current;
-		float time;
+		internal AnimationClip current;
+		internal float time;
+
+		public AnimationState this[string name] { get { AnimationClip c = GetClip(name); return c == null ? null : new AnimationState { owner = this, clip = c }; } }
 
 		public bool isPlaying { get { return current != null; } }
 		public bool IsPlaying(string name) { return current != null && current.name == name; }

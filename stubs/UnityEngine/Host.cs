@@ -30,6 +30,9 @@ namespace UnityEngine {
 			Console.WriteLine(line);
 		}
 
+		/// <summary>The live scene roots, DontDestroyOnLoad ones included, in creation order.</summary>
+		public static List<GameObject> Roots { get { return objects.FindAll(o => o.transform.parent == null && !o.destroyed); } }
+
 		public static void RegisterScene(string name, Action build) { scenes[name] = build; }
 
 		public static void LoadScene(string name) {
