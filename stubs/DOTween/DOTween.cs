@@ -257,7 +257,8 @@ namespace DG.Tweening
 				return f =>
 				{
 					Vector3 p = local ? tr.localPosition : tr.position;
-					if (x) p.x = from + (to - from) * f; else p.y = from + (to - from) * f;
+					float v = f >= 1 ? to : from + (to - from) * f;
+					if (x) p.x = v; else p.y = v;
 					if (local) tr.localPosition = p; else tr.position = p;
 				};
 			});
@@ -314,7 +315,7 @@ namespace DG.Tweening
 			return DOShakePosition(target, duration, new Vector3(strength, strength, strength), vibrato, randomness, snapping);
 		}
 
-		// Local position jumps around the start by up to strength, fading out, and ends at the start.
+		// Local position jumps around the start by up to strength, fading out; it ends (and rewinds) at the start.
 		public static Tweener DOShakePosition(this Transform target, float duration, Vector3 strength, int vibrato = 10, float randomness = 90, bool snapping = false)
 		{
 			Tweener tw = new Tweener(target, duration, () =>
@@ -323,7 +324,7 @@ namespace DG.Tweening
 				System.Random rnd = new System.Random(vibrato * 7919 + (int)randomness);
 				return f =>
 				{
-					if (f >= 1) { target.localPosition = from; return; }
+					if (f <= 0 || f >= 1) { target.localPosition = from; return; }
 					float k = 1 - f;
 					Vector3 o = new Vector3(strength.x * (float)(rnd.NextDouble() * 2 - 1), strength.y * (float)(rnd.NextDouble() * 2 - 1), strength.z * (float)(rnd.NextDouble() * 2 - 1)) * k;
 					if (snapping) o = new Vector3((float)Math.Round(o.x), (float)Math.Round(o.y), (float)Math.Round(o.z));
