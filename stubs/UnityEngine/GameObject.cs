@@ -80,6 +80,7 @@ namespace UnityEngine {
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 
 		public Component AddComponent(Type t) {
+			foreach (RequireComponent r in t.GetCustomAttributes(typeof(RequireComponent), true)) if (GetComponent(r.type) == null) AddComponent(r.type);
 			Component c = (Component)Activator.CreateInstance(t, true);
 			Attach(c);
 			MonoBehaviour b = c as MonoBehaviour;
@@ -244,5 +245,11 @@ namespace UnityEngine {
 	public class BoxCollider : Collider {
 		public Vector3 size;
 		public Vector3 center;
+	}
+	/// <summary>Here a kind of Collider, so that one GetComponent&lt;Collider&gt;() finds either for tap gating.</summary>
+	public class Collider2D : Collider { }
+	public class BoxCollider2D : Collider2D {
+		public Vector2 size;
+		public Vector2 offset;
 	}
 }
