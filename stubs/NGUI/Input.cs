@@ -1,0 +1,147 @@
+// Stands in for NGUI's input side (UICamera, UIEventListener, UIToggle, UISlider, UITooltip).
+// The player delivers taps through UICamera.Tap / UICamera.Press, as NGUI would after a raycast hit.
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+public class UICamera : MonoBehaviour
+{
+	public class MouseOrTouch
+	{
+		public Vector2 pos;
+		public GameObject current;
+	}
+
+	// Set by the player: whether the game takes touches now (null = always).
+	public static Func<bool> touchAllowed;
+	public static MouseOrTouch currentTouch;
+	public static float tooltipDelay = 1f;
+
+	static Camera mCamera;
+	static GameObject mPressed;
+	static float mHeld;
+	static bool mTooltip;
+
+	public static Camera currentCamera { get { return mCamera != null ? mCamera : Camera.main; } set { mCamera = value; } }
+
+	// Only an object active in the hierarchy with its collider (if any) enabled, and only while touch is allowed.
+	public static bool CanTouch(GameObject go)
+	{
+		if (go == null || !go.activeInHierarchy) return false;
+		Collider c = go.GetComponent<Collider>();
+		if (c != null && !c.enabled) return false;
+		Collider2D c2 = go.GetComponent<Collider2D>();
+		if (c2 != null && !c2.enabled) return false;
+		return touchAllowed == null || touchAllowed();
+	}
+
+	// A tap: press, release, then OnClick to every component of the object.
+	public static bool Tap(GameObject go)
+	{
+		if (!Press(go, true)) return false;
+		Press(go, false);
+		return true;
+	}
+
+	// Press (the player's hold) and release; a release on the pressed object clicks it, as a finger lifted there.
+	public static bool Press(GameObject go, bool pressed)
+	{
+		if (pressed) {
+			if (!CanTouch(go)) return false;
+			if (mPressed != null && mPressed != go) Press(mPressed, false);
+			mPressed = go;
+			mHeld = 0f;
+			mTooltip = false;
+			SetTouch(go);
+			Host.Tick -= OnTick;
+			Host.Tick += OnTick;
+			go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+			return true;
+		}
+		if (go == null || mPressed != go) return false;
+		mPressed = null;
+		Host.Tick -= OnTick;
+		SetTouch(go);
+		if (mTooltip) go.SendMessage("OnTooltip", false, SendMessageOptions.DontRequireReceiver);
+		mTooltip = false;
+		go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+		if (CanTouch(go)) go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+		return true;
+	}
+
+	static void SetTouch(GameObject go)
+	{
+		Vector3 p = go.transform.position;
+		Camera cam = Camera.main;
+		if (cam != null) p = cam.WorldToScreenPoint(p);
+		currentTouch = new MouseOrTouch { pos = new Vector2(p.x, p.y), current = go };
+	}
+
+	// Holding a touch on an object shows its tooltip after tooltipDelay.
+	static void OnTick()
+	{
+		if (mPressed == null) { Host.Tick -= OnTick; return; }
+		mHeld += Time.unscaledDeltaTime;
+		if (!mTooltip && mHeld >= tooltipDelay) {
+			mTooltip = true;
+			mPressed.SendMessage("OnTooltip", true, SendMessageOptions.DontRequireReceiver);
+		}
+	}
+}
+
+public class UIEventListener : MonoBehaviour
+{
+	public delegate void VoidDelegate(GameObject go);
+	public delegate void BoolDelegate(GameObject go, bool state);
+
+	public VoidDelegate onClick;
+	public BoolDelegate onPress;
+
+	public static UIEventListener Get(GameObject go) { return go.AddMissingComponent<UIEventListener>(); }
+
+	void OnClick() { if (onClick != null) onClick(gameObject); }
+	void OnPress(bool isPressed) { if (onPress != null) onPress(gameObject, isPressed); }
+}
+
+public class UIToggle : MonoBehaviour
+{
+	static readonly List<UIToggle> all = new List<UIToggle>();
+
+	// Toggles sharing a non-zero group: turning one on turns the others off.
+	public int group;
+	public bool optionCanBeNone;
+	bool mValue;
+
+	public bool value { get { return mValue; } set { Set(value); } }
+
+	void Awake() { if (!all.Contains(this)) all.Add(this); }
+	void OnDestroy() { all.Remove(this); }
+
+	void Set(bool state)
+	{
+		if (!all.Contains(this)) all.Add(this);
+		if (!state && mValue && group != 0 && !optionCanBeNone) return;
+		mValue = state;
+		if (!state || group == 0) return;
+		all.RemoveAll(t => t == null);
+		foreach (UIToggle t in all.ToArray())
+			if (t != this && t.group == group) t.mValue = false;
+	}
+
+	void OnClick() { if (enabled) value = !value; }
+}
+
+public class UISlider : MonoBehaviour
+{
+	float mValue = 1f;
+	public float value { get { return mValue; } set { mValue = Mathf.Clamp01(value); } }
+}
+
+// The tooltip shown now (null when hidden); the player may print it.
+public class UITooltip : MonoBehaviour
+{
+	public static string current;
+
+	public static void Show(string text) { current = text; }
+	public static void Hide() { current = null; }
+}
