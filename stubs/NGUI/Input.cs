@@ -22,6 +22,8 @@ public class UICamera : MonoBehaviour
 	static float mHeld;
 	static bool mTooltip;
 
+	static UICamera() { Host.OnReset += () => { currentTouch = null; mCamera = null; mPressed = null; UITooltip.current = null; }; }
+
 	public static Camera currentCamera { get { return mCamera != null ? mCamera : Camera.main; } set { mCamera = value; } }
 
 	// Only an object active in the hierarchy with its collider (if any) enabled, and only while touch is allowed.
@@ -30,8 +32,6 @@ public class UICamera : MonoBehaviour
 		if (go == null || !go.activeInHierarchy) return false;
 		Collider c = go.GetComponent<Collider>();
 		if (c != null && !c.enabled) return false;
-		Collider2D c2 = go.GetComponent<Collider2D>();
-		if (c2 != null && !c2.enabled) return false;
 		return touchAllowed == null || touchAllowed();
 	}
 

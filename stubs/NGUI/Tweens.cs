@@ -7,26 +7,22 @@ public abstract class UITweener : MonoBehaviour
 	public float duration = 1f;
 	public bool ignoreTimeScale = true;
 	float mFactor;
-	int mDirection = 1;
-
-	public float tweenFactor { get { return mFactor; } }
 
 	void Update()
 	{
 		float dt = ignoreTimeScale ? Time.unscaledDeltaTime : Time.deltaTime;
-		mFactor = duration > 0f ? Mathf.Clamp01(mFactor + mDirection * dt / duration) : (mDirection > 0 ? 1f : 0f);
+		mFactor = duration > 0f ? Mathf.Clamp01(mFactor + dt / duration) : 1f;
 		OnUpdate(mFactor);
-		if ((mDirection > 0 && mFactor >= 1f) || (mDirection < 0 && mFactor <= 0f)) enabled = false;
+		if (mFactor >= 1f) enabled = false;
 	}
 
 	public void ResetToBeginning()
 	{
-		mFactor = mDirection > 0 ? 0f : 1f;
+		mFactor = 0f;
 		OnUpdate(mFactor);
 	}
 
-	public void PlayForward() { mDirection = 1; enabled = true; }
-	public void PlayReverse() { mDirection = -1; enabled = true; }
+	public void PlayForward() { enabled = true; }
 
 	protected abstract void OnUpdate(float factor);
 
@@ -36,7 +32,6 @@ public abstract class UITweener : MonoBehaviour
 		T tween = go.AddMissingComponent<T>();
 		tween.duration = duration;
 		tween.mFactor = 0f;
-		tween.mDirection = 1;
 		tween.enabled = true;
 		return tween;
 	}
