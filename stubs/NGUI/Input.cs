@@ -69,11 +69,10 @@ public class UICamera : MonoBehaviour
 		return true;
 	}
 
+	// The touch is at the object's position (screen = world here).
 	static void SetTouch(GameObject go)
 	{
 		Vector3 p = go.transform.position;
-		Camera cam = Camera.main;
-		if (cam != null) p = cam.WorldToScreenPoint(p);
 		currentTouch = new MouseOrTouch { pos = new Vector2(p.x, p.y), current = go };
 	}
 
