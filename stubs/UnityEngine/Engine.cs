@@ -86,10 +86,14 @@ namespace UnityEngine {
 	/// <summary>Art is missing here: every texture is a blank 1x1 placeholder.</summary>
 	public class Texture2D : Texture {
 		public Texture2D(int w, int h) { width = w; height = h; }
+		public Texture2D(int w, int h, TextureFormat format, bool mipmap) : this(w, h) { }
+		public Texture2D(int w, int h, TextureFormat format, bool mipmap, bool linear) : this(w, h) { }
+		public void ReadPixels(Rect source, int x, int y) { }
 		public byte[] EncodeToPNG() { return new byte[0]; }
 		public bool LoadImage(byte[] data) { return data != null; }
 		public void Apply() { }
 	}
+	public enum TextureFormat { RGB24, ETC_RGB4 }
 	public class AudioClip : Object { public float length; }
 	public class Shader : Object { public static Shader Find(string name) { return new Shader { name = name }; } }
 	public class Material : Object {

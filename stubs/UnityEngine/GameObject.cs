@@ -12,9 +12,9 @@ namespace UnityEngine {
 		public int layer;
 		public string tag = "Untagged";
 
-		public GameObject() : this("New Game Object") { }
-		public GameObject(string name) : this(name, true) { }
-		public GameObject(string name, params Type[] types) : this(name, true) { foreach (Type t in types) AddComponent(t); }
+		public GameObject() : this("New Game Object", false) { }
+		public GameObject(string name) : this(name, false) { }
+		public GameObject(string name, params Type[] types) : this(name, false) { foreach (Type t in types) AddComponent(t); }
 
 		internal bool isPrefab;
 
