@@ -1,7 +1,7 @@
 // Stand-in for the banner/interstitial ad network that KiwiAOS_Admob drives: Show puts a banner up (its height is
 // 50 px scaled to the screen, Screen.height / 640, and 0 once removed); LoadInterstitial fetches one interstitial
-// and ShowInterstitial shows it (a line). No fill when the player's setting ads
-// is "off": the banner height stays 0 and no interstitial loads.
+// and ShowInterstitial shows it (a line). No fill when the player's setting ads is "off": the banner height stays
+// 0 and no interstitial loads.
 using UnityEngine;
 
 public static class AdBanner
