@@ -1,11 +1,10 @@
 // Stand-in for Stan's Assets' Google Play billing (AndroidInAppPurchaseManager, BillingResult,
 // GooglePurchaseTemplate, AndroidNativeSettings.base64EncodedPublicKey). Billing always answers unpaid: a purchase
 // comes back failed (cancelled) and nothing is owned. Only test code may set TestOnlyPaid; then a purchase
-// succeeds, signed with this stand-in store's own key, whose public half is the default base64EncodedPublicKey.
+// comes back paid but unsigned: the store listing's key is not here, so the game's receipt check stays in force.
 // Results come on the next frame; each purchase, consume and restore prints a line.
 using System;
 using System.Collections.Generic;
-using System.Security.Cryptography;
 using System.Text;
 using UnityEngine;
 
@@ -51,8 +50,8 @@ public class AndroidNativeSettings
 		StubLater.OnReset(() => _instance = null);
 	}
 
-	/// <summary>The licence key of the app's store listing: here the stand-in store's public key.</summary>
-	public string base64EncodedPublicKey = AndroidInAppPurchaseManager.StorePublicKey;
+	/// <summary>The key of the app's store listing, which is not here.</summary>
+	public string base64EncodedPublicKey = "";
 }
 
 public class AndroidInAppPurchaseManager : SA_Singleton<AndroidInAppPurchaseManager>
@@ -66,8 +65,6 @@ public class AndroidInAppPurchaseManager : SA_Singleton<AndroidInAppPurchaseMana
 
 	public AndroidInventory Inventory = new AndroidInventory();
 
-	private static RSA storeKey;
-
 	static AndroidInAppPurchaseManager()
 	{
 		StubLater.OnReset(() => {
@@ -76,21 +73,6 @@ public class AndroidInAppPurchaseManager : SA_Singleton<AndroidInAppPurchaseMana
 			ActionRetrieveProducsFinished = null;
 			ActionProductPurchased = null;
 		});
-	}
-
-	static RSA StoreKey
-	{
-		get
-		{
-			if (storeKey == null)
-				storeKey = RSA.Create(2048);
-			return storeKey;
-		}
-	}
-
-	internal static string StorePublicKey
-	{
-		get { return Convert.ToBase64String(StoreKey.ExportSubjectPublicKeyInfo()); }
 	}
 
 	public void LoadStore()
@@ -118,8 +100,7 @@ public class AndroidInAppPurchaseManager : SA_Singleton<AndroidInAppPurchaseMana
 			GooglePurchaseTemplate purchase = new GooglePurchaseTemplate();
 			purchase.SKU = SKU;
 			purchase.originalJson = "{\"orderId\":\"" + Guid.NewGuid() + "\",\"productId\":\"" + SKU + "\",\"developerPayload\":\"" + DeveloperPayload + "\"}";
-			byte[] signature = StoreKey.SignData(Encoding.ASCII.GetBytes(purchase.originalJson), HashAlgorithmName.SHA1, RSASignaturePadding.Pkcs1);
-			purchase.signature = Convert.ToBase64String(signature);
+			purchase.signature = "";
 			Inventory.Purchases.Add(purchase);
 			result = new BillingResult(true, purchase);
 			Host.Print("Billing: purchase " + SKU + " paid (test)");
