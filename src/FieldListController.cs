@@ -87,7 +87,7 @@ public class FieldListController : MonoBehaviour
         }
 
         if(!item.data.isClear)
-            EventManager.Broadcast(MenuStage.EVENT.BATLLE,item.data.ID);
+            EventManager.Broadcast(GameManager.EVENT.BOSS, item.data.ID);
     }
 
     void OnUnLock(int ID)

@@ -8,7 +8,7 @@
  */
 using UnityEngine;
 using DG.Tweening;
-using KiwiCommon;
+using static KiwiCommon;
 
 public class ItemEventRich : ItemEvent
 {
