@@ -2,7 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// Banner and interstitial ads. Answers KiwiCommon's banner events through the ad stand-in and tells GameManager
-/// the banner's height (BANNER_SIZE, 0 once the banner is removed).
+/// the banner's height (BANNER_SIZE, 0 once the banner is removed). An interstitial is kept loaded: one at the
+/// start and the next one after each showing.
 /// </summary>
 public class KiwiAOS_Admob : MonoBehaviour
 {
@@ -17,6 +18,8 @@ public class KiwiAOS_Admob : MonoBehaviour
 		EventManager.AddListener(KiwiCommon.EVENT.RemoveBanner, RemoveBanner);
 		EventManager.AddListener(KiwiCommon.EVENT.LoadInterstisialsBanner, LoadInterstisialsBanner);
 		EventManager.AddListener(KiwiCommon.EVENT.ShowInterstisialsBanner, ShowInterstisialsBanner);
+
+		LoadInterstisialsBanner();
 	}
 
 	void ShowBanner()
@@ -39,5 +42,6 @@ public class KiwiAOS_Admob : MonoBehaviour
 	void ShowInterstisialsBanner()
 	{
 		AdBanner.ShowInterstitial();
+		AdBanner.LoadInterstitial();
 	}
 }
