@@ -44,7 +44,7 @@ public static class Scenes {
 	static void BuildTitle() {
 		Composer c = new Composer();
 		SceneTitle title = c.Add<SceneTitle>("SceneTitle");
-		title.btn_go.AddComponent<BoxCollider>();
+		Composer.Child(title.transform, "btn_go").AddComponent<BoxCollider>();
 
 		// Kept across scenes by SceneManager, with the services both scenes use.
 		SceneManager manager = c.Add<SceneManager>("SceneManager");
@@ -126,7 +126,7 @@ public static class Scenes {
 
 		c.Add<EffectManager>("EffectManager");
 		c.Add<GamePosController>("GamePosController");
-		c.Add<TextNotice>("TextNotice").box.AddComponent<Animation>();
+		Composer.Child(c.Add<TextNotice>("TextNotice").transform, "box").AddComponent<Animation>();
 		c.Add<Buff>("Buff");
 		c.Add<CameraShake>("CameraShake");
 

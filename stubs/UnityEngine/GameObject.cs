@@ -82,6 +82,7 @@ namespace UnityEngine {
 		public Component AddComponent(Type t) {
 			foreach (RequireComponent r in t.GetCustomAttributes(typeof(RequireComponent), true)) if (GetComponent(r.type) == null) AddComponent(r.type);
 			Component c = (Component)Activator.CreateInstance(t, true);
+			if (c is MonoBehaviour) FillSerialized(c);
 			Attach(c);
 			MonoBehaviour b = c as MonoBehaviour;
 			if (b != null && activeInHierarchy) {
@@ -89,6 +90,20 @@ namespace UnityEngine {
 				if (b.enabled_ && !b.destroyed) b.Call("OnEnable");
 			}
 			return c;
+		}
+
+		/// <summary>As the engine's serializer does: serialized fields of [Serializable] classes and lists are never null.</summary>
+		static void FillSerialized(Component c) {
+			for (Type t = c.GetType(); t != typeof(MonoBehaviour); t = t.BaseType) {
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
+					if ((!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) || f.IsNotSerialized || f.GetValue(c) != null) continue;
+					Type ft = f.FieldType;
+					bool list = ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>);
+					if (list || (ft.IsClass && ft.IsSerializable && !typeof(Object).IsAssignableFrom(ft) && !typeof(Delegate).IsAssignableFrom(ft) && ft != typeof(string) && ft.GetConstructor(Type.EmptyTypes) != null)) {
+						f.SetValue(c, Activator.CreateInstance(ft));
+					}
+				}
+			}
 		}
 
 		internal void RemoveComponent(Component c) {
