@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.Reflection;
 using System.Text;
 using UnityEngine;
 
@@ -11,11 +12,28 @@ using UnityEngine;
 /// </summary>
 public class Player {
 	public Player(params string[] args) {
+		FreshProcess();
 		Host.Reset();
 		Host.Settings.Clear();
 		for (int i = 0; i + 1 < args.Length; i += 2) Host.Settings[args[i].TrimStart('-')] = args[i + 1];
 		Scenes.Register();
 		UICamera.touchAllowed = () => SceneManager.Instance == null || SceneManager.Instance.isTouch;
+	}
+
+	/// <summary>
+	/// A start is a new process: the game's static fields go back to their initial values (zeroed, then each static
+	/// constructor run again through its entry point, since reflection runs one only once).
+	/// </summary>
+	static unsafe void FreshProcess() {
+		foreach (Type t in typeof(GameManager).Assembly.GetTypes()) {
+			if (t.ContainsGenericParameters) continue;
+			foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
+				if (!f.IsLiteral && !f.IsInitOnly) f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
+			}
+		}
+		foreach (Type t in typeof(GameManager).Assembly.GetTypes()) {
+			if (!t.ContainsGenericParameters && t.TypeInitializer != null) ((delegate*<void>)t.TypeInitializer.MethodHandle.GetFunctionPointer())();
+		}
 	}
 
 	/// <summary>Loads the first scene and runs its first frame.</summary>
@@ -104,6 +122,7 @@ public class Player {
 		if (toggle != null) parts.Add(toggle.value ? "[on]" : "[off]");
 		UISlider slider = go.GetComponent<UISlider>();
 		if (slider != null) parts.Add("slider=" + slider.value.ToString("0.00", CultureInfo.InvariantCulture));
+		if (go.GetComponent<UIEventListener>() != null) parts.Add("[button]");
 		if (parts.Count > 0) sb.AppendLine(path + ": " + string.Join(" ", parts));
 		Dictionary<string, int> seen = new Dictionary<string, int>();
 		foreach (Transform t in go.transform) {

@@ -142,10 +142,11 @@ public static class Scenes {
 		Transform bt = bot.transform;
 		foreach (string tab in new[] { "tg_skill", "tg_ally", "tg_field", "tg_costume", "tg_build", "tg_store" }) {
 			GameObject t = Composer.Child(bt, tab);
-			t.AddComponent<UIToggle>();
+			t.AddComponent<UIToggle>().group = 1;
 			t.AddComponent<Animation>();
 			t.AddComponent<BoxCollider>();
 		}
+		bt.Find("tg_skill").GetComponent<UIToggle>().value = true;
 		SkillListController skills = c.Add<SkillListController>("go_Skill", bt);
 		skills.listPrefab = c.Prefab<ListItemSkill>("ListItemSkill").gameObject;
 		AllyListController allies = c.Add<AllyListController>("go_Ally", bt);
