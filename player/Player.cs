@@ -51,12 +51,15 @@ public class Player {
 		return taken;
 	}
 
-	public void Hold(string path, float seconds) {
+	/// <summary>Holds a touch on the object that long, then lifts it; returns the tooltip shown then (or null).</summary>
+	public string Hold(string path, float seconds) {
 		GameObject go = Find(path);
 		UICamera.Press(go, true);
 		Host.RunFor(seconds);
+		string tooltip = UITooltip.current;
 		UICamera.Press(go, false);
 		Host.RunFrame();
+		return tooltip;
 	}
 
 	public void Key(string name) {
@@ -143,8 +146,8 @@ public class Player {
 			case "tap": return Tap(arg) ? "" : "(no tap: " + arg + " is hidden, disabled or touch is off)";
 			case "hold": {
 				int sp = arg.LastIndexOf(' ');
-				Hold(arg.Substring(0, sp), Seconds(arg.Substring(sp + 1)));
-				return "";
+				string tooltip = Hold(arg.Substring(0, sp), Seconds(arg.Substring(sp + 1)));
+				return tooltip == null ? "" : "tooltip: " + tooltip;
 			}
 			case "key": Key(arg); return "";
 			case "away": Away(Seconds(arg)); return "";

@@ -136,7 +136,10 @@ public static class Scenes {
 		BuildController builds = c.Add<BuildController>("BuildController", gm.goHome.transform);
 		builds.buildList = new List<BuildObject>();
 		for (int i = 1; i <= 16; i++) builds.buildList.Add(Composer.Child(builds.transform, "build" + i).AddComponent<BuildObject>());
-		foreach (BuildObject b in builds.buildList) b.gameObject.AddComponent<BoxCollider>();
+		foreach (BuildObject b in builds.buildList) {
+			b.gameObject.AddComponent<BoxCollider>();
+			Marker(Composer.Child(b.transform, "goReward"), "icon_reward");
+		}
 
 		// The bottom tabs, each panel with its list controller and row prefab.
 		Transform bt = bot.transform;
@@ -147,16 +150,19 @@ public static class Scenes {
 			t.AddComponent<BoxCollider>();
 		}
 		bt.Find("tg_skill").GetComponent<UIToggle>().value = true;
+		for (int i = 1; i <= 5; i++) Marker(Composer.Child(bt, "notice" + i), "icon_notice");
 		SkillListController skills = c.Add<SkillListController>("go_Skill", bt);
 		skills.listPrefab = c.Prefab<ListItemSkill>("ListItemSkill").gameObject;
 		AllyListController allies = c.Add<AllyListController>("go_Ally", bt);
 		allies.listPrefab = c.Prefab<ListItemAlly>("ListItemAlly").gameObject;
 		CostumeListController costumes = c.Add<CostumeListController>("go_Costume", bt);
 		costumes.listPrefab = c.Prefab<ListItemCostume>("ListItemCostume").gameObject;
+		Marker(costumes.listPrefab.GetComponent<ListItemCostume>().icon_select, "icon_select");
 		BuildListController buildList = c.Add<BuildListController>("go_Build", bt);
 		buildList.listPrefab = c.Prefab<ListItemBuild>("ListItemBuild").gameObject;
 		FieldListController fields = c.Add<FieldListController>("go_Field", bt);
 		fields.listPrefab = c.Prefab<ListItemField>("ListItemField").gameObject;
+		Marker(fields.listPrefab.GetComponent<ListItemField>().icon_select, "icon_select");
 		StoreListController store = c.Add<StoreListController>("go_Store", bt);
 		store.listPrefab = c.Prefab<ListItemStore>("ListItemStore").gameObject;
 		ListRows(skills.transform, out skills.parent, out skills.grid);
@@ -223,6 +229,9 @@ public static class Scenes {
 		gm.touchPos.AddComponent<BoxCollider>();
 		c.Finish();
 	}
+
+	/// <summary>A badge or mark that only shows a sprite, so that the screen lists it while it is on.</summary>
+	static void Marker(GameObject go, string sprite) { go.AddComponent<UISprite>().spriteName = sprite; }
 
 	/// <summary>The rows go under the grid.</summary>
 	static void ListRows(Transform panel, out GameObject parent, out UIGrid grid) {

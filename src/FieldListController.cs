@@ -84,6 +84,7 @@ public class FieldListController : MonoBehaviour
         if(item.baseData.priceValue > (long)UserData.Instance.coin)
         {
             Defines.Popup(NoticePopup.TYPE.Confirm, Defines.CSVFormat(Defines.CSV.Game_WantCoin));
+            return;
         }
 
         if(!item.data.isClear)
