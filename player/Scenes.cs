@@ -123,6 +123,7 @@ public static class Scenes {
 		Animation fader = Animated(field.fader, out field.aniEvent);
 		fader.playAutomatically = true;
 		Clip(fader, "Fade", 1f, 0.5f, "FadeOut", 1f, "FadeIn");
+		field.fader.SetActive(false); // shown (and played) by a field change
 
 		c.Add<EffectManager>("EffectManager");
 		c.Add<GamePosController>("GamePosController");
