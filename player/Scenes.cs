@@ -153,12 +153,22 @@ public static class Scenes {
 		bt.Find("tg_skill").GetComponent<UIToggle>().value = true;
 		for (int i = 1; i <= 5; i++) Marker(Composer.Child(bt, "notice" + i), "icon_notice");
 		SkillListController skills = c.Add<SkillListController>("go_Skill", bt);
-		skills.listPrefab = c.Prefab<ListItemSkill>("ListItemSkill").gameObject;
+		ListItemSkill skillRow = c.Prefab<ListItemSkill>("ListItemSkill");
+		skills.listPrefab = skillRow.gameObject;
+		// State texts sit in their state's group, shown with it.
+		skillRow.lb_levelNeedText.transform.SetParent(skillRow.goLevelNeed.transform, false);
+		skillRow.lb_learn.transform.SetParent(skillRow.goLearn.transform, false);
+		skillRow.lb_levelUpCost.transform.SetParent(skillRow.goCost.transform, false);
 		AllyListController allies = c.Add<AllyListController>("go_Ally", bt);
-		allies.listPrefab = c.Prefab<ListItemAlly>("ListItemAlly").gameObject;
+		ListItemAlly allyRow = c.Prefab<ListItemAlly>("ListItemAlly");
+		allies.listPrefab = allyRow.gameObject;
+		allyRow.lb_lockText.transform.SetParent(allyRow.goDetail_Lock.transform, false);
 		CostumeListController costumes = c.Add<CostumeListController>("go_Costume", bt);
-		costumes.listPrefab = c.Prefab<ListItemCostume>("ListItemCostume").gameObject;
-		Marker(costumes.listPrefab.GetComponent<ListItemCostume>().icon_select, "icon_select");
+		ListItemCostume costumeRow = c.Prefab<ListItemCostume>("ListItemCostume");
+		costumes.listPrefab = costumeRow.gameObject;
+		Marker(costumeRow.icon_select, "icon_select");
+		costumeRow.spr_cost.transform.SetParent(costumeRow.goCost.transform, false);
+		costumeRow.lb_cost.transform.SetParent(costumeRow.goCost.transform, false);
 		BuildListController buildList = c.Add<BuildListController>("go_Build", bt);
 		buildList.listPrefab = c.Prefab<ListItemBuild>("ListItemBuild").gameObject;
 		FieldListController fields = c.Add<FieldListController>("go_Field", bt);
