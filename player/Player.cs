@@ -117,7 +117,7 @@ public class Player {
 		UILabel label = go.GetComponent<UILabel>();
 		if (label != null) parts.Add("\"" + label.text + "\"");
 		UISprite sprite = go.GetComponent<UISprite>();
-		if (sprite != null && !string.IsNullOrEmpty(sprite.spriteName)) parts.Add("sprite=" + sprite.spriteName + (sprite.isGray ? " (gray)" : ""));
+		if (sprite != null && !string.IsNullOrEmpty(sprite.spriteName)) parts.Add("sprite=" + sprite.spriteName + (sprite.isGray ? " (gray)" : "") + " x=" + go.transform.position.x.ToString("0", CultureInfo.InvariantCulture));
 		UIToggle toggle = go.GetComponent<UIToggle>();
 		if (toggle != null) parts.Add(toggle.value ? "[on]" : "[off]");
 		UISlider slider = go.GetComponent<UISlider>();
