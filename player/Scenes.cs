@@ -117,7 +117,11 @@ public static class Scenes {
 		CatController cats = c.Add<CatController>("CatController");
 		cats.pool = Pool(cats.transform, "pool", cats.transform, c.Prefab<CharCat>("Cat").gameObject);
 
-		c.Add<CharController>("CharController");
+		CharController chars = c.Add<CharController>("CharController");
+		for (int i = 0; i <= 15; i++) {
+			CharAlly ally = Composer.Child(chars.transform, i == 0 ? "hero" : "ally" + i).AddComponent<CharAlly>();
+			ally.kind = (CharAlly.KIND)i;
+		}
 		FieldController field = c.Add<FieldController>("FieldController");
 		field.fader = Composer.Child(field.transform, "fader");
 		Animation fader = Animated(field.fader, out field.aniEvent);
