@@ -193,6 +193,11 @@ public static class Scenes {
 		}
 		lotto.lb_luckyNum = Composer.Child(lotto.transform, "lb_luckyNum").AddComponent<UILabel>();
 		lotto.lb_luckyNum.gameObject.AddComponent<Animation>();
+		// Each state root holds its own button, so only the buttons of the current state show.
+		lotto.btn_try = Composer.Child((lotto.goTry = Composer.Child(lotto.transform, "goTry")).transform, "btn_try");
+		lotto.btn_retry = Composer.Child((lotto.goReTry = Composer.Child(lotto.transform, "goReTry")).transform, "btn_retry");
+		lotto.btn_closeSuccess = Composer.Child((lotto.goSuccess = Composer.Child(lotto.transform, "goSuccess")).transform, "btn_closeSuccess");
+		lotto.btn_closeFail = Composer.Child((lotto.goFail = Composer.Child(lotto.transform, "goFail")).transform, "btn_closeFail");
 		c.Add<PopupBuildGet>("popupBuildGet", g, false);
 		c.Add<PopupCloudSave>("popupCloudSave", g, false);
 		c.Add<PopupLanguage>("popupLanguage", g, false);

@@ -48,6 +48,7 @@ public class ItemEventRich : ItemEvent
         SetCoinButtonEnable(true);
 
         this.isCoinTime = true;
+        this.isChance = false;
         this.isCatch = true;
     }
 

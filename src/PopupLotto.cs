@@ -61,6 +61,11 @@ public class PopupLotto : APopup
 		SetLucky();
 	}
 
+	void OnDisable()
+	{
+		EventController.status = EventController.STATUS.NORMAL;
+	}
+
 	void SetLucky()
 	{
 		seedList.Clear();

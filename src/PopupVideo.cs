@@ -24,6 +24,11 @@ public class PopupVideo : APopup
 		lb_ruby_count.text = "(2~10)";
 	}
 
+	void OnDisable()
+	{
+		EventController.status = EventController.STATUS.NORMAL;
+	}
+
 	void ClickClose(GameObject go)
 	{
 		Defines.PlaySFX("Click");

@@ -1,0 +1,311 @@
+using System;
+using System.Globalization;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// J30-J36: the field events EventController brings every 30-40 s. The --seed picks the kind of the first item of a
+/// new game (found by trying seeds; First says so when a seed no longer brings its kind).
+/// </summary>
+public class FieldEventTests {
+	const string Lotto = "GameManager/popupLotto/";
+
+	static ItemEvent Item() {
+		foreach (ItemEvent e in UnityEngine.Object.FindObjectsOfType<ItemEvent>()) if (e.gameObject.activeInHierarchy) return e;
+		return null;
+	}
+
+	static void Until(Player p, Func<bool> done, float seconds = 60) {
+		for (float t = 0; !done() && t < seconds; t += 0.1f) p.Wait(0.1f);
+	}
+
+	/// <summary>A new game with that seed, once its first item is on the field.</summary>
+	static Player First(ItemEvent.KIND kind, int seed, params string[] more) {
+		string[] args = new string[more.Length + 2];
+		args[0] = "--seed";
+		args[1] = seed.ToString();
+		more.CopyTo(args, 2);
+		Player p = Play.Start(Play.NewData(), args);
+		Until(p, () => Item() != null);
+		Assert.True(Item() != null && Item().kind == kind, "seed " + seed + " no longer brings " + kind + " first");
+		return p;
+	}
+
+	static bool ButtonOn(ItemEvent e) { return e.btn_item.GetComponent<BoxCollider2D>().enabled; }
+	static long Coin() { return (long)UserData.Instance.coin; }
+	static int Number(Player p, string path) { return int.Parse(p.Text(path).TrimStart('X'), NumberStyles.AllowThousands); }
+	static Statistics Stats { get { return UserData.Instance.statistics; } }
+
+	[Fact]
+	public void J30_newspaper_offers_a_video_that_pays_2_to_7_rubies() {
+		Player p = First(ItemEvent.KIND.NEWS_PAPER, 2);
+		Assert.True(p.Tap("EventController/EventNewspaper/btn_item"));
+		Assert.True(p.Tap("GameManager/popupVideo/btn_show"));
+		Assert.Contains(Host.Printed, l => l.StartsWith("Ad: ") && l.Contains("video"));
+		p.Wait(4);
+		Assert.InRange((int)UserData.Instance.ruby, 2, 7);
+		Assert.Equal(1, (int)Stats.TotalNewsPaper);
+	}
+
+	[Fact]
+	public void J30_without_a_video_the_newspaper_is_not_drawn() {
+		// Seed 2 brings the newspaper first while a video is ready (above).
+		Player p = Play.Start(Play.NewData(), "--seed", "2", "--ads", "off");
+		Until(p, () => Item() != null);
+		Assert.NotEqual(ItemEvent.KIND.NEWS_PAPER, Item().kind);
+	}
+
+	[Fact]
+	public void J30_J34_video_and_lotto_popups_closed_by_another_popup_let_the_events_go_on() {
+		foreach (string popup in new[] { "popupVideo", "popupLotto" }) {
+			bool lotto = popup == "popupLotto";
+			Player p = First(lotto ? ItemEvent.KIND.LOTTO : ItemEvent.KIND.NEWS_PAPER, lotto ? 11 : 2);
+			p.Tap("EventController/" + Item().name + "/btn_item");
+			Assert.Equal(EventController.STATUS.EVENT, EventController.status);
+			p.Tap("TopUI/btn_option");
+			p.Tap("GameManager/popupOption/btn_close");
+			Assert.False(Player.Find("GameManager/" + popup).activeSelf);
+			Assert.Equal(EventController.STATUS.NORMAL, EventController.status);
+			Until(p, () => Item() != null, 45);
+			Assert.NotNull(Item());
+			p.Quit();
+		}
+	}
+
+	[Fact]
+	public void J31_lucky_bus_tapped_makes_every_target_a_gold_coin_on_a_faster_belt_while_it_stays() {
+		Player p = First(ItemEvent.KIND.BUS, 18);
+		ItemEvent bus = Item();
+		Until(p, () => ButtonOn(bus), 5);
+		Assert.True(p.Tap("EventController/EventBus/btn_item"));
+		p.Wait(1);
+		GameTarget[] targets = UnityEngine.Object.FindObjectsOfType<GameTarget>();
+		Assert.All(targets, t => Assert.Equal(GameTarget.KIND.COIN4, t.kind));
+		float fast = targets[0].speed;
+		Assert.Equal(1, (int)Stats.TotalLuckyBus);
+		Until(p, () => Item() == null, 10);
+		Assert.Null(Item());
+		Assert.Equal(fast / 1.5f, UnityEngine.Object.FindObjectsOfType<GameTarget>()[0].speed, 3);
+	}
+
+	[Fact]
+	public void J31_J35_lucky_bus_and_rich_pig_left_alone_leave_without_paying() {
+		foreach (ItemEvent.KIND kind in new[] { ItemEvent.KIND.BUS, ItemEvent.KIND.RICH }) {
+			Player p = First(kind, kind == ItemEvent.KIND.BUS ? 18 : 9);
+			ItemEvent item = Item();
+			Until(p, () => ButtonOn(item), 5);
+			Until(p, () => !ButtonOn(item), 5);
+			Assert.False(p.Tap("EventController/" + item.name + "/btn_item"));
+			Until(p, () => Item() == null, 5);
+			Assert.Null(Item());
+			Assert.Equal(EventController.STATUS.NORMAL, EventController.status);
+			Assert.Equal(0, (int)Stats.TotalLuckyBus + (int)Stats.TotalRich);
+			Assert.Contains(UnityEngine.Object.FindObjectsOfType<GameTarget>(), t => t.kind != GameTarget.KIND.COIN4);
+			p.Quit();
+		}
+	}
+
+	[Fact]
+	public void J32_gift_box_gives_one_random_buff_for_10_seconds() {
+		Player p = First(ItemEvent.KIND.GIFT_BOX, 12);
+		Assert.True(p.Tap("EventController/EventGiftBox/btn_item"));
+		Skill buff = Assert.Single(UserData.Instance.buffList);
+		Assert.InRange(buff.ID, 2, 5);
+		Assert.Equal(1, (int)Stats.TotalGiftBox);
+		Assert.NotEqual("", p.Text("TextNotice/lb_text"));
+		p.Wait(9.5f);
+		Assert.Single(UserData.Instance.buffList);
+		p.Wait(1);
+		Assert.Empty(UserData.Instance.buffList);
+	}
+
+	[Fact]
+	public void J33_thief_caught_gives_the_coins_back_with_its_take() {
+		Player p = First(ItemEvent.KIND.THIEF, 6);
+		ItemEventThief thief = (ItemEventThief)Item();
+		p.Wait(4);
+		long before = Coin();
+		Assert.True(p.Tap("EventController/CharacterPanel/EventThief/btn_item"));
+		Assert.True(thief.totalGold > 100);
+		Assert.Equal(1, (int)Stats.TotalThief);
+		Assert.Equal("Thief caught!", p.Text("GameManager/popupAlbumNews/lb_news_detail"));
+		p.Wait(1);
+		p.Tap("GameManager/popupAlbumNews/btn_close");
+		p.Wait(3);
+		Assert.True(Coin() - before >= thief.totalGold - 5, Coin() + " " + before + " " + thief.totalGold);
+	}
+
+	[Fact]
+	public void J33_thief_left_alone_runs_off_with_the_coins() {
+		Player p = First(ItemEvent.KIND.THIEF, 6);
+		long before = Coin();
+		Until(p, () => Item() == null, 13);
+		Assert.Null(Item());
+		Assert.True(Coin() < before);
+		Assert.Equal(0, (int)Stats.TotalThief);
+	}
+
+	[Fact]
+	public void J33_thief_stop_bought_in_the_store_catches_the_thief_by_itself() {
+		Player p = Play.Start(Play.NewData(), "--seed", "6");
+		p.Tap("TopUI/btn_option");
+		p.Tap("GameManager/popupOption/btn_facebook");
+		p.Wait(1.5f);
+		p.Tap("GameManager/popupOption/btn_close");
+		p.Wait(3);
+		p.Tap("BotUI/tg_store");
+		Assert.True(p.Tap("BotUI/go_Store/grid/ListItemStore(Clone)[3]/btn_buy"));
+		Assert.Contains(UserData.Instance.buffList, s => s.ID == 100);
+		Until(p, () => Item() != null);
+		Assert.True(Item().kind == ItemEvent.KIND.THIEF, "seed 6 no longer brings the thief first after the purchase");
+		p.Wait(1.5f);
+		Assert.Equal(1, (int)Stats.TotalThief);
+	}
+
+	static void TapCards(Player p, bool lucky, int count) {
+		string luckyNum = p.Text(Lotto + "lb_luckyNum");
+		for (int i = 0; i < 5 && count > 0; i++) {
+			if ((p.Text(Lotto + "number" + i) == luckyNum) != lucky) continue;
+			Assert.True(p.Tap(Lotto + "card" + i));
+			count--;
+		}
+	}
+
+	[Fact]
+	public void J34_lotto_takes_the_price_and_the_lucky_card_wins_price_times_multiplier() {
+		Player p = First(ItemEvent.KIND.LOTTO, 11);
+		Assert.True(p.Tap("EventController/EventLotto/btn_item"));
+		int price = Number(p, Lotto + "lb_price"), reward = Number(p, Lotto + "lb_rewardValue");
+		Assert.Equal(price * Number(p, Lotto + "lb_add"), reward);
+		long before = Coin();
+		Assert.True(p.Tap(Lotto + "goTry/btn_try"));
+		Assert.Equal(before - price, Coin());
+		TapCards(p, false, 1);
+		Assert.Equal("Tries left: 2", p.Text(Lotto + "lb_remainCount"));
+		TapCards(p, true, 1);
+		Assert.True(Player.Find(Lotto + "goSuccess").activeSelf);
+		p.Wait(1);
+		Assert.True(Coin() >= before - price + reward);
+		Assert.True(p.Tap(Lotto + "goSuccess/btn_closeSuccess"));
+		Assert.Equal(EventController.STATUS.NORMAL, EventController.status);
+	}
+
+	[Fact]
+	public void J34_three_misses_offer_a_retry_video_or_end_without_one() {
+		Player p = First(ItemEvent.KIND.LOTTO, 11);
+		p.Tap("EventController/EventLotto/btn_item");
+		p.Tap(Lotto + "goTry/btn_try");
+		TapCards(p, false, 3);
+		Assert.True(p.Tap(Lotto + "goReTry/btn_retry"));
+		p.Wait(4);
+		Assert.Equal("Tries left: 1", p.Text(Lotto + "lb_remainCount"));
+		TapCards(p, true, 1);
+		Assert.True(Player.Find(Lotto + "goSuccess").activeSelf);
+		p.Quit();
+
+		p = First(ItemEvent.KIND.LOTTO, 6, "--ads", "off");
+		p.Tap("EventController/EventLotto/btn_item");
+		p.Tap(Lotto + "goTry/btn_try");
+		TapCards(p, false, 3);
+		Assert.False(Player.Find(Lotto + "goReTry").activeSelf);
+		Assert.True(p.Tap(Lotto + "goFail/btn_closeFail"));
+		Assert.Equal(EventController.STATUS.NORMAL, EventController.status);
+	}
+
+	[Fact]
+	public void J34_too_few_coins_for_the_lotto_shows_the_notice_and_takes_nothing() {
+		Player p = First(ItemEvent.KIND.LOTTO, 11);
+		p.Tap("EventController/EventLotto/btn_item");
+		// The price is at most the coins held when the ticket opened; a level-up spends some of them.
+		Assert.True(p.Tap("BotUI/go_Skill/grid/ListItemSkill(Clone)/btn_levelup"));
+		long before = Coin();
+		Assert.True(p.Tap(Lotto + "goTry/btn_try"));
+		Assert.Contains("Not enough coins", p.Text("SceneManager/NoticePopup/lb_text"));
+		Assert.Equal(before, Coin());
+		Assert.True(Player.Find(Lotto + "goTry").activeSelf);
+	}
+
+	[Fact]
+	public void J35_rich_pig_tapped_gives_coins_for_each_press_for_5_seconds() {
+		Player p = First(ItemEvent.KIND.RICH, 9);
+		ItemEvent pig = Item();
+		Until(p, () => ButtonOn(pig), 5);
+		Assert.True(p.Tap("EventController/EventRich/btn_item"));
+		long before = Coin();
+		for (int i = 0; i < 20; i++) p.Hold("EventController/EventRich/btn_buttonPos", 0.05f);
+		p.Wait(1);
+		Assert.True(Coin() - before >= 20, (Coin() - before).ToString());
+		Assert.Equal(1, (int)Stats.TotalRich);
+		Until(p, () => Item() == null, 5);
+		Assert.Equal("The rich pig drops by!", p.Text("GameManager/popupAlbumNews/lb_news_detail"));
+	}
+
+	[Fact]
+	public void J35_after_a_catch_the_next_rich_pig_still_waits_3_seconds() {
+		Player p = First(ItemEvent.KIND.RICH, 9);
+		ItemEvent pig = Item();
+		Until(p, () => ButtonOn(pig), 5);
+		p.Tap("EventController/EventRich/btn_item");
+		for (int i = 0; i < 3; i++) p.Hold("EventController/EventRich/btn_buttonPos", 0.1f);
+		Until(p, () => Item() == null, 10);
+		p.Wait(2);
+		p.Tap("GameManager/popupAlbumNews/btn_close");
+		Until(p, () => Item() != null);
+		Assert.True(Item() == pig, "seed 9 no longer brings the rich pig twice");
+		Until(p, () => ButtonOn(pig), 5);
+		p.Wait(2.5f);
+		Assert.True(p.Tap("EventController/EventRich/btn_item"));
+		Assert.Equal(2, (int)Stats.TotalRich);
+	}
+
+	const string AllyRow = "BotUI/go_Ally/grid/ListItemAlly(Clone)/";
+
+	/// <summary>A new game that hires its first ally, then spends the 3600-7200 s the spaceship waits for away.</summary>
+	static Player Hired(int seed) {
+		Player p = Play.Start(Play.NewData(), "--seed", seed.ToString());
+		p.Wait(150);
+		p.Tap("BotUI/go_Skill/grid/ListItemSkill(Clone)/btn_levelup");
+		p.Tap("BotUI/tg_ally");
+		Assert.True(p.Tap(AllyRow + "btn_levelup"));
+		Until(p, () => Item() == null);
+		p.Away(7200);
+		return p;
+	}
+
+	static Ally Ally1 { get { return UserData.Instance.allyList.Find(a => a.ID == 1); } }
+
+	[Fact]
+	public void J36_spaceship_shot_down_pays_coins_and_the_ally_stays() {
+		Player p = Hired(2);
+		Assert.True(Item() != null && Item().kind == ItemEvent.KIND.SPACE_SHIP, "seed 2 no longer brings the spaceship");
+		p.Wait(4);
+		Assert.True(Ally1.isSpace);
+		long before = Coin();
+		Assert.True(p.Tap("EventController/EventSpaceShip/btn_item"));
+		Assert.False(Ally1.isSpace);
+		Assert.True(Player.Find("CharController/ally1").activeSelf);
+		p.Wait(3);
+		Assert.True(Coin() - before >= 2000);
+	}
+
+	[Fact]
+	public void J36_spaceship_left_alone_takes_the_ally_until_it_is_bought_back() {
+		Player p = Hired(18);
+		// The ally fell asleep in the long time away: a tap on its row wakes it.
+		p.Tap(AllyRow + "btn_levelup");
+		Until(p, () => Item() == null);
+		Until(p, () => Item() != null);
+		Assert.True(Item() != null && Item().kind == ItemEvent.KIND.SPACE_SHIP, "seed 18 no longer brings the spaceship second");
+		Until(p, () => Item() == null, 16);
+		Assert.True(Ally1.isSpace);
+		Assert.False(Player.Find("CharController/ally1").activeSelf);
+		p.Wait(1);
+		p.Tap("GameManager/popupAlbumNews/btn_close");
+		p.Wait(2);
+		long before = Coin();
+		Assert.True(p.Tap(AllyRow + "btn_levelup"));
+		Assert.False(Ally1.isSpace);
+		Assert.True(Player.Find("CharController/ally1").activeSelf);
+		Assert.Equal(before - 10, Coin());
+	}
+}
