@@ -54,7 +54,7 @@ public static class Scenes {
 		c.Add<GlobalOption>("GlobalOption", keep);
 		Kiwi kiwi = c.Add<Kiwi>("Kiwi", keep);
 		kiwi.server = Kiwi.SERVER.REAL;
-		kiwi.serverList.Add(new ServerInfo { server = Kiwi.SERVER.REAL, osType = Kiwi.OSType.Android, serverURL = Host.Setting("server", "http://127.0.0.1:8080/"), webURL = Host.Setting("server", "http://127.0.0.1:8080/") });
+		kiwi.serverList.Add(new ServerInfo { server = Kiwi.SERVER.REAL, osType = Kiwi.OSType.Android, version = 1f, serverURL = Host.Setting("server", "http://127.0.0.1:8080/"), webURL = Host.Setting("server", "http://127.0.0.1:8080/") });
 		c.Add<KiwiCommon>("KiwiCommon", keep);
 		c.Add<KiwiAOS_GooglePlay>("KiwiAOS_GooglePlay", keep);
 		c.Add<KiwiAOS_Purchase>("KiwiAOS_Purchase", keep);
@@ -107,6 +107,11 @@ public static class Scenes {
 		top.poolRuby = Pool(top.transform, "poolRuby", null, ruby);
 		top.n_ruby = Composer.Child(top.transform, "n_ruby").AddComponent<NumberUI>();
 		top.n_contract = Composer.Child(top.transform, "n_contract").AddComponent<NumberUI>();
+		top.icon_achievementNotice = Composer.Child(top.transform, "icon_achievementNotice");
+		top.icon_achievementNotice.AddComponent<UISprite>().spriteName = "icon_notice";
+		top.icon_albumtNotice = Composer.Child(top.transform, "icon_albumtNotice");
+		top.icon_albumtNotice.AddComponent<UISprite>().spriteName = "icon_notice";
+		top.icon_albumtNotice.SetActive(false);
 
 		c.Add<FeverController>("FeverController");
 		c.Add<ComboController>("ComboController");
@@ -206,12 +211,16 @@ public static class Scenes {
 		PopupAchievement achievements = c.Add<PopupAchievement>("popupAchievement", g, false);
 		achievements.listPrefab = c.Prefab<ListAchievement>("ListAchievement").gameObject;
 		PopupAlbumNews news = c.Add<PopupAlbumNews>("popupAlbumNews", g, false);
+		KindGroups(news.transform, out news.combo, out news.comboValue, out news.space, out news.spr_ally);
 		news.anim = Animated(Composer.Child(news.transform, "anim"), out news.animEvent);
 		Clip(news.anim, "AlbumNews", 1f, 1f, "OpenNews");
 		Clip(news.anim, "PopupOpenType1", 0.5f);
 		Clip(news.anim, "NewsInAlbum", 1f, 1f, "FinishAnim");
 		PopupAlbum album = c.Add<PopupAlbum>("popupAlbum", g, false);
-		album.listPrefab = c.Prefab<ListAlbum>("ListAlbum").gameObject;
+		ListAlbum row = Host.NewPrefab("ListAlbum").AddComponent<ListAlbum>();
+		KindGroups(row.transform, out row.combo, out row.comboValue, out row.space, out row.spr_ally);
+		c.Wire(row, false);
+		album.listPrefab = row.gameObject;
 		PopupIntro intro = c.Add<PopupIntro>("popupIntro", g, false);
 		intro.anim = Animated(Composer.Child(intro.transform, "anim"), out intro.animEvent);
 		Clip(intro.anim, "Intro", 6f, 3f, "Move", 6f, "FinishIntro");
@@ -222,6 +231,15 @@ public static class Scenes {
 		gm.touchPos = Composer.Child(g, "touchPos");
 		gm.touchPos.AddComponent<BoxCollider>();
 		c.Finish();
+	}
+
+	/// <summary>An album's combo group holds its label and its space group (hidden until a kind shows it) its sprite.</summary>
+	static void KindGroups(Transform t, out GameObject combo, out UILabel comboValue, out GameObject space, out UISprite spr_ally) {
+		combo = Composer.Child(t, "combo");
+		comboValue = Composer.Child(combo.transform, "comboValue").AddComponent<UILabel>();
+		space = Composer.Child(t, "space");
+		spr_ally = Composer.Child(space.transform, "spr_ally").AddComponent<UISprite>();
+		space.SetActive(false);
 	}
 
 	/// <summary>The rows go under the grid.</summary>

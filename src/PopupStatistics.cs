@@ -44,7 +44,7 @@ public class PopupStatistics : APopup
 		dataList.Add(new StatisticsData(18, "Statistics_Name18", string.Format("{0:#,##0}", UserData.Instance.statistics.CoinPerSec))); 
 		dataList.Add(new StatisticsData(19, "Statistics_Name19", string.Format("{0:yyyy.MM.d}", Defines.GetTimeNow(UserData.Instance.statistics.StartTime))));
 		System.TimeSpan ts = Defines.GetRemainTime(UserData.Instance.statistics.TotalPlayTime);
-		dataList.Add(new StatisticsData(20, "Statistics_Name20", string.Format(Defines.TimeFormat[2], (int)ts.TotalHours, ts.Hours, ts.Minutes)));
+		dataList.Add(new StatisticsData(20, "Statistics_Name20", string.Format(Defines.TimeFormat[2], ts.Days, ts.Hours, ts.Minutes)));
 		dataList.Add(new StatisticsData(22, "Statistics_Name22", string.Format("{0:#,##0}", UserData.Instance.statistics.LoginCount))); 
 
 	}
