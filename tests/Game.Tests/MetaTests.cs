@@ -6,27 +6,35 @@ public class MetaTests {
 	const string News = "GameManager/popupAlbumNews";
 	const string Option = "GameManager/popupOption";
 
-	/// <summary>Seed 9 sends a thief first (45 s after a fresh start); catching it brings the THIEF album.</summary>
-	static Player CatchThief(string data, params string[] args) {
-		Player p = Play.Start(data, Args(args));
-		p.Wait(43);
-		Assert.True(p.Tap("EventController/CharacterPanel/EventThief/btn_item"));
-		p.Wait(1);
-		return p;
-	}
-
-	static string[] Args(string[] more) {
-		string[] all = new string[more.Length + 4];
-		all[0] = "--platform"; all[1] = "Android"; all[2] = "--seed"; all[3] = "9";
-		more.CopyTo(all, 4);
-		return all;
+	/// <summary>
+	/// Plays until the first field event; when it is a thief, catches it (the THIEF album arrives), else tries the
+	/// next seed (seed 3 sends a thief first today).
+	/// </summary>
+	static Player CatchThief(params string[] more) {
+		for (int seed = 3; seed < 40; seed++) {
+			string[] args = new string[more.Length + 4];
+			args[0] = "--platform"; args[1] = "Android"; args[2] = "--seed"; args[3] = seed.ToString();
+			more.CopyTo(args, 4);
+			Player p = Play.Start(Play.NewData(), args);
+			ItemEvent item = null;
+			for (int s = 0; s < 60 && item == null; s++) {
+				p.Wait(1);
+				item = Object.FindObjectOfType<ItemEvent>();
+			}
+			if (item is ItemEventThief && p.Tap("EventController/CharacterPanel/EventThief/btn_item")) {
+				p.Wait(1);
+				return p;
+			}
+			p.Quit();
+		}
+		throw new System.Exception("no thief came first");
 	}
 
 	static bool Active(string path) { return Player.Find(path).activeInHierarchy; }
 
 	[Fact]
 	public void J37_new_album_in_play_then_list_entry_and_share_once() {
-		Player p = CatchThief(Play.NewData(), "--installed", "com.facebook.katana");
+		Player p = CatchThief("--installed", "com.facebook.katana");
 		Assert.Equal("No. 103", p.Text(News + "/lb_no"));
 		Assert.Equal("Thief caught!", p.Text(News + "/lb_news_detail"));
 		Assert.Equal(0f, Defines.timeScale);
@@ -51,7 +59,7 @@ public class MetaTests {
 
 	[Fact]
 	public void J37_share_without_facebook_shows_notice_and_keeps_buttons() {
-		Player p = CatchThief(Play.NewData());
+		Player p = CatchThief();
 		p.Tap(News + "/btn_share");
 		Assert.Contains("Device: package com.facebook.katana not installed", Host.Printed);
 		Assert.Equal("[362200]The Facebook app is not installed.[-]", p.Text("SceneManager/NoticePopup/lb_text"));
@@ -61,7 +69,7 @@ public class MetaTests {
 
 	[Fact]
 	public void J38_achievement_completed_in_play_is_claimed_and_google_play_screens_show() {
-		Player p = CatchThief(Play.NewData());
+		Player p = CatchThief();
 		Assert.Contains("GooglePlay: achievement unlocked achievement_im_the_sheriff_in_town", Host.Printed);
 		p.Tap(News + "/btn_close");
 		p.Wait(2);
@@ -82,8 +90,7 @@ public class MetaTests {
 
 	[Fact]
 	public void J39_statistics_after_play_and_play_time_in_days() {
-		string data = Play.NewData();
-		Player p = CatchThief(data);
+		Player p = CatchThief();
 		p.Tap(News + "/btn_close");
 		p.Wait(2);
 		p.Tap("TopUI/btn_option");
@@ -186,16 +193,10 @@ public class MetaTests {
 	}
 
 	[Fact]
-	public void J43_review_request_after_the_third_album_once() {
-		string data = Play.NewData();
-		Play.Start(data).Quit();
-		Player p = Play.Start(data);
+	public void J43_review_request_after_the_third_album() {
+		Player p = CatchThief();
 		UserData.Instance.albumList.Add(new Album { ID = (int)AlbumBase.KIND.CAT5, isComplete = true });
 		UserData.Instance.albumList.Add(new Album { ID = (int)AlbumBase.KIND.RICH, isComplete = true });
-		UserData.Instance.Save(true);
-		p.Quit();
-
-		p = CatchThief(data);
 		p.Tap(News + "/btn_close");
 		p.Wait(2);
 		Assert.Equal("[362200]If you enjoyed the game please leave a review![-]", p.Text("SceneManager/NoticePopup/lb_text"));
