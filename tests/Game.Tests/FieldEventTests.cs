@@ -4,8 +4,8 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// J30-J36: the field events EventController brings every 30-40 s. The --seed picks the kind of the first item of a
-/// new game (found by trying seeds; First says so when a seed no longer brings its kind).
+/// J30-J36: the field events EventController brings every 30-40 s. The --seed picks the kinds: each test plays new
+/// games from the seed that brings its case today on, until one does (so a change in the draws costs time, not a fail).
 /// </summary>
 public class FieldEventTests {
 	const string Lotto = "GameManager/popupLotto/";
@@ -19,17 +19,27 @@ public class FieldEventTests {
 		for (float t = 0; !done() && t < seconds; t += 0.1f) p.Wait(0.1f);
 	}
 
-	/// <summary>A new game with that seed, once its first item is on the field.</summary>
-	static Player First(ItemEvent.KIND kind, int seed, params string[] more) {
+	/// <summary>New games from that seed on, until one brings what the test wants (true from wanted).</summary>
+	static Player Seek(int seed, Func<Player, bool> wanted, params string[] more) {
 		string[] args = new string[more.Length + 2];
-		args[0] = "--seed";
-		args[1] = seed.ToString();
 		more.CopyTo(args, 2);
-		Player p = Play.Start(Play.NewData(), args);
-		Until(p, () => Item() != null);
-		Assert.True(Item() != null && Item().kind == kind, "seed " + seed + " no longer brings " + kind + " first");
-		return p;
+		args[0] = "--seed";
+		for (int n = 0; n < 40; n++) {
+			args[1] = (seed + n).ToString();
+			Player p = Play.Start(Play.NewData(), args);
+			if (wanted(p)) return p;
+			p.Quit();
+		}
+		throw new Exception("no seed from " + seed + " brings the case");
 	}
+
+	static bool Brings(Player p, ItemEvent.KIND kind) {
+		Until(p, () => Item() != null);
+		return Item() != null && Item().kind == kind;
+	}
+
+	/// <summary>A new game whose first item is of that kind.</summary>
+	static Player First(ItemEvent.KIND kind, int seed, params string[] more) { return Seek(seed, p => Brings(p, kind), more); }
 
 	static bool ButtonOn(ItemEvent e) { return e.btn_item.GetComponent<BoxCollider2D>().enabled; }
 	static long Coin() { return (long)UserData.Instance.coin; }
@@ -147,17 +157,17 @@ public class FieldEventTests {
 
 	[Fact]
 	public void J33_thief_stop_bought_in_the_store_catches_the_thief_by_itself() {
-		Player p = Play.Start(Play.NewData(), "--seed", "6");
-		p.Tap("TopUI/btn_option");
-		p.Tap("GameManager/popupOption/btn_facebook");
-		p.Wait(1.5f);
-		p.Tap("GameManager/popupOption/btn_close");
-		p.Wait(3);
-		p.Tap("BotUI/tg_store");
-		Assert.True(p.Tap("BotUI/go_Store/grid/ListItemStore(Clone)[3]/btn_buy"));
-		Assert.Contains(UserData.Instance.buffList, s => s.ID == 100);
-		Until(p, () => Item() != null);
-		Assert.True(Item().kind == ItemEvent.KIND.THIEF, "seed 6 no longer brings the thief first after the purchase");
+		Player p = Seek(6, q => {
+			q.Tap("TopUI/btn_option");
+			q.Tap("GameManager/popupOption/btn_facebook");
+			q.Wait(1.5f);
+			q.Tap("GameManager/popupOption/btn_close");
+			q.Wait(3);
+			q.Tap("BotUI/tg_store");
+			Assert.True(q.Tap("BotUI/go_Store/grid/ListItemStore(Clone)[3]/btn_buy"));
+			Assert.Contains(UserData.Instance.buffList, s => s.ID == 100);
+			return Brings(q, ItemEvent.KIND.THIEF);
+		});
 		p.Wait(1.5f);
 		Assert.Equal(1, (int)Stats.TotalThief);
 	}
@@ -242,16 +252,19 @@ public class FieldEventTests {
 
 	[Fact]
 	public void J35_after_a_catch_the_next_rich_pig_still_waits_3_seconds() {
-		Player p = First(ItemEvent.KIND.RICH, 9);
+		Player p = Seek(9, q => {
+			if (!Brings(q, ItemEvent.KIND.RICH)) return false;
+			ItemEvent first = Item();
+			Until(q, () => ButtonOn(first), 5);
+			q.Tap("EventController/EventRich/btn_item");
+			for (int i = 0; i < 3; i++) q.Hold("EventController/EventRich/btn_buttonPos", 0.1f);
+			Until(q, () => Item() == null, 10);
+			q.Wait(2);
+			q.Tap("GameManager/popupAlbumNews/btn_close");
+			Until(q, () => Item() != null);
+			return Item() == first;
+		});
 		ItemEvent pig = Item();
-		Until(p, () => ButtonOn(pig), 5);
-		p.Tap("EventController/EventRich/btn_item");
-		for (int i = 0; i < 3; i++) p.Hold("EventController/EventRich/btn_buttonPos", 0.1f);
-		Until(p, () => Item() == null, 10);
-		p.Wait(2);
-		p.Tap("GameManager/popupAlbumNews/btn_close");
-		Until(p, () => Item() != null);
-		Assert.True(Item() == pig, "seed 9 no longer brings the rich pig twice");
 		Until(p, () => ButtonOn(pig), 5);
 		p.Wait(2.5f);
 		Assert.True(p.Tap("EventController/EventRich/btn_item"));
@@ -260,24 +273,23 @@ public class FieldEventTests {
 
 	const string AllyRow = "BotUI/go_Ally/grid/ListItemAlly(Clone)/";
 
-	/// <summary>A new game that hires its first ally, then spends the 3600-7200 s the spaceship waits for away.</summary>
-	static Player Hired(int seed) {
-		Player p = Play.Start(Play.NewData(), "--seed", seed.ToString());
+	/// <summary>Hires the first ally, then spends away the 3600-7200 s the spaceship waits for.</summary>
+	static void Hire(Player p) {
 		p.Wait(150);
 		p.Tap("BotUI/go_Skill/grid/ListItemSkill(Clone)/btn_levelup");
 		p.Tap("BotUI/tg_ally");
 		Assert.True(p.Tap(AllyRow + "btn_levelup"));
 		Until(p, () => Item() == null);
 		p.Away(7200);
-		return p;
 	}
+
+	static bool Ship() { return Item() != null && Item().kind == ItemEvent.KIND.SPACE_SHIP; }
 
 	static Ally Ally1 { get { return UserData.Instance.allyList.Find(a => a.ID == 1); } }
 
 	[Fact]
 	public void J36_spaceship_shot_down_pays_coins_and_the_ally_stays() {
-		Player p = Hired(2);
-		Assert.True(Item() != null && Item().kind == ItemEvent.KIND.SPACE_SHIP, "seed 2 no longer brings the spaceship");
+		Player p = Seek(2, q => { Hire(q); return Ship(); });
 		p.Wait(4);
 		Assert.True(Ally1.isSpace);
 		long before = Coin();
@@ -290,12 +302,17 @@ public class FieldEventTests {
 
 	[Fact]
 	public void J36_spaceship_left_alone_takes_the_ally_until_it_is_bought_back() {
-		Player p = Hired(18);
-		// The ally fell asleep in the long time away: a tap on its row wakes it.
-		p.Tap(AllyRow + "btn_levelup");
-		Until(p, () => Item() == null);
-		Until(p, () => Item() != null);
-		Assert.True(Item() != null && Item().kind == ItemEvent.KIND.SPACE_SHIP, "seed 18 no longer brings the spaceship second");
+		// A first ship made in the one long away frame ends its flight in that frame, before its Start (which stops
+		// its clip) has run: so the ship that leaves here is one that comes in play.
+		Player p = Seek(18, q => {
+			Hire(q);
+			if (Ship()) return false;
+			// The ally fell asleep in the long time away: a tap on its row wakes it.
+			q.Tap(AllyRow + "btn_levelup");
+			Until(q, () => Item() == null);
+			Until(q, () => Item() != null);
+			return Ship();
+		});
 		Until(p, () => Item() == null, 16);
 		Assert.True(Ally1.isSpace);
 		Assert.False(Player.Find("CharController/ally1").activeSelf);
