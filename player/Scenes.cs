@@ -13,6 +13,8 @@ public static class Scenes {
 	public static void Register() {
 		Host.RegisterScene(Title, BuildTitle);
 		Host.RegisterScene(Game, BuildGame);
+		// Script execution order: the notice answers the back key after GameManager has seen it open.
+		Host.ExecutionOrder[typeof(NoticePopup)] = 100;
 	}
 
 	/// <summary>A clip of that name whose events reach the AnimationEventListener beside the Animation.</summary>
@@ -54,7 +56,7 @@ public static class Scenes {
 		c.Add<GlobalOption>("GlobalOption", keep);
 		Kiwi kiwi = c.Add<Kiwi>("Kiwi", keep);
 		kiwi.server = Kiwi.SERVER.REAL;
-		kiwi.serverList.Add(new ServerInfo { server = Kiwi.SERVER.REAL, osType = Kiwi.OSType.Android, serverURL = Host.Setting("server", "http://127.0.0.1:8080/"), webURL = Host.Setting("server", "http://127.0.0.1:8080/") });
+		kiwi.serverList.Add(new ServerInfo { server = Kiwi.SERVER.REAL, osType = Kiwi.OSType.Android, version = 1.0f, serverURL = Host.Setting("server", "http://127.0.0.1:8080/"), webURL = Host.Setting("server", "http://127.0.0.1:8080/") });
 		c.Add<KiwiCommon>("KiwiCommon", keep);
 		c.Add<KiwiAOS_GooglePlay>("KiwiAOS_GooglePlay", keep);
 		c.Add<KiwiAOS_Purchase>("KiwiAOS_Purchase", keep);
@@ -219,6 +221,9 @@ public static class Scenes {
 		PopupStatistics statistics = c.Add<PopupStatistics>("popupStatistics", g, false);
 		statistics.listPrefab = c.Prefab<ListStatistics>("ListStatistics").gameObject;
 
+		// The wall (blocks the screen while a sequence runs) is down until the game raises it.
+		gm.wall = Composer.Child(g, "wall");
+		gm.wall.SetActive(false);
 		gm.touchPos = Composer.Child(g, "touchPos");
 		gm.touchPos.AddComponent<BoxCollider>();
 		c.Finish();

@@ -715,6 +715,7 @@ public class GameManager : MonoBehaviour {
     void OnApplicationQuit()
     {
         OnSaveGame();
+        EventManager.Broadcast("OnApplicationQuit");
     }
     void OnApplicationPause(bool isPause)
     {

@@ -9,6 +9,7 @@ public class SaveData
 {
 	public string userID;
 	public string homeName;
+	public double serverTime;
 	public string TotalCoin;
 	public int ruby;
 	public long coin;
@@ -39,6 +40,7 @@ public class SaveData
 	{
 		userID = data.userID;
 		homeName = data.homeName;
+		serverTime = data.serverTime;
 		TotalCoin = data.TotalCoin.ToString();
 		ruby = data.ruby;
 		coin = data.coin;
@@ -70,6 +72,7 @@ public class SaveData
 	{
 		data.userID = userID;
 		data.homeName = homeName;
+		data.serverTime = serverTime;
 		data.TotalCoin = new BigInteger(string.IsNullOrEmpty(TotalCoin) ? "0" : TotalCoin);
 		data.ruby = ruby;
 		data.coin = coin;

@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 
 namespace UnityEngine {
 	public static class Host {
@@ -51,6 +52,15 @@ namespace UnityEngine {
 
 		public static void PressKey(KeyCode key) { keysDown.Add(key); }
 
+		/// <summary>The project's script execution order: Start/Update/LateUpdate of a type listed here run after
+		/// those of lower order (0 when not listed), in creation order otherwise.</summary>
+		public static Dictionary<Type, int> ExecutionOrder = new Dictionary<Type, int>();
+
+		static MonoBehaviour[] Ordered() {
+			int order;
+			return behaviours.OrderBy(b => ExecutionOrder.TryGetValue(b.GetType(), out order) ? order : 0).ToArray();
+		}
+
 		/// <summary>Runs one frame of 1/30 s on the simulated clock.</summary>
 		public static void RunFrame() { RunFrame(FrameTime); }
 
@@ -61,10 +71,10 @@ namespace UnityEngine {
 			Time.time += Time.deltaTime;
 			Time.unscaledTime += seconds;
 			Time.realtimeSinceStartup += seconds;
-			foreach (MonoBehaviour b in behaviours.ToArray()) b.CallStart();
-			foreach (MonoBehaviour b in behaviours.ToArray()) if (b.Running) b.Call("Update");
+			foreach (MonoBehaviour b in Ordered()) b.CallStart();
+			foreach (MonoBehaviour b in Ordered()) if (b.Running) b.Call("Update");
 			foreach (MonoBehaviour b in behaviours.ToArray()) b.StepRoutines(false);
-			foreach (MonoBehaviour b in behaviours.ToArray()) if (b.Running) b.Call("LateUpdate");
+			foreach (MonoBehaviour b in Ordered()) if (b.Running) b.Call("LateUpdate");
 			foreach (KeyValuePair<float, Action> d in delayed.ToArray()) if (Time.time >= d.Key - 0.0001f) { delayed.Remove(d); d.Value(); }
 			if (Tick != null) Tick();
 			foreach (MonoBehaviour b in behaviours.ToArray()) b.StepRoutines(true);
