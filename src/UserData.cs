@@ -148,8 +148,8 @@ public class UserData
     public void Load()
     {
         string json = string.Empty;
-        json = GetSaveData();
         ResetData();
+        json = GetSaveData();
 
         if (string.IsNullOrEmpty(json))
         {

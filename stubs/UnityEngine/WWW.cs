@@ -1,5 +1,6 @@
-// Stand-in for UnityEngine.WWW: real HTTP, but only to loopback; any other host fails with an error, so no traffic
-// leaves the machine. The request completes in the constructor, so the simulated clock never races a real one.
+// Stand-in for UnityEngine.WWW: real HTTP, but only to loopback; any other host fails with an error (and a printed
+// line), so no traffic leaves the machine. The request completes in the constructor, so the simulated clock never
+// races a real one.
 using System;
 using System.Collections.Generic;
 using System.Net.Http;
@@ -31,6 +32,7 @@ namespace UnityEngine {
 			Uri uri;
 			if (!Uri.TryCreate(url, UriKind.Absolute, out uri) || !uri.IsLoopback) {
 				error = "Cannot resolve destination host (no network here): " + url;
+				Host.Print("WWW: no network for " + url);
 				return;
 			}
 			try {
