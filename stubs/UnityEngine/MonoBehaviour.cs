@@ -1,4 +1,5 @@
-// Stand-in for UnityEngine.MonoBehaviour: messages found by name (private and inherited too), coroutines, Invoke.
+// Stand-in for UnityEngine.MonoBehaviour: messages found by name (private and inherited too), coroutines (a yield
+// resumes in a later frame, WaitForEndOfFrame at this frame's end), Invoke.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -15,6 +16,7 @@ namespace UnityEngine {
 		internal Stack<IEnumerator> stack = new Stack<IEnumerator>();
 		internal float waitUntil = -1, waitUntilReal = -1;
 		internal bool endOfFrame, done;
+		internal int frame;
 		internal Coroutine inner;
 		internal WWW www;
 		internal string methodName;
@@ -97,6 +99,7 @@ namespace UnityEngine {
 			if (c.endOfFrame) return endOfFrame;
 			if (endOfFrame) return false;
 			if (c.inner != null) return c.inner.done;
+			if (c.frame == Time.frameCount) return false;
 			if (c.www != null) return c.www.isDone;
 			if (c.waitUntil >= 0) return Time.time >= c.waitUntil - 0.0001f;
 			if (c.waitUntilReal >= 0) return Time.realtimeSinceStartup >= c.waitUntilReal - 0.0001f;
@@ -111,6 +114,7 @@ namespace UnityEngine {
 
 		void Step(Coroutine c) {
 			c.endOfFrame = false; c.inner = null; c.www = null; c.waitUntil = -1; c.waitUntilReal = -1;
+			c.frame = Time.frameCount;
 			while (c.stack.Count > 0 && !c.done) {
 				IEnumerator e = c.stack.Peek();
 				bool more;
