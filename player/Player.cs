@@ -44,8 +44,10 @@ public class Player {
 
 	public void Wait(float seconds) { Host.RunFor(seconds); }
 
-	/// <summary>Taps the object at that path (as NGUI would) and runs one frame; false when it took no tap.</summary>
+	/// <summary>Taps the object at that path (as NGUI would, after the Start of new objects) and runs one frame; false
+	/// when it took no tap.</summary>
 	public bool Tap(string path) {
+		Host.StartNew();
 		bool taken = UICamera.Tap(Find(path));
 		Host.RunFrame();
 		return taken;
@@ -53,6 +55,7 @@ public class Player {
 
 	public void Hold(string path, float seconds) {
 		GameObject go = Find(path);
+		Host.StartNew();
 		UICamera.Press(go, true);
 		Host.RunFor(seconds);
 		UICamera.Press(go, false);

@@ -56,6 +56,9 @@ namespace UnityEngine {
 		/// those of lower order (0 when not listed), in creation order otherwise.</summary>
 		public static Dictionary<Type, int> ExecutionOrder = new Dictionary<Type, int>();
 
+		/// <summary>Start of the behaviours made since the last frame, as the engine runs it before it takes input.</summary>
+		public static void StartNew() { foreach (MonoBehaviour b in Ordered()) b.CallStart(); }
+
 		static MonoBehaviour[] Ordered() {
 			int order;
 			return behaviours.OrderBy(b => ExecutionOrder.TryGetValue(b.GetType(), out order) ? order : 0).ToArray();
@@ -71,7 +74,7 @@ namespace UnityEngine {
 			Time.time += Time.deltaTime;
 			Time.unscaledTime += seconds;
 			Time.realtimeSinceStartup += seconds;
-			foreach (MonoBehaviour b in Ordered()) b.CallStart();
+			StartNew();
 			foreach (MonoBehaviour b in Ordered()) if (b.Running) b.Call("Update");
 			foreach (MonoBehaviour b in behaviours.ToArray()) b.StepRoutines(false);
 			foreach (MonoBehaviour b in Ordered()) if (b.Running) b.Call("LateUpdate");

@@ -43,6 +43,7 @@ public class LifeTests {
 		Assert.False(Player.Find("GameManager/popupIntro").activeSelf);
 		Assert.True(UserData.Instance.isIntro);
 		Assert.Contains("\"isIntro\":true", p.Prefs("USER_DATA"));
+		Assert.Equal(Localization.Get("Game_Intro_Text6"), p.Text("CharController/hero/talkBox/lb_talk"));
 	}
 
 	[Fact]
