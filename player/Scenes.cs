@@ -13,6 +13,8 @@ public static class Scenes {
 	public static void Register() {
 		Host.RegisterScene(Title, BuildTitle);
 		Host.RegisterScene(Game, BuildGame);
+		// Script execution order: the notice answers the back key after GameManager has seen it open.
+		Host.ExecutionOrder[typeof(NoticePopup)] = 100;
 	}
 
 	/// <summary>A clip of that name whose events reach the AnimationEventListener beside the Animation.</summary>
@@ -237,6 +239,9 @@ public static class Scenes {
 		PopupStatistics statistics = c.Add<PopupStatistics>("popupStatistics", g, false);
 		statistics.listPrefab = c.Prefab<ListStatistics>("ListStatistics").gameObject;
 
+		// The wall (blocks the screen while a sequence runs) is down until the game raises it.
+		gm.wall = Composer.Child(g, "wall");
+		gm.wall.SetActive(false);
 		gm.touchPos = Composer.Child(g, "touchPos");
 		gm.touchPos.AddComponent<BoxCollider>();
 		c.Finish();
