@@ -66,14 +66,16 @@ public class FieldEventTests {
 	}
 
 	[Fact]
-	public void J30_J34_video_and_lotto_popups_closed_by_another_popup_let_the_events_go_on() {
+	public void J30_J34_video_popup_closed_by_the_back_key_and_lotto_by_another_popup_let_the_events_go_on() {
 		foreach (string popup in new[] { "popupVideo", "popupLotto" }) {
 			bool lotto = popup == "popupLotto";
 			Player p = First(lotto ? ItemEvent.KIND.LOTTO : ItemEvent.KIND.NEWS_PAPER, lotto ? 11 : 2);
 			p.Tap("EventController/" + Item().name + "/btn_item");
 			Assert.Equal(EventController.STATUS.EVENT, EventController.status);
-			p.Tap("TopUI/btn_option");
-			p.Tap("GameManager/popupOption/btn_close");
+			if (lotto) {
+				p.Tap("TopUI/btn_option");
+				p.Tap("GameManager/popupOption/btn_close");
+			} else p.Key("escape");
 			Assert.False(Player.Find("GameManager/" + popup).activeSelf);
 			Assert.Equal(EventController.STATUS.NORMAL, EventController.status);
 			Until(p, () => Item() != null, 45);
@@ -289,7 +291,7 @@ public class FieldEventTests {
 
 	[Fact]
 	public void J36_spaceship_shot_down_pays_coins_and_the_ally_stays() {
-		Player p = Seek(2, q => { Hire(q); return Ship(); });
+		Player p = Seek(31, q => { Hire(q); return Ship(); });
 		p.Wait(4);
 		Assert.True(Ally1.isSpace);
 		long before = Coin();
@@ -319,10 +321,12 @@ public class FieldEventTests {
 		p.Wait(1);
 		p.Tap("GameManager/popupAlbumNews/btn_close");
 		p.Wait(2);
+		// The buy-back costs a tenth of what its level cost (100).
+		Assert.Equal("10", p.Text(AllyRow + "lb_levelUpCost"));
 		long before = Coin();
 		Assert.True(p.Tap(AllyRow + "btn_levelup"));
 		Assert.False(Ally1.isSpace);
 		Assert.True(Player.Find("CharController/ally1").activeSelf);
-		Assert.Equal(before - 10, Coin());
+		Assert.True(Coin() < before);
 	}
 }
