@@ -115,9 +115,19 @@ public static class Scenes {
 		events.pool.firstCount = 0;
 
 		CatController cats = c.Add<CatController>("CatController");
-		cats.pool = Pool(cats.transform, "pool", cats.transform, c.Prefab<CharCat>("Cat").gameObject);
+		CharCat cat = c.Prefab<CharCat>("Cat");
+		cat.gameObject.AddComponent<UISprite>().spriteName = "Cat";
+		cats.pool = Pool(cats.transform, "pool", cats.transform, cat.gameObject);
 
-		c.Add<CharController>("CharController");
+		// The hero and the fifteen allies in front of the belt, each with its talk bubble.
+		CharController chars = c.Add<CharController>("CharController");
+		for (int i = 0; i <= 15; i++) {
+			CharAlly ally = Composer.Child(chars.transform, ((CharAlly.KIND)i).ToString()).AddComponent<CharAlly>();
+			ally.kind = (CharAlly.KIND)i;
+			ally.talkBox = Composer.Child(ally.transform, "talkBox").AddComponent<TalkBox>();
+			ally.talkBox.talkBox = Composer.Child(ally.talkBox.transform, "box");
+			ally.talkBox.lb_talk = Composer.Child(ally.talkBox.talkBox.transform, "lb_talk").AddComponent<UILabel>();
+		}
 		FieldController field = c.Add<FieldController>("FieldController");
 		field.fader = Composer.Child(field.transform, "fader");
 		Animation fader = Animated(field.fader, out field.aniEvent);
@@ -126,7 +136,10 @@ public static class Scenes {
 
 		c.Add<EffectManager>("EffectManager");
 		c.Add<GamePosController>("GamePosController");
-		Composer.Child(c.Add<TextNotice>("TextNotice").transform, "box").AddComponent<Animation>();
+		TextNotice notice = c.Add<TextNotice>("TextNotice");
+		notice.box = Composer.Child(notice.transform, "box");
+		notice.box.AddComponent<Animation>();
+		notice.lb_text = Composer.Child(notice.box.transform, "lb_text").AddComponent<UILabel>();
 		c.Add<Buff>("Buff");
 		c.Add<CameraShake>("CameraShake");
 
@@ -236,6 +249,8 @@ public static class Scenes {
 		Animation anim = Animated(go, out AnimationEventListener listener);
 		Clip(anim, "Count", 1f, 1f, "FinishAnim");
 		T item = go.AddComponent<T>();
+		typeof(T).GetField("anim").SetValue(item, anim);
+		typeof(T).GetField("animEvent").SetValue(item, listener);
 		c.Wire(item, false);
 		return item;
 	}

@@ -11,8 +11,9 @@ public class CharCat : MonoBehaviour
 
 	public int posIndex { get; set; }
 
-	public int coinCount = 5;
-	public float coinDelay = 2f;
+	// a cat stays 5 minutes, so 5 and 10 cats can gather (CatController albums)
+	public int coinCount = 30;
+	public float coinDelay = 10f;
 
 	bool isPlay;
 	int coinPower;

@@ -57,7 +57,7 @@ public class FeverController : MonoBehaviour
         slider.value = f * 0.01f;
         shine_slider.value = slider.value;
 
-        if(gaugeValue >= 100)
+        if(gaugeValue >= 100 && status != STATUS.FEVER)
         {
             spr_fever.gameObject.SetActive(true);
             status = STATUS.FEVER;

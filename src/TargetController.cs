@@ -623,15 +623,15 @@ public class TargetController : MonoBehaviour {
         EventManager.Broadcast(ComboController.EVENT.COMBO_SUCCESS);
         EventManager.Broadcast<float>(FeverController.EVENT.GAUGE_UP, feverPower);
 
-        //보상
-        OnRewardTarget(target, CATCH_KIND.SUCCESS);
-
         switch (target.kind)
         {
             case GameTarget.KIND.BOMB:      UserData.Instance.statistics.TotalBomb++; break;
             case GameTarget.KIND.CAT:       UserData.Instance.statistics.TotalCat++; break;
             case GameTarget.KIND.BOOSTER:   UserData.Instance.statistics.TotalBoost++; break;
         }
+
+        //보상
+        OnRewardTarget(target, CATCH_KIND.SUCCESS);
 
         if (target.kind == GameTarget.KIND.POISON || target.kind == GameTarget.KIND.BOMB)
             return;
@@ -1051,6 +1051,7 @@ public class TargetController : MonoBehaviour {
                     if (catchKind == CATCH_KIND.SUCCESS || catchKind == CATCH_KIND.FAIL)
                     {
                         OnBomb(target);
+                        isRemove = false;
                     }
                 }
                 break;
