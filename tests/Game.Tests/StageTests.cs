@@ -37,7 +37,8 @@ public class StageTests {
 
 	/// <summary>Catches every target that comes until done; album newspapers are closed.</summary>
 	static void CatchAll(Player p, Func<bool> done) {
-		while (!done()) {
+		for (float t = 0; !done(); t += 1 / 30f) {
+			Assert.True(t < 400, "timed out");
 			if (InZone().Any(t => Math.Abs(X(t) - 100) < 4)) p.Tap(Touch); else p.Wait(1 / 30f);
 		}
 	}
@@ -63,8 +64,10 @@ public class StageTests {
 	/// <summary>Hero to level 2 (the ally tab appears), then hires Johnny (100 coins) on the ally tab, and back to skills.</summary>
 	static void Hire(Player p) {
 		CatchAll(p, () => UserData.Instance.coin >= 10);
+		p.Wait(0.1f);
 		Assert.True(p.Tap("BotUI/go_Skill/grid/ListItemSkill(Clone)/btn_levelup"));
 		CatchAll(p, () => UserData.Instance.coin >= 100);
+		p.Wait(0.1f);
 		Assert.True(p.Tap("BotUI/tg_ally"));
 		Assert.True(p.Tap(Row1 + "/btn_levelup"));
 		Assert.True(p.Tap("BotUI/tg_skill"));
@@ -92,12 +95,16 @@ public class StageTests {
 		Player p = Start("1");
 		var left = new List<GameTarget.KIND> { GameTarget.KIND.RUBY, GameTarget.KIND.BOOSTER, GameTarget.KIND.CAT, GameTarget.KIND.BOMB };
 		while (left.Count > 0) {
-			GameTarget.KIND kind = Catch(p, null, t => left.Contains(t.kind)).kind;
-			left.Remove(kind);
-			switch (kind) {
+			GameTarget caught = Catch(p, null, t => left.Contains(t.kind));
+			left.Remove(caught.kind);
+			switch (caught.kind) {
 				case GameTarget.KIND.BOMB:
 					Assert.Equal(1, UserData.Instance.statistics.TotalBomb);
 					Assert.DoesNotContain(Belt(), t => Math.Abs(X(t) - 100) < 290);
+					// the bomb drops off the belt too, and only then goes back to the pool
+					Assert.True(caught.gameObject.activeSelf);
+					p.Wait(0.7f);
+					Assert.False(caught.gameObject.activeSelf);
 					break;
 				case GameTarget.KIND.BOOSTER:
 					Assert.All(Belt(), t => Assert.Equal(150, t.speed));
@@ -114,5 +121,224 @@ public class StageTests {
 					break;
 			}
 		}
+	}
+
+	static readonly Dictionary<GameTarget.KIND, int> Size = new Dictionary<GameTarget.KIND, int> {
+		{ GameTarget.KIND.COIN, 1 }, { GameTarget.KIND.COIN2, 3 }, { GameTarget.KIND.COIN3, 5 }, { GameTarget.KIND.COIN4, 10 } };
+
+	[Fact]
+	public void J12_two_at_once_pay_the_double_bonus() {
+		Player p = Start("1");
+		Catch(p, GameTarget.KIND.BOOSTER);
+		Until(p, () => InZone().Count == 2 && InZone().All(t => Size.ContainsKey(t.kind)));
+		GameTarget right = InZone().OrderBy(t => -X(t)).First();
+		p.Tap(Touch);
+		Assert.Empty(InZone());
+		Assert.Equal((2 * Size[right.kind]).ToString(), Counter("DoubleCounter", 100));
+	}
+
+	[Fact]
+	public void J12_a_tap_with_nothing_in_the_zone_misses() {
+		Player p = Start("1");
+		for (int i = 0; i < 3; i++) Catch(p);
+		Until(p, () => InZone().Count == 0 && Belt().Any(t => X(t) > 0 && X(t) < 50));
+		GameTarget next = Belt().Where(t => X(t) < 50).OrderBy(t => -X(t)).First();
+		float gauge = Player.Find("FeverController/slider").GetComponent<UISlider>().value;
+		p.Tap(Touch);
+		Assert.True(gauge - Player.Find("FeverController/slider").GetComponent<UISlider>().value > 0.19f);
+		Assert.Equal(GameTarget.KIND.COIN, next.kind);
+		p.Wait(0.1f);
+		Assert.Equal("1", Counter("CoinCounter", X(next)));
+		Catch(p);
+		Catch(p);
+		Assert.Equal(3, UserData.Instance.statistics.TopCombo);
+	}
+
+	[Fact]
+	public void J13_the_belt_runs_at_the_field_speed_and_pays_base_at_the_end() {
+		string data = Play.NewData();
+		Player p = Play.Start(data, "--seed", "1");
+		Until(p, () => Belt().Count > 0);
+		GameTarget first = Belt()[0];
+		float x = X(first);
+		p.Wait(1);
+		Assert.Equal(100, X(first) - x, 1);
+		Assert.Equal(GameTarget.KIND.COIN3, first.kind);
+		Until(p, () => !first.gameObject.activeSelf);
+		p.Wait(0.1f);
+		Assert.Equal("5", Counter("CoinCounter", 260));
+		GameTarget booster = null;
+		Until(p, () => (booster = Belt().Find(t => t.kind == GameTarget.KIND.BOOSTER && X(t) > 390)) != null);
+		p.Wait(0.2f);
+		Assert.False(booster.gameObject.activeSelf);
+
+		UserData.Instance.fieldList[0].isHere = false;
+		UserData.Instance.fieldList[1].isHere = UserData.Instance.fieldList[1].isClear = true;
+		p.Quit();
+		p = Play.Start(data, "--seed", "1");
+		Until(p, () => Belt().Count > 0);
+		Assert.Equal(120, Belt()[0].speed);
+	}
+
+	[Fact]
+	public void J14_combo_past_100_gets_the_album_and_achievement() {
+		Player p = Start("1");
+		CatchAll(p, () => Player.Find("GameManager/popupAlbumNews").activeSelf);
+		Assert.True(News("100 combo!"));
+		Assert.Equal(100, UserData.Instance.statistics.TopCombo);
+		Assert.True(UserData.Instance.achievement.Find(a => a.kind == KiwiCommon.ACHIEVEMENT_KIND.COMBO_100).isComplete);
+		CloseNews(p);
+		Catch(p);
+		Assert.Equal(101, UserData.Instance.statistics.TopCombo);
+	}
+
+	[Fact]
+	public void J15_fever_at_full_gauge_darkens_and_speeds_the_belt_then_drains() {
+		Player p = Start("1");
+		UITexture field = Player.Find("FieldController/tex_field").GetComponent<UITexture>();
+		CatchAll(p, () => FeverController.status == FeverController.STATUS.FEVER);
+		Assert.Equal(1, UserData.Instance.statistics.TotalFever);
+		Assert.NotEqual(Color.white, field.color);
+		p.Wait(0.1f);
+		Assert.All(Belt(), t => Assert.Equal(150, t.speed));
+		Until(p, () => FeverController.status == FeverController.STATUS.NORMAL, 11);
+		Assert.Equal(Color.white, field.color);
+		Assert.All(Belt(), t => Assert.Equal(100, t.speed));
+		Assert.Equal(1, UserData.Instance.statistics.TotalFever);
+	}
+
+	[Fact]
+	public void J16_cats_gather_to_ten_and_the_tenth_completes_the_achievement() {
+		Player p = Start("8");
+		Func<int> cats = () => Player.Find("CatController").GetComponentsInChildren<CharCat>(false).Length;
+		var seen = new List<string>();
+		CharCat first = null;
+		while (UserData.Instance.statistics.TotalCat < 10) {
+			Catch(p, GameTarget.KIND.CAT);
+			first = first ?? Player.Find("CatController").GetComponentsInChildren<CharCat>(false).Single();
+			if (!Player.Find("GameManager/popupAlbumNews").activeSelf) continue;
+			seen.Add(cats() + " " + Player.Find("GameManager/popupAlbumNews/lb_news_detail").GetComponent<UILabel>().text);
+			CloseNews(p);
+		}
+		Assert.Equal("5 Five cats show up!", seen[0]);
+		Assert.True(UserData.Instance.achievement.Find(a => a.kind == KiwiCommon.ACHIEVEMENT_KIND.EVENT_CAT_10).isComplete);
+		Until(p, () => !first.gameObject.activeSelf, 310);
+	}
+
+	[Fact]
+	public void J17_a_hired_ally_earns_every_cooltime_with_the_ally_tab_closed() {
+		string data = Play.NewData();
+		Player p = Play.Start(data, "--seed", "1");
+		Hire(p);
+		p.Quit();
+		// After a restart the skill tab is open and no target reaches the belt end in the first 7 s.
+		p = Play.Start(data, "--seed", "1");
+		long coin = UserData.Instance.coin;
+		p.Wait(6);
+		Assert.Equal(coin + Ally1.coinPower, (long)UserData.Instance.coin);
+		Assert.Equal(5, Ally1.coinPower);
+		Assert.Matches(@"^\d\.\ds$", p.Text(Row1 + "/lb_remainTime"));
+	}
+
+	static string Notice() { return Player.Find("SceneManager/NoticePopup").activeSelf ? p_Text("SceneManager/NoticePopup/lb_text") : ""; }
+	static string p_Text(string path) { return Player.Find(path).GetComponent<UILabel>().text; }
+
+	[Fact]
+	public void J18_poison_is_cured_with_rubies_only_when_there_are_enough() {
+		Player p = Start("1");
+		Hire(p);
+		Catch(p, GameTarget.KIND.POISON);
+		Assert.True(Ally1.isPoison);
+		Assert.Equal("I feel sick...", p_Text("CharController/ALLY1/talkBox/box/lb_talk"));
+		Assert.Equal("6", p.Text(Row1 + "/lb_levelUpCost"));
+		float left = Ally1.remainTime;
+		p.Wait(6);
+		Assert.Equal(left, Ally1.remainTime);
+
+		Assert.True(p.Tap(Row1 + "/btn_levelup"));
+		Assert.Contains("Not enough rubies.", Notice());
+		p.Tap("SceneManager/NoticePopup/buttonOk");
+		int ruby = UserData.Instance.ruby + 6;
+		EventManager.Broadcast<int>(GameRuby.EVENT.ADD, 6);
+		Assert.True(p.Tap(Row1 + "/btn_levelup"));
+		Assert.Contains("Buy a vaccine with rubies?", Notice());
+		p.Tap("SceneManager/NoticePopup/buttonYes");
+		Assert.False(Ally1.isPoison);
+		Assert.Equal(ruby - 6, (int)UserData.Instance.ruby);
+		p.Wait(6);
+		Assert.NotEqual(left, Ally1.remainTime);
+	}
+
+	[Fact]
+	public void J18_an_ally_left_alone_falls_asleep_and_wakes_on_tap() {
+		Player p = Start("1");
+		Hire(p);
+		Until(p, () => Ally1.isSleep, 310);
+		Assert.False(Ally1.GetLive());
+		Assert.True(p.Tap(Row1 + "/btn_levelup"));
+		Assert.False(Ally1.isSleep);
+		Assert.True(Ally1.GetLive());
+	}
+
+	[Fact]
+	public void J18_an_abducted_ally_is_bought_back_with_coins() {
+		Player p = Start("1");
+		Hire(p);
+		EventManager.Broadcast(ItemEvent.EVENT.MAKE, ItemEvent.KIND.SPACE_SHIP);
+		Until(p, () => Ally1.isSpace, 30);
+		Assert.False(Player.Find("CharController/ALLY1").activeSelf);
+		Until(p, () => Player.Find("GameManager/popupAlbumNews").activeSelf, 15);
+		CloseNews(p);
+		Assert.Equal("10", p.Text(Row1 + "/lb_levelUpCost"));
+		while (p.Tap("BotUI/go_Skill/grid/ListItemSkill(Clone)/btn_levelup")) { }
+		Assert.True(UserData.Instance.coin < 10);
+		Assert.True(p.Tap(Row1 + "/btn_levelup"));
+		Assert.Contains("Not enough coins.", Notice());
+		p.Tap("SceneManager/NoticePopup/buttonOk");
+		Assert.True(Ally1.isSpace);
+		Until(p, () => UserData.Instance.coin >= 10);
+		p.Wait(0.1f);
+		long coin = UserData.Instance.coin;
+		Assert.True(p.Tap(Row1 + "/btn_levelup"));
+		Assert.False(Ally1.isSpace);
+		Assert.Equal(coin - 10, (long)UserData.Instance.coin);
+		Assert.True(Player.Find("CharController/ALLY1").activeSelf);
+	}
+
+	[Fact]
+	public void J19_the_wallet_never_goes_below_zero_and_counts_gains() {
+		Player p = Start("1");
+		// A thief steals a coin every 0.2 s from the empty wallet before any target reaches the belt end.
+		EventManager.Broadcast(ItemEvent.EVENT.MAKE, ItemEvent.KIND.THIEF);
+		p.Wait(11);
+		Assert.Equal(0, (long)UserData.Instance.coin);
+		Assert.Equal("0", p.Text("CoinController/n_coin"));
+		Until(p, () => p.Text("CoinController/lb_cps") != "(0/s)");
+		Until(p, () => UserData.Instance.coin >= 10);
+		p.Wait(0.1f);
+		Assert.True(p.Tap("BotUI/go_Skill/grid/ListItemSkill(Clone)/btn_levelup"));
+		p.Wait(1);
+		Assert.Equal(UserData.Instance.TotalCoin.ToString(), ((long)UserData.Instance.coin + 10).ToString());
+		Assert.True(UserData.Instance.statistics.CoinPerSec > 0);
+	}
+
+	[Fact]
+	public void J20_talk_boxes_and_notices_show_then_hide() {
+		Player p = Start("1");
+		Until(p, () => Player.Find("CharController/HERO/talkBox/box").activeSelf, 10);
+		Assert.Equal("That is all you need to live as a beggar! Collect coins and grow!", p_Text("CharController/HERO/talkBox/box/lb_talk"));
+		p.Wait(5.1f);
+		Assert.False(Player.Find("CharController/HERO/talkBox/box").activeSelf);
+
+		EventManager.Broadcast(ItemEvent.EVENT.MAKE, ItemEvent.KIND.GIFT_BOX);
+		p.Wait(1);
+		Assert.True(p.Tap("EventController/EventGiftBox/btn_item"));
+		Assert.StartsWith("Detail_Buff", Player.Find("TextNotice/box/lb_text").GetComponent<UILocalize>().key);
+		Assert.True(Player.Find("TextNotice/box").activeSelf);
+		p.Wait(3.1f);
+		Assert.False(Player.Find("TextNotice/box").activeSelf);
+
+		Hire(p);
+		Assert.Equal("Thanks for hiring me!", p_Text("CharController/ALLY1/talkBox/box/lb_talk"));
 	}
 }
