@@ -44,8 +44,10 @@ public class Player {
 
 	public void Wait(float seconds) { Host.RunFor(seconds); }
 
-	/// <summary>Taps the object at that path (as NGUI would) and runs one frame; false when it took no tap.</summary>
+	/// <summary>Taps the object at that path (as NGUI would, after the Start of new objects) and runs one frame; false
+	/// when it took no tap.</summary>
 	public bool Tap(string path) {
+		Host.StartNew();
 		bool taken = UICamera.Tap(Find(path));
 		Host.RunFrame();
 		return taken;
@@ -53,6 +55,7 @@ public class Player {
 
 	public void Hold(string path, float seconds) {
 		GameObject go = Find(path);
+		Host.StartNew();
 		UICamera.Press(go, true);
 		Host.RunFor(seconds);
 		UICamera.Press(go, false);
@@ -117,7 +120,7 @@ public class Player {
 		UILabel label = go.GetComponent<UILabel>();
 		if (label != null) parts.Add("\"" + label.text + "\"");
 		UISprite sprite = go.GetComponent<UISprite>();
-		if (sprite != null && !string.IsNullOrEmpty(sprite.spriteName)) parts.Add("sprite=" + sprite.spriteName + (sprite.isGray ? " (gray)" : ""));
+		if (sprite != null && !string.IsNullOrEmpty(sprite.spriteName)) parts.Add("sprite=" + sprite.spriteName + (sprite.isGray ? " (gray)" : "") + " x=" + go.transform.position.x.ToString("0", CultureInfo.InvariantCulture));
 		UIToggle toggle = go.GetComponent<UIToggle>();
 		if (toggle != null) parts.Add(toggle.value ? "[on]" : "[off]");
 		UISlider slider = go.GetComponent<UISlider>();

@@ -249,7 +249,7 @@ public class StageTests {
 		Hire(p);
 		Catch(p, GameTarget.KIND.POISON);
 		Assert.True(Ally1.isPoison);
-		Assert.Equal("I feel sick...", p_Text("CharController/ALLY1/talkBox/box/lb_talk"));
+		Assert.Equal("I feel sick...", p_Text("CharController/ally1/talkBox/lb_talk"));
 		Assert.Equal("6", p.Text(Row1 + "/lb_levelUpCost"));
 		float left = Ally1.remainTime;
 		p.Wait(6);
@@ -286,7 +286,7 @@ public class StageTests {
 		Hire(p);
 		EventManager.Broadcast(ItemEvent.EVENT.MAKE, ItemEvent.KIND.SPACE_SHIP);
 		Until(p, () => Ally1.isSpace, 30);
-		Assert.False(Player.Find("CharController/ALLY1").activeSelf);
+		Assert.False(Player.Find("CharController/ally1").activeSelf);
 		Until(p, () => Player.Find("GameManager/popupAlbumNews").activeSelf, 15);
 		CloseNews(p);
 		Assert.Equal("10", p.Text(Row1 + "/lb_levelUpCost"));
@@ -302,7 +302,7 @@ public class StageTests {
 		Assert.True(p.Tap(Row1 + "/btn_levelup"));
 		Assert.False(Ally1.isSpace);
 		Assert.Equal(coin - 10, (long)UserData.Instance.coin);
-		Assert.True(Player.Find("CharController/ALLY1").activeSelf);
+		Assert.True(Player.Find("CharController/ally1").activeSelf);
 	}
 
 	[Fact]
@@ -325,10 +325,10 @@ public class StageTests {
 	[Fact]
 	public void J20_talk_boxes_and_notices_show_then_hide() {
 		Player p = Start("1");
-		Until(p, () => Player.Find("CharController/HERO/talkBox/box").activeSelf, 10);
-		Assert.Equal("That is all you need to live as a beggar! Collect coins and grow!", p_Text("CharController/HERO/talkBox/box/lb_talk"));
+		Until(p, () => Player.Find("CharController/hero/talkBox/talkBox").activeSelf, 10);
+		Assert.Equal("That is all you need to live as a beggar! Collect coins and grow!", p_Text("CharController/hero/talkBox/lb_talk"));
 		p.Wait(5.1f);
-		Assert.False(Player.Find("CharController/HERO/talkBox/box").activeSelf);
+		Assert.False(Player.Find("CharController/hero/talkBox/talkBox").activeSelf);
 
 		EventManager.Broadcast(ItemEvent.EVENT.MAKE, ItemEvent.KIND.GIFT_BOX);
 		p.Wait(1);
@@ -339,6 +339,6 @@ public class StageTests {
 		Assert.False(Player.Find("TextNotice/box").activeSelf);
 
 		Hire(p);
-		Assert.Equal("Thanks for hiring me!", p_Text("CharController/ALLY1/talkBox/box/lb_talk"));
+		Assert.Equal("Thanks for hiring me!", p_Text("CharController/ally1/talkBox/lb_talk"));
 	}
 }
