@@ -124,7 +124,7 @@ public class FieldEventTests {
 		Skill buff = Assert.Single(UserData.Instance.buffList);
 		Assert.InRange(buff.ID, 2, 5);
 		Assert.Equal(1, (int)Stats.TotalGiftBox);
-		Assert.NotEqual("", p.Text("TextNotice/lb_text"));
+		Assert.True(Player.Find("TextNotice/box").activeSelf);
 		p.Wait(9.5f);
 		Assert.Single(UserData.Instance.buffList);
 		p.Wait(1);
