@@ -13,6 +13,8 @@ public static class Scenes {
 	public static void Register() {
 		Host.RegisterScene(Title, BuildTitle);
 		Host.RegisterScene(Game, BuildGame);
+		// Script execution order: the notice answers the back key after GameManager has seen it open.
+		Host.ExecutionOrder[typeof(NoticePopup)] = 100;
 	}
 
 	/// <summary>A clip of that name whose events reach the AnimationEventListener beside the Animation.</summary>
@@ -54,7 +56,7 @@ public static class Scenes {
 		c.Add<GlobalOption>("GlobalOption", keep);
 		Kiwi kiwi = c.Add<Kiwi>("Kiwi", keep);
 		kiwi.server = Kiwi.SERVER.REAL;
-		kiwi.serverList.Add(new ServerInfo { server = Kiwi.SERVER.REAL, osType = Kiwi.OSType.Android, serverURL = Host.Setting("server", "http://127.0.0.1:8080/"), webURL = Host.Setting("server", "http://127.0.0.1:8080/") });
+		kiwi.serverList.Add(new ServerInfo { server = Kiwi.SERVER.REAL, osType = Kiwi.OSType.Android, version = 1f, serverURL = Host.Setting("server", "http://127.0.0.1:8080/"), webURL = Host.Setting("server", "http://127.0.0.1:8080/") });
 		c.Add<KiwiCommon>("KiwiCommon", keep);
 		c.Add<KiwiAOS_GooglePlay>("KiwiAOS_GooglePlay", keep);
 		c.Add<KiwiAOS_Purchase>("KiwiAOS_Purchase", keep);
@@ -107,6 +109,11 @@ public static class Scenes {
 		top.poolRuby = Pool(top.transform, "poolRuby", null, ruby);
 		top.n_ruby = Composer.Child(top.transform, "n_ruby").AddComponent<NumberUI>();
 		top.n_contract = Composer.Child(top.transform, "n_contract").AddComponent<NumberUI>();
+		top.icon_achievementNotice = Composer.Child(top.transform, "icon_achievementNotice");
+		top.icon_achievementNotice.AddComponent<UISprite>().spriteName = "icon_notice";
+		top.icon_albumtNotice = Composer.Child(top.transform, "icon_albumtNotice");
+		top.icon_albumtNotice.AddComponent<UISprite>().spriteName = "icon_notice";
+		top.icon_albumtNotice.SetActive(false);
 
 		c.Add<FeverController>("FeverController");
 		c.Add<ComboController>("ComboController");
@@ -115,9 +122,15 @@ public static class Scenes {
 		events.pool.firstCount = 0;
 
 		CatController cats = c.Add<CatController>("CatController");
-		cats.pool = Pool(cats.transform, "pool", cats.transform, c.Prefab<CharCat>("Cat").gameObject);
+		CharCat cat = c.Prefab<CharCat>("Cat");
+		cat.gameObject.AddComponent<UISprite>().spriteName = "Cat";
+		cats.pool = Pool(cats.transform, "pool", cats.transform, cat.gameObject);
 
-		c.Add<CharController>("CharController");
+		CharController chars = c.Add<CharController>("CharController");
+		for (int i = 0; i <= 15; i++) {
+			CharAlly ally = Composer.Child(chars.transform, i == 0 ? "hero" : "ally" + i).AddComponent<CharAlly>();
+			ally.kind = (CharAlly.KIND)i;
+		}
 		FieldController field = c.Add<FieldController>("FieldController");
 		field.fader = Composer.Child(field.transform, "fader");
 		Animation fader = Animated(field.fader, out field.aniEvent);
@@ -127,7 +140,10 @@ public static class Scenes {
 
 		c.Add<EffectManager>("EffectManager");
 		c.Add<GamePosController>("GamePosController");
-		Composer.Child(c.Add<TextNotice>("TextNotice").transform, "box").AddComponent<Animation>();
+		TextNotice notice = c.Add<TextNotice>("TextNotice");
+		notice.box = Composer.Child(notice.transform, "box");
+		notice.box.AddComponent<Animation>();
+		notice.lb_text = Composer.Child(notice.box.transform, "lb_text").AddComponent<UILabel>();
 		c.Add<Buff>("Buff");
 		c.Add<CameraShake>("CameraShake");
 
@@ -206,6 +222,11 @@ public static class Scenes {
 		}
 		lotto.lb_luckyNum = Composer.Child(lotto.transform, "lb_luckyNum").AddComponent<UILabel>();
 		lotto.lb_luckyNum.gameObject.AddComponent<Animation>();
+		// Each state root holds its own button, so only the buttons of the current state show.
+		lotto.btn_try = Composer.Child((lotto.goTry = Composer.Child(lotto.transform, "goTry")).transform, "btn_try");
+		lotto.btn_retry = Composer.Child((lotto.goReTry = Composer.Child(lotto.transform, "goReTry")).transform, "btn_retry");
+		lotto.btn_closeSuccess = Composer.Child((lotto.goSuccess = Composer.Child(lotto.transform, "goSuccess")).transform, "btn_closeSuccess");
+		lotto.btn_closeFail = Composer.Child((lotto.goFail = Composer.Child(lotto.transform, "goFail")).transform, "btn_closeFail");
 		c.Add<PopupBuildGet>("popupBuildGet", g, false);
 		c.Add<PopupCloudSave>("popupCloudSave", g, false);
 		c.Add<PopupLanguage>("popupLanguage", g, false);
@@ -223,12 +244,16 @@ public static class Scenes {
 		PopupAchievement achievements = c.Add<PopupAchievement>("popupAchievement", g, false);
 		achievements.listPrefab = c.Prefab<ListAchievement>("ListAchievement").gameObject;
 		PopupAlbumNews news = c.Add<PopupAlbumNews>("popupAlbumNews", g, false);
+		KindGroups(news.transform, out news.combo, out news.comboValue, out news.space, out news.spr_ally);
 		news.anim = Animated(Composer.Child(news.transform, "anim"), out news.animEvent);
 		Clip(news.anim, "AlbumNews", 1f, 1f, "OpenNews");
 		Clip(news.anim, "PopupOpenType1", 0.5f);
 		Clip(news.anim, "NewsInAlbum", 1f, 1f, "FinishAnim");
 		PopupAlbum album = c.Add<PopupAlbum>("popupAlbum", g, false);
-		album.listPrefab = c.Prefab<ListAlbum>("ListAlbum").gameObject;
+		ListAlbum row = Host.NewPrefab("ListAlbum").AddComponent<ListAlbum>();
+		KindGroups(row.transform, out row.combo, out row.comboValue, out row.space, out row.spr_ally);
+		c.Wire(row, false);
+		album.listPrefab = row.gameObject;
 		PopupIntro intro = c.Add<PopupIntro>("popupIntro", g, false);
 		intro.anim = Animated(Composer.Child(intro.transform, "anim"), out intro.animEvent);
 		Clip(intro.anim, "Intro", 6f, 3f, "Move", 6f, "FinishIntro");
@@ -236,6 +261,9 @@ public static class Scenes {
 		PopupStatistics statistics = c.Add<PopupStatistics>("popupStatistics", g, false);
 		statistics.listPrefab = c.Prefab<ListStatistics>("ListStatistics").gameObject;
 
+		// The wall (blocks the screen while a sequence runs) is down until the game raises it.
+		gm.wall = Composer.Child(g, "wall");
+		gm.wall.SetActive(false);
 		gm.touchPos = Composer.Child(g, "touchPos");
 		gm.touchPos.AddComponent<BoxCollider>();
 		c.Finish();
@@ -243,6 +271,15 @@ public static class Scenes {
 
 	/// <summary>A badge or mark that only shows a sprite, so that the screen lists it while it is on.</summary>
 	static void Marker(GameObject go, string sprite) { go.AddComponent<UISprite>().spriteName = sprite; }
+
+	/// <summary>An album's combo group holds its label and its space group (hidden until a kind shows it) its sprite.</summary>
+	static void KindGroups(Transform t, out GameObject combo, out UILabel comboValue, out GameObject space, out UISprite spr_ally) {
+		combo = Composer.Child(t, "combo");
+		comboValue = Composer.Child(combo.transform, "comboValue").AddComponent<UILabel>();
+		space = Composer.Child(t, "space");
+		spr_ally = Composer.Child(space.transform, "spr_ally").AddComponent<UISprite>();
+		space.SetActive(false);
+	}
 
 	/// <summary>The rows go under the grid.</summary>
 	static void ListRows(Transform panel, out GameObject parent, out UIGrid grid) {
@@ -256,6 +293,8 @@ public static class Scenes {
 		Animation anim = Animated(go, out AnimationEventListener listener);
 		Clip(anim, "Count", 1f, 1f, "FinishAnim");
 		T item = go.AddComponent<T>();
+		typeof(T).GetField("anim").SetValue(item, anim);
+		typeof(T).GetField("animEvent").SetValue(item, listener);
 		c.Wire(item, false);
 		return item;
 	}

@@ -134,7 +134,7 @@ public class ProgressTests {
 		p.Tap(Costume + "[3]/btn_action");
 		Assert.Equal(4, U.equipCostumeID);
 		Assert.Equal("X3", p.Text("TargetController/lb_bonus"));
-		Assert.Equal("Coin bonus x3.", p.Text("TextNotice/lb_text"));
+		Assert.Equal("Coin bonus x3.", p.Text("TextNotice/box/lb_text"));
 		Assert.Contains(Costume + "[3]/icon_select", p.Screen(Costume + "[3]"));
 		p.Tap(Costume + "[4]/btn_action");
 		Assert.Equal(5, U.equipCostumeID);
@@ -184,7 +184,7 @@ public class ProgressTests {
 			if (Shown(Notice + "buttonNo")) p.Tap(Notice + "buttonNo"); // the review request (J43)
 		}
 		b = U.buildList.Find(x => x.level == 2);
-		Assert.Contains("Lv.2", p.Text("TextNotice/lb_text"));
+		Assert.Contains("Lv.2", p.Text("TextNotice/box/lb_text"));
 		int contract = (int)U.contract;
 		string row = string.Format("{0}{1:D2}_build", Build, b.ID);
 		Assert.True(p.Tap(row + "/btnSell"));
