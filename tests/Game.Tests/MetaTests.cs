@@ -142,7 +142,7 @@ public class MetaTests {
 		string data = Play.NewData();
 		Player p = Play.Start(data);
 		p.Wait(6);
-		const string Need = "BotUI/go_Skill/grid/ListItemSkill(Clone)/lb_levelNeedText";
+		const string Need = "BotUI/go_Skill/grid/ListItemSkill(Clone)/goLevelNeed/lb_levelNeedText";
 		Assert.Equal("[362200]Needs Lv.[ADFF2F]0[-][-]", p.Text(Need));
 		p.Tap("TopUI/btn_option");
 		p.Tap(Option + "/btn_language");
