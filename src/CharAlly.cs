@@ -36,6 +36,8 @@ public class CharAlly : MonoBehaviour
 	{
 		this.data = data;
 		talkBox.SetID((int)kind);
+		NGUITools.AddMissingComponent<BoxCollider2D>(gameObject);
+		UIEventListener.Get(gameObject).onClick = go => talkBox.PlayRandom();
 
 		Refresh();
 	}

@@ -152,6 +152,8 @@ public class CharController : MonoBehaviour
 		charAlly.data.isSleep = isSleep;
 		charAlly.data.isLive = !isSleep && charAlly.data.level > 0;
 		charAlly.Refresh();
+
+		EventManager.Broadcast<int, bool>(AllyListController.EVENT.SLEEP, ID, isSleep);
 	}
 
 	void OnPoison(int ID, bool isPoison)

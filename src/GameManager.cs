@@ -630,6 +630,8 @@ public class GameManager : MonoBehaviour {
     }
     void GoBattle(int mapID)
     {
+        status = STATUS.BATTLE;
+        EventManager.Broadcast(TargetController.EVENT.BELT_MOVE, false);
         OpenPopup(POPUP_LIST.BOSS);
         popupBoss.OnBattlePopup(mapID);
     }

@@ -266,10 +266,16 @@ public class ProgressTests {
 		long coin = (long)U.coin;
 		p.Tap(Boss + "btn_start");
 		Assert.InRange((long)U.coin, coin - 5000, coin - 4900);
-		p.Wait(31);
+		string belt = p.Screen("TargetController");
+		p.Wait(20);
+		Assert.Equal(belt, p.Screen("TargetController")); // the belt and the field events hold off
+		Assert.False(GameManager.CheckReady());
+		p.Wait(11);
 		Assert.True(Shown(Boss + "goFail"));
 		p.Wait(3);
 		Assert.False(Shown("GameManager/popupBoss"));
+		p.Wait(0.5f);
+		Assert.NotEqual(belt, p.Screen("TargetController"));
 		Assert.False(U.fieldList[1].isClear);
 		Assert.Equal(1, U.mapNo);
 		Assert.Equal("stage1_sudden01", SoundManager.Music.name);

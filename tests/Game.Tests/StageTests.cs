@@ -278,6 +278,7 @@ public class StageTests {
 		Assert.True(p.Tap(Row1 + "/btn_levelup"));
 		Assert.False(Ally1.isSleep);
 		Assert.True(Ally1.GetLive());
+		Assert.True(Player.Find(Row1 + "/slider").activeSelf);
 	}
 
 	[Fact]
@@ -340,5 +341,9 @@ public class StageTests {
 
 		Hire(p);
 		Assert.Equal("Thanks for hiring me!", p_Text("CharController/ally1/talkBox/lb_talk"));
+		Assert.True(p.Tap("CharController/ally1")); // a tapped ally says its own lines in turn
+		string first = p_Text("CharController/ally1/talkBox/lb_talk");
+		Assert.True(p.Tap("CharController/ally1"));
+		Assert.Equal(new[] { "Another coin for the boss!", "I am Johnny. Nice to meet you!" }, new[] { first, p_Text("CharController/ally1/talkBox/lb_talk") }.OrderBy(l => l));
 	}
 }
