@@ -8,14 +8,11 @@ public class KiwiIOS_GameCenter : MonoBehaviour
 {
 	public enum EVENT
 	{
-		Login,							// 로그인
 		ShowAchievementsUI,				// 업적 리스트 보여줌.
-		LoadAchievements,				// 업적 로드함.
 		LoadAchievementsComplete,
 		ResetAchievements,
 		UpdateAchievements,				// 업적 갱신.
 		ShowLeaderBoardsUI,				// 리더보드 UI 보여줌.
-		UpdateScore,					// 점수 갱신.
 		ShowSavedGamesUI,				// 세이브 관련 UI 보여줌.
 		SaveGame,						// 게임 저장.
 		LoadGame,						// 게임 로드.

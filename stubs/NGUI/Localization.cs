@@ -27,11 +27,6 @@ public static class Localization
 		return asset != null && LoadCSV(asset.text, merge);
 	}
 
-	public static bool LoadCSV(byte[] bytes, bool merge = false)
-	{
-		return bytes != null && LoadCSV(Encoding.UTF8.GetString(bytes), merge);
-	}
-
 	// "KEY,<Language>,..." then one key per line; fields may be quoted ("" inside, commas and newlines allowed).
 	static bool LoadCSV(string text, bool merge)
 	{

@@ -1,5 +1,5 @@
-// Stand-in for SoundManagerPro's static SoundManager: nothing is heard; it keeps what would play (music clip,
-// volumes, last sound effect) so the state can be looked at. Clips come from Resources (blank placeholders).
+// Stand-in for SoundManagerPro's static SoundManager: nothing is heard; it keeps the music clip that would play
+// so the state can be looked at. Clips come from Resources (blank placeholders).
 using UnityEngine;
 
 public static class SoundManager
@@ -7,10 +7,6 @@ public static class SoundManager
 	public delegate void SongCallBack();
 
 	public static AudioClip Music { get; private set; }
-	public static bool MusicLoop { get; private set; }
-	public static float MusicVolume { get; private set; } = 1;
-	public static float SFXVolume { get; private set; } = 1;
-	public static string LastSFX { get; private set; }
 
 	static bool hooked;
 
@@ -26,9 +22,6 @@ public static class SoundManager
 	static void Reset()
 	{
 		Music = null;
-		MusicLoop = false;
-		MusicVolume = SFXVolume = 1;
-		LastSFX = null;
 		hooked = false;
 		Host.OnReset -= Reset;
 	}
@@ -43,29 +36,15 @@ public static class SoundManager
 	{
 		Hook();
 		Music = clip;
-		MusicLoop = loop;
 	}
 
 	public static void StopMusic() { Music = null; }
 
-	public static void PlaySFX(string clipName)
-	{
-		Hook();
-		LastSFX = clipName;
-	}
+	public static void PlaySFX(string clipName) { }
 
-	// The cap only limits how many copies sound at once; here every request is kept as the last one.
-	public static void PlayCappedSFX(string clipName, string cappedID) { PlaySFX(clipName); }
+	public static void PlayCappedSFX(string clipName, string cappedID) { }
 
-	public static void SetVolumeMusic(float volume)
-	{
-		Hook();
-		MusicVolume = volume;
-	}
+	public static void SetVolumeMusic(float volume) { }
 
-	public static void SetVolumeSFX(float volume)
-	{
-		Hook();
-		SFXVolume = volume;
-	}
+	public static void SetVolumeSFX(float volume) { }
 }

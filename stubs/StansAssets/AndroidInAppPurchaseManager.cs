@@ -1,7 +1,6 @@
 // Stand-in for Stan's Assets' Google Play billing (AndroidInAppPurchaseManager, BillingResult,
 // GooglePurchaseTemplate, AndroidNativeSettings.base64EncodedPublicKey). Billing always answers unpaid: a purchase
-// comes back failed (cancelled) and nothing is owned. Only test code may set TestOnlyPaid; then a purchase
-// comes back paid but unsigned: the store listing's key is not here, so the game's receipt check stays in force.
+// comes back failed (cancelled) and nothing is owned.
 // Results come on the next frame; each purchase, consume and restore prints a line.
 using System;
 using System.Collections.Generic;
@@ -56,9 +55,6 @@ public class AndroidNativeSettings
 
 public class AndroidInAppPurchaseManager : SA_Singleton<AndroidInAppPurchaseManager>
 {
-	/// <summary>Set only by test code: purchases then succeed. The game never sets it; billing answers unpaid.</summary>
-	public static bool TestOnlyPaid;
-
 	public static event Action<BillingResult> ActionBillingSetupFinished;
 	public static event Action<BillingResult> ActionRetrieveProducsFinished;
 	public static event Action<BillingResult> ActionProductPurchased;
@@ -68,7 +64,6 @@ public class AndroidInAppPurchaseManager : SA_Singleton<AndroidInAppPurchaseMana
 	static AndroidInAppPurchaseManager()
 	{
 		StubLater.OnReset(() => {
-			TestOnlyPaid = false;
 			ActionBillingSetupFinished = null;
 			ActionRetrieveProducsFinished = null;
 			ActionProductPurchased = null;
@@ -94,25 +89,10 @@ public class AndroidInAppPurchaseManager : SA_Singleton<AndroidInAppPurchaseMana
 
 	public void Purchase(string SKU, string DeveloperPayload)
 	{
-		BillingResult result;
-		if (TestOnlyPaid)
-		{
-			GooglePurchaseTemplate purchase = new GooglePurchaseTemplate();
-			purchase.SKU = SKU;
-			purchase.originalJson = "{\"orderId\":\"" + Guid.NewGuid() + "\",\"productId\":\"" + SKU + "\",\"developerPayload\":\"" + DeveloperPayload + "\"}";
-			purchase.signature = "";
-			Inventory.Purchases.Add(purchase);
-			result = new BillingResult(true, purchase);
-			Host.Print("Billing: purchase " + SKU + " paid (test)");
-		}
-		else
-		{
-			result = new BillingResult(false);
-			Host.Print("Billing: purchase " + SKU + " not paid");
-		}
+		Host.Print("Billing: purchase " + SKU + " not paid");
 		StubLater.Run(0f, () => {
 			if (ActionProductPurchased != null)
-				ActionProductPurchased(result);
+				ActionProductPurchased(new BillingResult(false));
 		});
 	}
 

@@ -38,7 +38,6 @@ namespace UnityEngine {
 
 		public AnimationState this[string name] { get { AnimationClip c = GetClip(name); return c == null ? null : new AnimationState { owner = this, clip = c }; } }
 
-		public bool isPlaying { get { return current != null; } }
 		public bool IsPlaying(string name) { return current != null && current.name == name; }
 		public AnimationClip GetClip(string name) { return clips.Find(c => c.name == name); }
 		public void AddClip(AnimationClip c, string name) { c.name = name; clips.Add(c); if (clip == null) clip = c; }

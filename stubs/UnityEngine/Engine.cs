@@ -11,7 +11,6 @@ namespace UnityEngine {
 		public static float time, deltaTime, unscaledTime, unscaledDeltaTime, realtimeSinceStartup;
 		public static float timeScale = 1;
 		public static int frameCount;
-		public static float fixedDeltaTime = 0.02f;
 		internal static void Reset() { time = deltaTime = unscaledTime = unscaledDeltaTime = realtimeSinceStartup = 0; timeScale = 1; frameCount = 0; }
 	}
 
@@ -24,9 +23,7 @@ namespace UnityEngine {
 			return min < max ? Rng.Next(min, max) : Rng.Next(max + 1, min + 1);
 		}
 		public static float Range(float min, float max) { return min + (float)Rng.NextDouble() * (max - min); }
-		public static float value { get { return (float)Rng.NextDouble(); } }
 		public static Vector3 insideUnitSphere { get { Vector3 v; do { v = new Vector3(Range(-1f, 1f), Range(-1f, 1f), Range(-1f, 1f)); } while (v.sqrMagnitude > 1); return v; } }
-		public static Vector2 insideUnitCircle { get { Vector2 v; do { v = new Vector2(Range(-1f, 1f), Range(-1f, 1f)); } while (v.magnitude > 1); return v; } }
 	}
 
 	public enum RuntimePlatform { OSXEditor, OSXPlayer, WindowsPlayer, WindowsEditor, IPhonePlayer, Android, LinuxPlayer, WebGLPlayer }
@@ -42,13 +39,10 @@ namespace UnityEngine {
 		public static RuntimePlatform platform { get { return (RuntimePlatform)Enum.Parse(typeof(RuntimePlatform), Host.Setting("platform", "Android"), true); } }
 		public static SystemLanguage systemLanguage { get { return (SystemLanguage)Enum.Parse(typeof(SystemLanguage), Host.Setting("language", "English"), true); } }
 		public static bool isEditor { get { return platform == RuntimePlatform.WindowsEditor || platform == RuntimePlatform.OSXEditor; } }
-		public static bool isMobilePlatform { get { return platform == RuntimePlatform.Android || platform == RuntimePlatform.IPhonePlayer; } }
 		public static string loadedLevelName { get; internal set; }
 		public static string temporaryCachePath { get { return Path.Combine(Host.DataPath, "cache"); } }
-		public static string persistentDataPath { get { return Host.DataPath; } }
 		public static void OpenURL(string url) { Host.Print("OpenURL " + url); }
 		public static void LoadLevel(string name) { Host.pendingScene = name; }
-		public static void Quit() { Host.Print("Quit"); }
 	}
 
 	/// <summary>Kept in a file (prefs.json) in the data folder, one "key": "value" line each, editable by hand.</summary>
@@ -66,9 +60,7 @@ namespace UnityEngine {
 		public static void Save() { System.IO.File.WriteAllText(File, JsonConvert.SerializeObject(Prefs, Formatting.Indented)); }
 		public static bool HasKey(string key) { return Prefs.ContainsKey(key); }
 		public static void DeleteKey(string key) { Prefs.Remove(key); Save(); }
-		public static void DeleteAll() { Prefs.Clear(); Save(); }
 		public static void SetInt(string key, int value) { Set(key, value.ToString(CultureInfo.InvariantCulture)); }
-		public static void SetFloat(string key, float value) { Set(key, value.ToString("R", CultureInfo.InvariantCulture)); }
 		public static void SetString(string key, string value) { Set(key, value); }
 		public static int GetInt(string key) { return GetInt(key, 0); }
 		public static int GetInt(string key, int fallback) { string v; int i; return Prefs.TryGetValue(key, out v) && int.TryParse(v, NumberStyles.Integer, CultureInfo.InvariantCulture, out i) ? i : fallback; }
@@ -80,7 +72,6 @@ namespace UnityEngine {
 
 	public class TextAsset : Object {
 		public string text { get; internal set; }
-		public byte[] bytes { get { return System.Text.Encoding.UTF8.GetBytes(text); } }
 	}
 	public class Texture : Object { public int width = 1, height = 1; }
 	/// <summary>Art is missing here: every texture is a blank 1x1 placeholder.</summary>
@@ -104,9 +95,8 @@ namespace UnityEngine {
 	}
 	public class Renderer : Component {
 		public Material material, sharedMaterial;
-		public Material[] materials, sharedMaterials;
+		public Material[] sharedMaterials;
 		public bool enabled = true;
-		public int sortingOrder;
 	}
 	public class ParticleSystemRenderer : Renderer { }
 	/// <summary>Blank effect: its particles live about a second after emission starts.</summary>
@@ -164,14 +154,10 @@ namespace UnityEngine {
 
 	public static class Input {
 		public static bool GetKeyDown(KeyCode key) { return Host.keysDown.Contains(key); }
-		public static bool GetKey(KeyCode key) { return Host.keysDown.Contains(key); }
-		public static Vector3 mousePosition;
-		public static int touchCount { get { return 0; } }
 	}
 
 	public class Camera : Behaviour {
 		internal static Camera mainCamera;
-		public float orthographicSize = 1;
 		public static Camera main { get { if (!mainCamera) mainCamera = new GameObject("Main Camera").AddComponent<Camera>(); return mainCamera; } }
 		public Vector3 WorldToScreenPoint(Vector3 p) { return p; }
 		public Vector3 ScreenToWorldPoint(Vector3 p) { return p; }
@@ -179,30 +165,11 @@ namespace UnityEngine {
 
 	public static class Screen {
 		public static int width = 720, height = 1280;
-		public static float dpi = 320;
-		public static int sleepTimeout;
 	}
-
-	public static class SleepTimeout { public const int NeverSleep = -1; public const int SystemSetting = -2; }
 
 	public static class Debug {
 		public static bool developerConsoleVisible;
 		public static bool isDebugBuild { get { return false; } }
-		public static void Log(object message) { Console.Error.WriteLine(message); }
-		public static void Log(object message, Object context) { Log(message); }
-		public static void LogWarning(object message) { Console.Error.WriteLine(message); }
-		public static void LogWarning(object message, Object context) { LogWarning(message); }
-		public static void LogError(object message) { Console.Error.WriteLine(message); }
-		public static void LogError(object message, Object context) { LogError(message); }
-		public static void LogException(Exception e) { Console.Error.WriteLine(e); }
-		public static void Break() { }
-		public static void DrawLine(Vector3 a, Vector3 b) { }
-		public static void DrawLine(Vector3 a, Vector3 b, Color c) { }
-		public static void DrawLine(Vector3 a, Vector3 b, Color c, float d) { }
-		public static void DrawRay(Vector3 a, Vector3 b) { }
-		public static void DrawRay(Vector3 a, Vector3 b, Color c) { }
-		public static void DrawRay(Vector3 a, Vector3 b, Color c, float d) { }
-		public static void ClearDeveloperConsole() { }
 	}
 }
 

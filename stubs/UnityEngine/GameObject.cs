@@ -251,7 +251,6 @@ namespace UnityEngine {
 				if (value) { b.CallAwake(); b.Call("OnEnable"); } else if (b.awoken) b.Call("OnDisable");
 			}
 		}
-		public bool isActiveAndEnabled { get { return enabled_ && go != null && go.activeInHierarchy; } }
 	}
 
 	public class Collider : Component {

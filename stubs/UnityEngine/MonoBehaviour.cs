@@ -26,7 +26,7 @@ namespace UnityEngine {
 		static Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
 		internal bool awoken, started;
 		List<Coroutine> routines = new List<Coroutine>();
-		List<KeyValuePair<string, float[]>> invokes = new List<KeyValuePair<string, float[]>>();
+		List<KeyValuePair<string, float>> invokes = new List<KeyValuePair<string, float>>();
 
 		internal bool Running { get { return !destroyed && enabled_ && started && go.activeInHierarchy; } }
 
@@ -134,21 +134,14 @@ namespace UnityEngine {
 			routines.Remove(c);
 		}
 
-		public void Invoke(string method, float time) { invokes.Add(new KeyValuePair<string, float[]>(method, new float[] { Time.time + time, -1 })); }
-		public void InvokeRepeating(string method, float time, float rate) { invokes.Add(new KeyValuePair<string, float[]>(method, new float[] { Time.time + time, rate })); }
-		public void CancelInvoke() { invokes.Clear(); }
-		public void CancelInvoke(string method) { invokes.RemoveAll(i => i.Key == method); }
-		public bool IsInvoking(string method) { return invokes.Exists(i => i.Key == method); }
-		public bool IsInvoking() { return invokes.Count > 0; }
+		public void Invoke(string method, float time) { invokes.Add(new KeyValuePair<string, float>(method, Time.time + time)); }
 
 		void RunInvokes() {
-			foreach (KeyValuePair<string, float[]> i in invokes.ToArray()) {
-				if (Time.time < i.Value[0] - 0.0001f || !invokes.Contains(i)) continue;
-				if (i.Value[1] > 0) i.Value[0] += i.Value[1]; else invokes.Remove(i);
+			foreach (KeyValuePair<string, float> i in invokes.ToArray()) {
+				if (Time.time < i.Value - 0.0001f) continue;
+				invokes.Remove(i);
 				Call(i.Key);
 			}
 		}
-
-		public static void print(object message) { Debug.Log(message); }
 	}
 }

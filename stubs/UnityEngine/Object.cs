@@ -25,7 +25,6 @@ namespace UnityEngine {
 		public override bool Equals(object o) { return o is Object ? this == (Object)o : (o == null && destroyed); }
 		public override int GetHashCode() { return base.GetHashCode(); }
 		public override string ToString() { return destroyed ? "null" : name + " (" + GetType().FullName + ")"; }
-		public int GetInstanceID() { return base.GetHashCode(); }
 
 		public static void Destroy(Object o) { if (o) Host.toDestroy.Add(o); }
 		public static void Destroy(Object o, float t) { if (t <= 0) { Destroy(o); return; } Host.Delay(t, () => Destroy(o)); }

@@ -1,5 +1,4 @@
 // Stand-in for UnityEngine.Transform: the hierarchy; world position = parent's position + localPosition.
-using System;
 using System.Collections;
 using System.Collections.Generic;
 
@@ -44,18 +43,6 @@ namespace UnityEngine {
 		public int childCount { get { return children.Count; } }
 		public Transform GetChild(int i) { return children[i]; }
 		public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
-		public int GetSiblingIndex() { return m_parent == null ? 0 : m_parent.children.IndexOf(this); }
-		public void SetSiblingIndex(int i) { if (m_parent == null) return; m_parent.children.Remove(this); m_parent.children.Insert(Math.Min(i, m_parent.children.Count), this); }
-		public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
-		public void SetAsFirstSibling() { SetSiblingIndex(0); }
-		public bool IsChildOf(Transform p) { for (Transform t = this; t != null; t = t.m_parent) if (t == p) return true; return false; }
-		public void DetachChildren() { foreach (Transform c in children.ToArray()) c.SetParent(null); }
-		public void Translate(Vector3 v) { localPosition += v; }
-		public void Translate(float x, float y, float z) { localPosition += new Vector3(x, y, z); }
-		public void Rotate(Vector3 e) { localEulerAngles += e; }
-		public void Rotate(float x, float y, float z) { localEulerAngles += new Vector3(x, y, z); }
-		public Vector3 TransformPoint(Vector3 p) { return position + p; }
-		public Vector3 InverseTransformPoint(Vector3 p) { return p - position; }
 
 		/// <summary>Finds a child by name, or by path "a/b".</summary>
 		public Transform Find(string path) {
@@ -68,6 +55,5 @@ namespace UnityEngine {
 			}
 			return t;
 		}
-		public Transform FindChild(string path) { return Find(path); }
 	}
 }
