@@ -150,11 +150,26 @@ public class MetaTests {
 		p.Wait(0.1f);
 		Assert.False(Active("GameManager/popupLanguage"));
 		Assert.Equal("[362200][ADFF2F]0[-] 달성 필요[-]", p.Text(Need));
+		SkillRowReads(p, "거지", "[b5762b]캐치당 코인 [00FFFF]1[-] [-]", "레벨 업!");
 		p.Quit();
 
 		p = Play.Start(data);
 		Assert.Equal("[362200][ADFF2F]0[-] 달성 필요[-]", p.Text(Need));
 		Assert.Equal("2", p.Prefs("Localization"));
+		p.Tap("TopUI/btn_option");
+		p.Tap(Option + "/btn_language");
+		p.Tap("GameManager/popupLanguage/btn_French");
+		SkillRowReads(p, "Mendiant", "[b5762b]Pièces par capture [00FFFF]1[-] [-]", "NIVEAU SUPÉRIEUR\u00a0!");
+		p.Quit();
+
+		p = Play.Start(data);
+		SkillRowReads(p, "Mendiant", "[b5762b]Pièces par capture [00FFFF]1[-] [-]", "NIVEAU SUPÉRIEUR\u00a0!");
+	}
+
+	static void SkillRowReads(Player p, string name, string detail, string button) {
+		const string Row = "BotUI/go_Skill/grid/ListItemSkill(Clone)/";
+		Assert.Equal(new[] { name, detail, button },
+			new[] { p.Text(Row + "lb_name"), p.Text(Row + "lb_detail"), p.Text(Row + "lb_levelUpText") });
 	}
 
 	[Fact]
