@@ -17,7 +17,6 @@ public class Player {
 		Host.Settings.Clear();
 		for (int i = 0; i + 1 < args.Length; i += 2) Host.Settings[args[i].TrimStart('-')] = args[i + 1];
 		Scenes.Register();
-		UICamera.touchAllowed = () => SceneManager.Instance == null || SceneManager.Instance.isTouch;
 	}
 
 	/// <summary>
@@ -146,7 +145,11 @@ public class Player {
 		string arg = w.Length > 1 ? w[1].Trim() : null;
 		switch (w[0]) {
 			case "wait": Wait(Seconds(arg)); return "";
-			case "tap": return Tap(arg) ? "" : "(no tap: " + arg + " is hidden, disabled or touch is off)";
+			case "tap": {
+				if (Tap(arg)) return "";
+				GameObject top = UICamera.hoveredObject;
+				return "(no tap: " + arg + (top != null && top != Find(arg) ? " is under " + PathOf(top.transform) : " is hidden, disabled or touch is off") + ")";
+			}
 			case "hold": {
 				int sp = arg.LastIndexOf(' ');
 				string tooltip = Hold(arg.Substring(0, sp), Seconds(arg.Substring(sp + 1)));
@@ -162,6 +165,8 @@ public class Player {
 		}
 		return "unknown command: " + w[0];
 	}
+
+	static string PathOf(Transform t) { return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name; }
 
 	static float Seconds(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
 }

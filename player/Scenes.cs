@@ -45,13 +45,14 @@ public static class Scenes {
 
 	static void BuildTitle() {
 		Composer c = new Composer();
+		c.Add<UICamera>("Camera");
 		SceneTitle title = c.Add<SceneTitle>("SceneTitle");
 		Composer.Child(title.transform, "btn_go").AddComponent<BoxCollider>();
 
 		// Kept across scenes by SceneManager, with the services both scenes use.
 		SceneManager manager = c.Add<SceneManager>("SceneManager");
 		Transform keep = manager.transform;
-		c.Add<NoticePopup>("NoticePopup", keep, false);
+		c.Add<NoticePopup>("NoticePopup", keep, false).gameObject.AddComponent<UIPanel>().depth = 2;
 		c.Add<LoadingUI>("LoadingUI", keep);
 		c.Add<GlobalOption>("GlobalOption", keep);
 		Kiwi kiwi = c.Add<Kiwi>("Kiwi", keep);
@@ -70,6 +71,7 @@ public static class Scenes {
 
 	static void BuildGame() {
 		Composer c = new Composer();
+		c.Add<UICamera>("Camera");
 
 		GameManager gm = c.Add<GameManager>("GameManager");
 		Transform g = gm.transform;
@@ -130,6 +132,9 @@ public static class Scenes {
 		for (int i = 0; i <= 15; i++) {
 			CharAlly ally = Composer.Child(chars.transform, i == 0 ? "hero" : "ally" + i).AddComponent<CharAlly>();
 			ally.kind = (CharAlly.KIND)i;
+			// The talk line sits in the bubble that TalkBox shows and hides.
+			TalkBox talk = ally.talkBox = Composer.Child(ally.transform, "talkBox").AddComponent<TalkBox>();
+			talk.lb_talk = Composer.Child((talk.talkBox = Composer.Child(talk.transform, "talkBox")).transform, "lb_talk").AddComponent<UILabel>();
 		}
 		FieldController field = c.Add<FieldController>("FieldController");
 		field.fader = Composer.Child(field.transform, "fader");
@@ -175,6 +180,7 @@ public static class Scenes {
 		skillRow.lb_levelNeedText.transform.SetParent(skillRow.goLevelNeed.transform, false);
 		skillRow.lb_learn.transform.SetParent(skillRow.goLearn.transform, false);
 		skillRow.lb_levelUpCost.transform.SetParent(skillRow.goCost.transform, false);
+		skillRow.lb_cooltime.transform.SetParent(skillRow.btn_skill_block.transform, false);
 		AllyListController allies = c.Add<AllyListController>("go_Ally", bt);
 		ListItemAlly allyRow = c.Prefab<ListItemAlly>("ListItemAlly");
 		allies.listPrefab = allyRow.gameObject;
@@ -228,11 +234,14 @@ public static class Scenes {
 		lotto.btn_closeSuccess = Composer.Child((lotto.goSuccess = Composer.Child(lotto.transform, "goSuccess")).transform, "btn_closeSuccess");
 		lotto.btn_closeFail = Composer.Child((lotto.goFail = Composer.Child(lotto.transform, "goFail")).transform, "btn_closeFail");
 		c.Add<PopupBuildGet>("popupBuildGet", g, false);
-		c.Add<PopupCloudSave>("popupCloudSave", g, false);
-		c.Add<PopupLanguage>("popupLanguage", g, false);
+		PopupCloudSave cloud = c.Add<PopupCloudSave>("popupCloudSave", g, false);
+		cloud.btn_wall = Wall(cloud, cloud.transform, "btn_wall");
+		PopupLanguage language = c.Add<PopupLanguage>("popupLanguage", g, false);
+		language.btn_wall = Wall(language, language.transform, "btn_wall");
 		PopupBoss boss = c.Add<PopupBoss>("popupBoss", g, false);
 		boss.bossManager = Composer.Child(boss.transform, "bossManager").AddComponent<BossManager>();
 		BossManager bm = boss.bossManager;
+		bm.bg = Wall(boss, bm.transform, "bg").AddComponent<UITexture>();
 		bm.goSuccess = Composer.Child(bm.transform, "goSuccess");
 		Animation success = Animated(bm.goSuccess, out bm.successEvent);
 		success.playAutomatically = true;
@@ -244,6 +253,7 @@ public static class Scenes {
 		PopupAchievement achievements = c.Add<PopupAchievement>("popupAchievement", g, false);
 		achievements.listPrefab = c.Prefab<ListAchievement>("ListAchievement").gameObject;
 		PopupAlbumNews news = c.Add<PopupAlbumNews>("popupAlbumNews", g, false);
+		news.wall = Wall(news, news.transform, "wall");
 		KindGroups(news.transform, out news.combo, out news.comboValue, out news.space, out news.spr_ally);
 		news.anim = Animated(Composer.Child(news.transform, "anim"), out news.animEvent);
 		Clip(news.anim, "AlbumNews", 1f, 1f, "OpenNews");
@@ -267,6 +277,14 @@ public static class Scenes {
 		gm.touchPos = Composer.Child(g, "touchPos");
 		gm.touchPos.AddComponent<BoxCollider>();
 		c.Finish();
+	}
+
+	/// <summary>A popup's panel is drawn above the game's, and the full-screen wall in it takes every tap beneath.</summary>
+	static GameObject Wall(Component popup, Transform parent, string name) {
+		popup.gameObject.AddComponent<UIPanel>().depth = 1;
+		GameObject wall = Composer.Child(parent, name);
+		wall.AddComponent<BoxCollider>().size = new Vector3(Screen.width, Screen.height, 0);
+		return wall;
 	}
 
 	/// <summary>A badge or mark that only shows a sprite, so that the screen lists it while it is on.</summary>

@@ -5,7 +5,7 @@ using System.Collections;
 /// The game's own scene manager (not UnityEngine's). The first one to wake up stays for the whole run, with the
 /// NoticePopup and LoadingUI that both scenes use; a copy met in a later scene removes itself with its own pair.
 /// Go changes the scene through Application.LoadLevel; isLoaded is false until the new scene has run a frame.
-/// isTouch false drops every tap.
+/// isTouch false drops every tap: it turns the scene's NGUI event cameras off, and a disabled UICamera takes no events.
 /// </summary>
 public class SceneManager : MonoBehaviour
 {
@@ -27,7 +27,14 @@ public class SceneManager : MonoBehaviour
 	public NoticePopup noticePopup;
 	public LoadingUI loadingUI;
 
-	public bool isTouch { get; set; }
+	public bool isTouch
+	{
+		set
+		{
+			foreach (UICamera cam in FindObjectsOfType<UICamera>())
+				cam.enabled = value;
+		}
+	}
 	public bool isLoaded { get; private set; }
 
 	void Awake()

@@ -12,9 +12,9 @@ public class UICamera : MonoBehaviour
 		public GameObject current;
 	}
 
-	// Set by the player: whether the game takes touches now (null = always).
-	public static Func<bool> touchAllowed;
 	public static MouseOrTouch currentTouch;
+	// The top-most collider under the last touch (the touched object when nothing covers it).
+	public static GameObject hoveredObject;
 	public static float tooltipDelay = 1f;
 
 	static Camera mCamera;
@@ -22,17 +22,38 @@ public class UICamera : MonoBehaviour
 	static float mHeld;
 	static bool mTooltip;
 
-	static UICamera() { Host.OnReset += () => { currentTouch = null; mCamera = null; mPressed = null; UITooltip.current = null; }; }
+	static UICamera() { Host.OnReset += () => { currentTouch = null; hoveredObject = null; mCamera = null; mPressed = null; UITooltip.current = null; }; }
 
 	public static Camera currentCamera { get { return mCamera != null ? mCamera : Camera.main; } set { mCamera = value; } }
 
-	// Only an object active in the hierarchy with its collider (if any) enabled, and only while touch is allowed.
+	// Only an object active in the hierarchy with its collider (if any) enabled, on top where it sits, and only while
+	// an enabled UICamera takes events.
 	public static bool CanTouch(GameObject go)
 	{
+		hoveredObject = null;
 		if (go == null || !go.activeInHierarchy) return false;
 		Collider c = go.GetComponent<Collider>();
 		if (c != null && !c.enabled) return false;
-		return touchAllowed == null || touchAllowed();
+		hoveredObject = TopAt(go);
+		return hoveredObject == go && Array.Exists(FindObjectsOfType<UICamera>(), cam => cam.enabled);
+	}
+
+	// NGUI's raycast: the touch lands on the top-most collider there, so an enabled box of a higher panel over the
+	// object (an open popup's full-screen wall) takes it.
+	static GameObject TopAt(GameObject go)
+	{
+		GameObject top = go;
+		foreach (BoxCollider box in FindObjectsOfType<BoxCollider>()) {
+			Vector3 d = go.transform.position - box.transform.position - box.center;
+			if (box.enabled && Depth(box.gameObject) > Depth(top) && Mathf.Abs(d.x) <= box.size.x / 2 && Mathf.Abs(d.y) <= box.size.y / 2) top = box.gameObject;
+		}
+		return top;
+	}
+
+	static int Depth(GameObject go)
+	{
+		UIPanel panel = go.GetComponentInParent<UIPanel>();
+		return panel == null ? 0 : panel.depth;
 	}
 
 	// A tap: press, release, then OnClick to every component of the object.

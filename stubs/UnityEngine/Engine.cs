@@ -10,6 +10,8 @@ namespace UnityEngine {
 	public static class Time {
 		public static float time, deltaTime, unscaledTime, unscaledDeltaTime, realtimeSinceStartup;
 		public static float timeScale = 1;
+		// The longest frame the game sees: deltaTime is capped at it, the unscaled times carry the whole gap.
+		public static float maximumDeltaTime = 1f / 3f;
 		public static int frameCount;
 		public static float fixedDeltaTime = 0.02f;
 		internal static void Reset() { time = deltaTime = unscaledTime = unscaledDeltaTime = realtimeSinceStartup = 0; timeScale = 1; frameCount = 0; }

@@ -70,7 +70,7 @@ namespace UnityEngine {
 		public static void RunFrame(float seconds) {
 			Time.frameCount++;
 			Time.unscaledDeltaTime = seconds;
-			Time.deltaTime = seconds * Time.timeScale;
+			Time.deltaTime = Mathf.Min(seconds, Time.maximumDeltaTime) * Time.timeScale;
 			Time.time += Time.deltaTime;
 			Time.unscaledTime += seconds;
 			Time.realtimeSinceStartup += seconds;

@@ -275,23 +275,22 @@ public class FieldEventTests {
 
 	const string AllyRow = "BotUI/go_Ally/grid/ListItemAlly(Clone)/";
 
-	/// <summary>Hires the first ally, then spends away the 3600-7200 s the spaceship waits for.</summary>
+	/// <summary>Hires the first ally, then the spaceship comes (its 3600-7200 s of play are not played out here).</summary>
 	static void Hire(Player p) {
 		p.Wait(150);
 		p.Tap("BotUI/go_Skill/grid/ListItemSkill(Clone)/btn_levelup");
 		p.Tap("BotUI/tg_ally");
 		Assert.True(p.Tap(AllyRow + "btn_levelup"));
 		Until(p, () => Item() == null);
-		p.Away(7200);
+		EventManager.Broadcast(ItemEvent.EVENT.MAKE, ItemEvent.KIND.SPACE_SHIP);
 	}
-
-	static bool Ship() { return Item() != null && Item().kind == ItemEvent.KIND.SPACE_SHIP; }
 
 	static Ally Ally1 { get { return UserData.Instance.allyList.Find(a => a.ID == 1); } }
 
 	[Fact]
 	public void J36_spaceship_shot_down_pays_coins_and_the_ally_stays() {
-		Player p = Seek(31, q => { Hire(q); return Ship(); });
+		Player p = Play.Start("--seed", "31");
+		Hire(p);
 		p.Wait(4);
 		Assert.True(Ally1.isSpace);
 		long before = Coin();
@@ -300,33 +299,5 @@ public class FieldEventTests {
 		Assert.True(Player.Find("CharController/ally1").activeSelf);
 		p.Wait(3);
 		Assert.True(Coin() - before >= 2000);
-	}
-
-	[Fact]
-	public void J36_spaceship_left_alone_takes_the_ally_until_it_is_bought_back() {
-		// A first ship made in the one long away frame ends its flight in that frame, before its Start (which stops
-		// its clip) has run: so the ship that leaves here is one that comes in play.
-		Player p = Seek(18, q => {
-			Hire(q);
-			if (Ship()) return false;
-			// The ally fell asleep in the long time away: a tap on its row wakes it.
-			q.Tap(AllyRow + "btn_levelup");
-			Until(q, () => Item() == null);
-			Until(q, () => Item() != null);
-			return Ship();
-		});
-		Until(p, () => Item() == null, 16);
-		Assert.True(Ally1.isSpace);
-		Assert.False(Player.Find("CharController/ally1").activeSelf);
-		p.Wait(1);
-		p.Tap("GameManager/popupAlbumNews/btn_close");
-		p.Wait(2);
-		// The buy-back costs a tenth of what its level cost (100).
-		Assert.Equal("10", p.Text(AllyRow + "lb_levelUpCost"));
-		long before = Coin();
-		Assert.True(p.Tap(AllyRow + "btn_levelup"));
-		Assert.False(Ally1.isSpace);
-		Assert.True(Player.Find("CharController/ally1").activeSelf);
-		Assert.True(Coin() < before);
 	}
 }

@@ -43,7 +43,7 @@ public class LifeTests {
 		Assert.False(Player.Find("GameManager/popupIntro").activeSelf);
 		Assert.True(UserData.Instance.isIntro);
 		Assert.Contains("\"isIntro\":true", p.Prefs("USER_DATA"));
-		Assert.Equal(Localization.Get("Game_Intro_Text6"), p.Text("CharController/hero/talkBox/lb_talk"));
+		Assert.Equal(Localization.Get("Game_Intro_Text6"), p.Text("CharController/hero/talkBox/talkBox/lb_talk"));
 	}
 
 	[Fact]
@@ -124,8 +124,12 @@ public class LifeTests {
 	[Fact]
 	public void J06_time_away_pays_the_return_reward() {
 		Player p = Play.Start();
-		p.Wait(6);
+		p.Wait(10);
+		Transform target = Player.Find("TargetController").GetComponentInChildren<GameTarget>().transform;
+		float x = target.localPosition.x;
 		p.Away(120);
+		// The long frame's deltaTime is capped at 1/3 s: the belt moves 100 px/s for it and one frame more.
+		Assert.Equal(100 / 3f + 100 / 30f, target.localPosition.x - x, 1);
 		Assert.True(Player.Find("CoinReward/button").activeSelf);
 		long before = UserData.Instance.coin;
 		p.Tap("CoinReward/button");

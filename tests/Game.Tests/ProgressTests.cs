@@ -68,7 +68,7 @@ public class ProgressTests {
 		for (int i = 1; i <= 4; i++) Assert.True(p.Tap(Skill + "[" + i + "]/btn_skill"));
 		Assert.Equal(4, U.buffList.Count);
 		Assert.Equal("X4", p.Text("TargetController/lb_bonus"));
-		Assert.StartsWith("04:5", p.Text(Skill + "[1]/lb_cooltime"));
+		Assert.StartsWith("04:5", p.Text(Skill + "[1]/btn_skill_block/lb_cooltime"));
 		Assert.False(p.Tap(Skill + "[1]/btn_skill"));
 		p.Wait(12);
 		Assert.True(U.statistics.TopCombo > 0); // AUTO caught without a tap
@@ -211,11 +211,13 @@ public class ProgressTests {
 		Assert.Equal("$10000", p.Text(Boss + "lb_hp"));
 		Assert.Equal("5,000", p.Text(Boss + "lb_price"));
 		Assert.True(p.Tap(Boss + "btn_start"));
+		Assert.False(p.Tap("GameManager/touchPos")); // the boss popup's wall takes it
 		Assert.InRange((long)U.coin, 10000000 - 5000, 10000000 - 4900);
 		Assert.Equal("Clockwork LOOP", SoundManager.Music.name);
 		for (int i = 0; i < 25; i++) p.Tap(Boss + "btn_attack");
 		Assert.Equal("$0", p.Text(Boss + "lb_hp"));
 		Assert.True(Shown(Boss + "goSuccess"));
+		Assert.False(p.Tap(Boss + "btn_attack")); // touch is off while the victory plays
 		p.Wait(4);
 		Assert.False(Shown("GameManager/popupBoss"));
 		Assert.True(U.fieldList[1].isClear && U.fieldList[1].isHere);
@@ -300,6 +302,9 @@ public class ProgressTests {
 		Assert.Equal(0f, U.skillList[1].remainTime);
 		Assert.Contains(U.buffList, s => s.ID == 2 && s.skilltime > 290);
 		Assert.Contains(U.buffList, s => s.ID == 100 && s.skilltime > 10700);
+		p.Tap("BotUI/tg_skill");
+		Assert.DoesNotContain("lb_cooltime", p.Screen(Skill + "[1]"));
+		p.Tap("BotUI/tg_store");
 
 		p.Tap(Store + "[4]/btn_buy");
 		p.Wait(1);

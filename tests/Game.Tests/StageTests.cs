@@ -185,6 +185,7 @@ public class StageTests {
 		Player p = Start("1");
 		CatchAll(p, () => Player.Find("GameManager/popupAlbumNews").activeSelf);
 		Assert.True(News("100 combo!"));
+		Assert.False(p.Tap(Touch)); // the newspaper's wall takes it
 		Assert.Equal(100, UserData.Instance.statistics.TopCombo);
 		Assert.True(UserData.Instance.achievement.Find(a => a.kind == KiwiCommon.ACHIEVEMENT_KIND.COMBO_100).isComplete);
 		CloseNews(p);
@@ -249,7 +250,7 @@ public class StageTests {
 		Hire(p);
 		Catch(p, GameTarget.KIND.POISON);
 		Assert.True(Ally1.isPoison);
-		Assert.Equal("I feel sick...", p_Text("CharController/ally1/talkBox/lb_talk"));
+		Assert.Equal("I feel sick...", p_Text("CharController/ally1/talkBox/talkBox/lb_talk"));
 		Assert.Equal("6", p.Text(Row1 + "/lb_levelUpCost"));
 		float left = Ally1.remainTime;
 		p.Wait(6);
@@ -326,9 +327,9 @@ public class StageTests {
 	public void J20_talk_boxes_and_notices_show_then_hide() {
 		Player p = Start("1");
 		Until(p, () => Player.Find("CharController/hero/talkBox/talkBox").activeSelf, 10);
-		Assert.Equal("That is all you need to live as a beggar! Collect coins and grow!", p_Text("CharController/hero/talkBox/lb_talk"));
+		Assert.Equal("That is all you need to live as a beggar! Collect coins and grow!", p_Text("CharController/hero/talkBox/talkBox/lb_talk"));
 		p.Wait(5.1f);
-		Assert.False(Player.Find("CharController/hero/talkBox/talkBox").activeSelf);
+		Assert.DoesNotContain("lb_talk", p.Screen("CharController/hero"));
 
 		EventManager.Broadcast(ItemEvent.EVENT.MAKE, ItemEvent.KIND.GIFT_BOX);
 		p.Wait(1);
@@ -339,6 +340,6 @@ public class StageTests {
 		Assert.False(Player.Find("TextNotice/box").activeSelf);
 
 		Hire(p);
-		Assert.Equal("Thanks for hiring me!", p_Text("CharController/ally1/talkBox/lb_talk"));
+		Assert.Equal("Thanks for hiring me!", p_Text("CharController/ally1/talkBox/talkBox/lb_talk"));
 	}
 }
