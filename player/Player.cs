@@ -120,9 +120,9 @@ public class Player {
 		if (!go.activeInHierarchy) return;
 		List<string> parts = new List<string>();
 		UILabel label = go.GetComponent<UILabel>();
-		if (label != null) parts.Add("\"" + label.text + "\"");
+		if (label != null && !Covered(label)) parts.Add("\"" + label.text + "\"");
 		UISprite sprite = go.GetComponent<UISprite>();
-		if (sprite != null && !string.IsNullOrEmpty(sprite.spriteName)) parts.Add("sprite=" + sprite.spriteName + (sprite.isGray ? " (gray)" : "") + " x=" + go.transform.position.x.ToString("0", CultureInfo.InvariantCulture));
+		if (sprite != null && !string.IsNullOrEmpty(sprite.spriteName) && !Covered(sprite)) parts.Add("sprite=" + sprite.spriteName + (sprite.isGray ? " (gray)" : "") + " x=" + go.transform.position.x.ToString("0", CultureInfo.InvariantCulture));
 		UIToggle toggle = go.GetComponent<UIToggle>();
 		if (toggle != null) parts.Add(toggle.value ? "[on]" : "[off]");
 		UISlider slider = go.GetComponent<UISlider>();
@@ -136,6 +136,17 @@ public class Player {
 			seen[t.name] = n + 1;
 			Show(t.gameObject, path + "/" + t.name + (n > 0 ? "[" + n + "]" : ""), sb);
 		}
+	}
+
+	/// <summary>A widget under an opaque sprite of a higher depth on its panel (a card face down on its number) is not
+	/// seen.</summary>
+	static bool Covered(UIWidget w) {
+		foreach (UISprite s in UnityEngine.Object.FindObjectsOfType<UISprite>()) {
+			Vector3 d = w.transform.position - s.transform.position;
+			if (s.depth > w.depth && !string.IsNullOrEmpty(s.spriteName) && Mathf.Abs(d.x) < s.width / 2f && Mathf.Abs(d.y) < s.height / 2f
+				&& s.GetComponentInParent<UIPanel>() == w.GetComponentInParent<UIPanel>()) return true;
+		}
+		return false;
 	}
 
 	/// <summary>Runs one typed command; returns what it prints (null for quit).</summary>

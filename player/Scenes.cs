@@ -218,10 +218,16 @@ public static class Scenes {
 		lotto.numberList = new List<UILabel>();
 		lotto.buttonList = new List<GameObject>();
 		for (int i = 0; i < 5; i++) {
+			// Each card lies face down on its number (drawn above it), so the number shows once the card is turned.
 			UILabel number = Composer.Child(lotto.transform, "number" + i).AddComponent<UILabel>();
+			number.transform.localPosition = new Vector3(120 * i - 240, -200, 0);
 			number.gameObject.AddComponent<Animation>();
 			lotto.numberList.Add(number);
 			GameObject card = Composer.Child(lotto.transform, "card" + i);
+			card.transform.localPosition = number.transform.localPosition;
+			UISprite back = card.AddComponent<UISprite>();
+			back.spriteName = "lotto_card";
+			back.depth = 1;
 			card.AddComponent<BoxCollider2D>();
 			card.AddComponent<Animation>();
 			lotto.buttonList.Add(card);
@@ -322,7 +328,7 @@ public static class Scenes {
 		List<GameObject> items = new List<GameObject>();
 		items.Add(Item<ItemEventNewPaper>(c, "EventNewspaper", a => Clip(a, "NewsPaper", 2f, 2f, "FinishAnim")));
 		items.Add(Item<ItemEventBus>(c, "EventBus", a => {
-			Clip(a, "EventItemBusIn", 2f, 2f, "BusIn");
+			Clip(a, "EventItemBusIn", 0.5f, 0.5f, "BusIn");
 			Clip(a, "EventItemBusOut", 2f, 2f, "FinishAnim");
 		}));
 		items.Add(Item<ItemEventGiftBox>(c, "EventGiftBox", a => Clip(a, "GiftBox", 2f, 2f, "FinishAnim")));
@@ -345,7 +351,10 @@ public static class Scenes {
 		item.btn_item.AddComponent<BoxCollider2D>();
 		c.Wire(item, false);
 		ItemEventBus bus = item as ItemEventBus;
-		if (bus != null) Clip(bus.go_text.AddComponent<Animation>(), "Text", 1f);
+		if (bus != null) {
+			Clip(bus.go_text.AddComponent<Animation>(), "Text", 1f);
+			bus.btn_item.GetComponent<BoxCollider2D>().enabled = false; // until "BusIn"
+		}
 		ItemEventRich rich = item as ItemEventRich;
 		if (rich != null) Clip(rich.go_text.AddComponent<Animation>(), "Text", 1f);
 		return go;

@@ -88,7 +88,9 @@ public class FieldEventTests {
 	public void J31_lucky_bus_tapped_makes_every_target_a_gold_coin_on_a_faster_belt_while_it_stays() {
 		Player p = First(ItemEvent.KIND.BUS, 18);
 		ItemEvent bus = Item();
+		Assert.False(p.Tap("EventController/EventBus/btn_item")); // not before it has arrived
 		Until(p, () => ButtonOn(bus), 5);
+		p.Wait(2); // most of its 3 s stay is left for the tap
 		Assert.True(p.Tap("EventController/EventBus/btn_item"));
 		p.Wait(1);
 		GameTarget[] targets = UnityEngine.Object.FindObjectsOfType<GameTarget>();
@@ -192,7 +194,9 @@ public class FieldEventTests {
 		long before = Coin();
 		Assert.True(p.Tap(Lotto + "goTry/btn_try"));
 		Assert.Equal(before - price, Coin());
+		Assert.DoesNotContain("/number", p.Screen(Lotto)); // face down
 		TapCards(p, false, 1);
+		Assert.Contains("/number", p.Screen(Lotto));
 		Assert.Equal("Tries left: 2", p.Text(Lotto + "lb_remainCount"));
 		TapCards(p, true, 1);
 		Assert.True(Player.Find(Lotto + "goSuccess").activeSelf);
