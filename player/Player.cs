@@ -17,7 +17,6 @@ public class Player {
 		Host.Settings.Clear();
 		for (int i = 0; i + 1 < args.Length; i += 2) Host.Settings[args[i].TrimStart('-')] = args[i + 1];
 		Scenes.Register();
-		UICamera.touchAllowed = () => SceneManager.Instance == null || SceneManager.Instance.isTouch;
 	}
 
 	/// <summary>
@@ -121,9 +120,9 @@ public class Player {
 		if (!go.activeInHierarchy) return;
 		List<string> parts = new List<string>();
 		UILabel label = go.GetComponent<UILabel>();
-		if (label != null) parts.Add("\"" + label.text + "\"");
+		if (label != null && !Covered(label)) parts.Add("\"" + label.text + "\"");
 		UISprite sprite = go.GetComponent<UISprite>();
-		if (sprite != null && !string.IsNullOrEmpty(sprite.spriteName)) parts.Add("sprite=" + sprite.spriteName + (sprite.isGray ? " (gray)" : "") + " x=" + go.transform.position.x.ToString("0", CultureInfo.InvariantCulture));
+		if (sprite != null && !string.IsNullOrEmpty(sprite.spriteName) && !Covered(sprite)) parts.Add("sprite=" + sprite.spriteName + (sprite.isGray ? " (gray)" : "") + " x=" + go.transform.position.x.ToString("0", CultureInfo.InvariantCulture));
 		UIToggle toggle = go.GetComponent<UIToggle>();
 		if (toggle != null) parts.Add(toggle.value ? "[on]" : "[off]");
 		UISlider slider = go.GetComponent<UISlider>();
@@ -139,6 +138,17 @@ public class Player {
 		}
 	}
 
+	/// <summary>A widget under an opaque sprite of a higher depth on its panel (a card face down on its number) is not
+	/// seen.</summary>
+	static bool Covered(UIWidget w) {
+		foreach (UISprite s in UnityEngine.Object.FindObjectsOfType<UISprite>()) {
+			Vector3 d = w.transform.position - s.transform.position;
+			if (s.depth > w.depth && !string.IsNullOrEmpty(s.spriteName) && Mathf.Abs(d.x) < s.width / 2f && Mathf.Abs(d.y) < s.height / 2f
+				&& s.GetComponentInParent<UIPanel>() == w.GetComponentInParent<UIPanel>()) return true;
+		}
+		return false;
+	}
+
 	/// <summary>Runs one typed command; returns what it prints (null for quit).</summary>
 	public string Run(string line) {
 		string[] w = line.Trim().Split(new[] { ' ' }, 2, StringSplitOptions.RemoveEmptyEntries);
@@ -146,7 +156,11 @@ public class Player {
 		string arg = w.Length > 1 ? w[1].Trim() : null;
 		switch (w[0]) {
 			case "wait": Wait(Seconds(arg)); return "";
-			case "tap": return Tap(arg) ? "" : "(no tap: " + arg + " is hidden, disabled or touch is off)";
+			case "tap": {
+				if (Tap(arg)) return "";
+				GameObject top = UICamera.hoveredObject;
+				return "(no tap: " + arg + (top != null && top != Find(arg) ? " is under " + PathOf(top.transform) : " is hidden, disabled or touch is off") + ")";
+			}
 			case "hold": {
 				int sp = arg.LastIndexOf(' ');
 				string tooltip = Hold(arg.Substring(0, sp), Seconds(arg.Substring(sp + 1)));
@@ -162,6 +176,8 @@ public class Player {
 		}
 		return "unknown command: " + w[0];
 	}
+
+	static string PathOf(Transform t) { return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name; }
 
 	static float Seconds(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
 }
