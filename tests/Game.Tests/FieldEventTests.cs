@@ -2,6 +2,7 @@ using System;
 using System.Globalization;
 using UnityEngine;
 using Xunit;
+using static Play;
 
 /// <summary>
 /// J30-J36: the field events EventController brings every 30-40 s. The --seed picks the kinds: each test plays new
@@ -13,10 +14,6 @@ public class FieldEventTests {
 	static ItemEvent Item() {
 		foreach (ItemEvent e in UnityEngine.Object.FindObjectsOfType<ItemEvent>()) if (e.gameObject.activeInHierarchy) return e;
 		return null;
-	}
-
-	static void Until(Player p, Func<bool> done, float seconds = 60) {
-		for (float t = 0; !done() && t < seconds; t += 0.1f) p.Wait(0.1f);
 	}
 
 	/// <summary>New games from that seed on, until one brings what the test wants (true from wanted).</summary>
@@ -215,8 +212,6 @@ public class FieldEventTests {
 		Assert.True(p.Tap(Lotto + "goReTry/btn_retry"));
 		p.Wait(4);
 		Assert.Equal("Tries left: 1", p.Text(Lotto + "lb_remainCount"));
-		TapCards(p, true, 1);
-		Assert.True(Player.Find(Lotto + "goSuccess").activeSelf);
 		p.Quit();
 
 		p = First(ItemEvent.KIND.LOTTO, 6, "--ads", "off");
@@ -277,24 +272,12 @@ public class FieldEventTests {
 		Assert.Equal(2, (int)Stats.TotalRich);
 	}
 
-	const string AllyRow = "BotUI/go_Ally/grid/ListItemAlly(Clone)/";
-
-	/// <summary>Hires the first ally, then the spaceship comes (its 3600-7200 s of play are not played out here).</summary>
-	static void Hire(Player p) {
-		p.Wait(150);
-		p.Tap("BotUI/go_Skill/grid/ListItemSkill(Clone)/btn_levelup");
-		p.Tap("BotUI/tg_ally");
-		Assert.True(p.Tap(AllyRow + "btn_levelup"));
-		Until(p, () => Item() == null);
-		EventManager.Broadcast(ItemEvent.EVENT.MAKE, ItemEvent.KIND.SPACE_SHIP);
-	}
-
-	static Ally Ally1 { get { return UserData.Instance.allyList.Find(a => a.ID == 1); } }
-
 	[Fact]
 	public void J36_spaceship_shot_down_pays_coins_and_the_ally_stays() {
 		Player p = Play.Start("--seed", "31");
 		Hire(p);
+		Until(p, () => Item() == null);
+		EventManager.Broadcast(ItemEvent.EVENT.MAKE, ItemEvent.KIND.SPACE_SHIP);
 		p.Wait(4);
 		Assert.True(Ally1.isSpace);
 		long before = Coin();

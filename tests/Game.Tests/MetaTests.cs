@@ -81,7 +81,7 @@ public class MetaTests {
 		Assert.False(Active("GameManager/popupAchievement/grid/mission_0_010/goReward"));
 		p.Tap("GameManager/popupAchievement/btn_close");
 		p.Tap("TopUI/btn_mission");
-		Assert.NotNull(Player.Find("GameManager/popupAchievement/grid/mission_1_010"));
+		Assert.Equal("Catch a thief.", p.Text("GameManager/popupAchievement/grid/mission_1_010/lb_description")); // a claimed row is named mission_1_...
 		p.Tap("TopUI/btn_achievement");
 		p.Tap("TopUI/btn_ranking");
 		Assert.Contains("GooglePlay: achievements UI (1 unlocked)", Host.Printed);

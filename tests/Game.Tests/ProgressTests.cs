@@ -156,7 +156,7 @@ public class ProgressTests {
 		Assert.Equal(0, (int)U.contract);
 		Build b = U.buildList.Find(x => x.ID != 0);
 		Assert.Equal(1, b.level);
-		Assert.Contains("lb_news_detail", p.Screen("GameManager/popupAlbumNews"));
+		Assert.Equal("New building: " + Localization.Get("Name_Build" + b.ID) + "!", p.Text("GameManager/popupAlbumNews/lb_news_detail"));
 		p.Tap("GameManager/popupAlbumNews/btn_close");
 		p.Wait(2);
 		Assert.Equal("4", p.Text(Build + "00_build/lb_buy_cost"));

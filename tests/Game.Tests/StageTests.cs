@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static Play;
 
 /// <summary>J12-J20: the stage. Targets are caught by tapping touchPos when they sit in the zone (x 100).</summary>
 public class StageTests {
@@ -16,21 +17,14 @@ public class StageTests {
 	static List<GameTarget> InZone() { return Belt().FindAll(t => Math.Abs(X(t) - 100) <= Width / 2); }
 	static float X(Component c) { return c.transform.localPosition.x; }
 
-	static void Until(Player p, Func<bool> done, float max = 400) {
-		for (float t = 0; !done(); t += 1 / 30f) {
-			Assert.True(t < max, "timed out");
-			p.Wait(1 / 30f);
-		}
-	}
-
 	/// <summary>Waits until a lone target of that kind is mid-zone (any kind when null) and taps.</summary>
 	static GameTarget Catch(Player p, GameTarget.KIND? kind = null, Func<GameTarget, bool> want = null) {
 		GameTarget got = null;
-		Until(p, () => {
+		Assert.True(Until(p, () => {
 			List<GameTarget> z = InZone();
 			got = z.Count == 1 && (kind == null || z[0].kind == kind) && (want == null || want(z[0])) && Math.Abs(X(z[0]) - 100) < 4 ? z[0] : null;
 			return got != null;
-		});
+		}));
 		p.Tap(Touch);
 		return got;
 	}
@@ -57,21 +51,6 @@ public class StageTests {
 		p.Wait(1.5f);
 		p.Tap("GameManager/popupAlbumNews/btn_close");
 		p.Wait(1.5f);
-	}
-
-	static Ally Ally1 { get { return UserData.Instance.allyList[0]; } }
-
-	/// <summary>Hero to level 2 (the ally tab appears), then hires Johnny (100 coins) on the ally tab, and back to skills.</summary>
-	static void Hire(Player p) {
-		CatchAll(p, () => UserData.Instance.coin >= 10);
-		p.Wait(0.1f);
-		Assert.True(p.Tap("BotUI/go_Skill/grid/ListItemSkill(Clone)/btn_levelup"));
-		CatchAll(p, () => UserData.Instance.coin >= 100);
-		p.Wait(0.1f);
-		Assert.True(p.Tap("BotUI/tg_ally"));
-		Assert.True(p.Tap(Row1 + "/btn_levelup"));
-		Assert.True(p.Tap("BotUI/tg_skill"));
-		Assert.True(Ally1.GetLive());
 	}
 
 	[Fact]
@@ -130,7 +109,7 @@ public class StageTests {
 	public void J12_two_at_once_pay_the_double_bonus() {
 		Player p = Start("1");
 		Catch(p, GameTarget.KIND.BOOSTER);
-		Until(p, () => InZone().Count == 2 && InZone().All(t => Size.ContainsKey(t.kind)));
+		Assert.True(Until(p, () => InZone().Count == 2 && InZone().All(t => Size.ContainsKey(t.kind))));
 		GameTarget right = InZone().OrderBy(t => -X(t)).First();
 		p.Tap(Touch);
 		Assert.Empty(InZone());
@@ -141,7 +120,7 @@ public class StageTests {
 	public void J12_a_tap_with_nothing_in_the_zone_misses() {
 		Player p = Start("1");
 		for (int i = 0; i < 3; i++) Catch(p);
-		Until(p, () => InZone().Count == 0 && Belt().Any(t => X(t) > 0 && X(t) < 50));
+		Assert.True(Until(p, () => InZone().Count == 0 && Belt().Any(t => X(t) > 0 && X(t) < 50)));
 		GameTarget next = Belt().Where(t => X(t) < 50).OrderBy(t => -X(t)).First();
 		float gauge = Player.Find("FeverController/slider").GetComponent<UISlider>().value;
 		p.Tap(Touch);
@@ -158,17 +137,17 @@ public class StageTests {
 	public void J13_the_belt_runs_at_the_field_speed_and_pays_base_at_the_end() {
 		string data = Play.NewData();
 		Player p = Play.Start(data, "--seed", "1");
-		Until(p, () => Belt().Count > 0);
+		Assert.True(Until(p, () => Belt().Count > 0));
 		GameTarget first = Belt()[0];
 		float x = X(first);
 		p.Wait(1);
 		Assert.Equal(100, X(first) - x, 1);
 		Assert.Equal(GameTarget.KIND.COIN3, first.kind);
-		Until(p, () => !first.gameObject.activeSelf);
+		Assert.True(Until(p, () => !first.gameObject.activeSelf));
 		p.Wait(0.1f);
 		Assert.Equal("5", Counter("CoinCounter", 260));
 		GameTarget booster = null;
-		Until(p, () => (booster = Belt().Find(t => t.kind == GameTarget.KIND.BOOSTER && X(t) > 390)) != null);
+		Assert.True(Until(p, () => (booster = Belt().Find(t => t.kind == GameTarget.KIND.BOOSTER && X(t) > 390)) != null));
 		p.Wait(0.2f);
 		Assert.False(booster.gameObject.activeSelf);
 
@@ -176,7 +155,7 @@ public class StageTests {
 		UserData.Instance.fieldList[1].isHere = UserData.Instance.fieldList[1].isClear = true;
 		p.Quit();
 		p = Play.Start(data, "--seed", "1");
-		Until(p, () => Belt().Count > 0);
+		Assert.True(Until(p, () => Belt().Count > 0));
 		Assert.Equal(120, Belt()[0].speed);
 	}
 
@@ -202,7 +181,7 @@ public class StageTests {
 		Assert.NotEqual(Color.white, field.color);
 		p.Wait(0.1f);
 		Assert.All(Belt(), t => Assert.Equal(150, t.speed));
-		Until(p, () => FeverController.status == FeverController.STATUS.NORMAL, 11);
+		Assert.True(Until(p, () => FeverController.status == FeverController.STATUS.NORMAL, 11));
 		Assert.Equal(Color.white, field.color);
 		Assert.All(Belt(), t => Assert.Equal(100, t.speed));
 		Assert.Equal(1, UserData.Instance.statistics.TotalFever);
@@ -223,7 +202,7 @@ public class StageTests {
 		}
 		Assert.Equal("5 Five cats show up!", seen[0]);
 		Assert.True(UserData.Instance.achievement.Find(a => a.kind == KiwiCommon.ACHIEVEMENT_KIND.EVENT_CAT_10).isComplete);
-		Until(p, () => !first.gameObject.activeSelf, 310);
+		Assert.True(Until(p, () => !first.gameObject.activeSelf, 310));
 	}
 
 	[Fact]
@@ -241,8 +220,7 @@ public class StageTests {
 		Assert.Matches(@"^\d\.\ds$", p.Text(Row1 + "/lb_remainTime"));
 	}
 
-	static string Notice() { return Player.Find("SceneManager/NoticePopup").activeSelf ? p_Text("SceneManager/NoticePopup/lb_text") : ""; }
-	static string p_Text(string path) { return Player.Find(path).GetComponent<UILabel>().text; }
+	static string Notice(Player p) { return Player.Find("SceneManager/NoticePopup").activeSelf ? p.Text("SceneManager/NoticePopup/lb_text") : ""; }
 
 	[Fact]
 	public void J18_poison_is_cured_with_rubies_only_when_there_are_enough() {
@@ -250,19 +228,19 @@ public class StageTests {
 		Hire(p);
 		Catch(p, GameTarget.KIND.POISON);
 		Assert.True(Ally1.isPoison);
-		Assert.Equal("I feel sick...", p_Text("CharController/ally1/talkBox/talkBox/lb_talk"));
+		Assert.Equal("I feel sick...", p.Text("CharController/ally1/talkBox/talkBox/lb_talk"));
 		Assert.Equal("6", p.Text(Row1 + "/lb_levelUpCost"));
 		float left = Ally1.remainTime;
 		p.Wait(6);
 		Assert.Equal(left, Ally1.remainTime);
 
 		Assert.True(p.Tap(Row1 + "/btn_levelup"));
-		Assert.Contains("Not enough rubies.", Notice());
+		Assert.Contains("Not enough rubies.", Notice(p));
 		p.Tap("SceneManager/NoticePopup/buttonOk");
 		int ruby = UserData.Instance.ruby + 6;
 		EventManager.Broadcast<int>(GameRuby.EVENT.ADD, 6);
 		Assert.True(p.Tap(Row1 + "/btn_levelup"));
-		Assert.Contains("Buy a vaccine with rubies?", Notice());
+		Assert.Contains("Buy a vaccine with rubies?", Notice(p));
 		p.Tap("SceneManager/NoticePopup/buttonYes");
 		Assert.False(Ally1.isPoison);
 		Assert.Equal(ruby - 6, (int)UserData.Instance.ruby);
@@ -274,7 +252,7 @@ public class StageTests {
 	public void J18_an_ally_left_alone_falls_asleep_and_wakes_on_tap() {
 		Player p = Start("1");
 		Hire(p);
-		Until(p, () => Ally1.isSleep, 310);
+		Assert.True(Until(p, () => Ally1.isSleep, 310));
 		Assert.False(Ally1.GetLive());
 		Assert.True(p.Tap(Row1 + "/btn_levelup"));
 		Assert.False(Ally1.isSleep);
@@ -287,18 +265,18 @@ public class StageTests {
 		Player p = Start("1");
 		Hire(p);
 		EventManager.Broadcast(ItemEvent.EVENT.MAKE, ItemEvent.KIND.SPACE_SHIP);
-		Until(p, () => Ally1.isSpace, 30);
+		Assert.True(Until(p, () => Ally1.isSpace, 30));
 		Assert.False(Player.Find("CharController/ally1").activeSelf);
-		Until(p, () => Player.Find("GameManager/popupAlbumNews").activeSelf, 15);
+		Assert.True(Until(p, () => Player.Find("GameManager/popupAlbumNews").activeSelf, 15));
 		CloseNews(p);
 		Assert.Equal("10", p.Text(Row1 + "/lb_levelUpCost"));
 		while (p.Tap("BotUI/go_Skill/grid/ListItemSkill(Clone)/btn_levelup")) { }
 		Assert.True(UserData.Instance.coin < 10);
 		Assert.True(p.Tap(Row1 + "/btn_levelup"));
-		Assert.Contains("Not enough coins.", Notice());
+		Assert.Contains("Not enough coins.", Notice(p));
 		p.Tap("SceneManager/NoticePopup/buttonOk");
 		Assert.True(Ally1.isSpace);
-		Until(p, () => UserData.Instance.coin >= 10);
+		Assert.True(Until(p, () => UserData.Instance.coin >= 10));
 		p.Wait(0.1f);
 		long coin = UserData.Instance.coin;
 		Assert.True(p.Tap(Row1 + "/btn_levelup"));
@@ -315,8 +293,8 @@ public class StageTests {
 		p.Wait(11);
 		Assert.Equal(0, (long)UserData.Instance.coin);
 		Assert.Equal("0", p.Text("CoinController/n_coin"));
-		Until(p, () => p.Text("CoinController/lb_cps") != "(0/s)");
-		Until(p, () => UserData.Instance.coin >= 10);
+		Assert.True(Until(p, () => p.Text("CoinController/lb_cps") != "(0/s)"));
+		Assert.True(Until(p, () => UserData.Instance.coin >= 10));
 		p.Wait(0.1f);
 		Assert.True(p.Tap("BotUI/go_Skill/grid/ListItemSkill(Clone)/btn_levelup"));
 		p.Wait(1);
@@ -327,8 +305,8 @@ public class StageTests {
 	[Fact]
 	public void J20_talk_boxes_and_notices_show_then_hide() {
 		Player p = Start("1");
-		Until(p, () => Player.Find("CharController/hero/talkBox/talkBox").activeSelf, 10);
-		Assert.Equal("That is all you need to live as a beggar! Collect coins and grow!", p_Text("CharController/hero/talkBox/talkBox/lb_talk"));
+		Assert.True(Until(p, () => Player.Find("CharController/hero/talkBox/talkBox").activeSelf, 10));
+		Assert.Equal("That is all you need to live as a beggar! Collect coins and grow!", p.Text("CharController/hero/talkBox/talkBox/lb_talk"));
 		p.Wait(5.1f);
 		Assert.DoesNotContain("lb_talk", p.Screen("CharController/hero"));
 
@@ -341,10 +319,10 @@ public class StageTests {
 		Assert.False(Player.Find("TextNotice/box").activeSelf);
 
 		Hire(p);
-		Assert.Equal("Thanks for hiring me!", p_Text("CharController/ally1/talkBox/talkBox/lb_talk"));
+		Assert.Equal("Thanks for hiring me!", p.Text("CharController/ally1/talkBox/talkBox/lb_talk"));
 		Assert.True(p.Tap("CharController/ally1")); // a tapped ally says its own lines in turn
-		string first = p_Text("CharController/ally1/talkBox/talkBox/lb_talk");
+		string first = p.Text("CharController/ally1/talkBox/talkBox/lb_talk");
 		Assert.True(p.Tap("CharController/ally1"));
-		Assert.Equal(new[] { "Another coin for the boss!", "I am Johnny. Nice to meet you!" }, new[] { first, p_Text("CharController/ally1/talkBox/talkBox/lb_talk") }.OrderBy(l => l));
+		Assert.Equal(new[] { "Another coin for the boss!", "I am Johnny. Nice to meet you!" }, new[] { first, p.Text("CharController/ally1/talkBox/talkBox/lb_talk") }.OrderBy(l => l));
 	}
 }
