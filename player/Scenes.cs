@@ -117,7 +117,9 @@ public static class Scenes {
 		top.icon_albumtNotice.AddComponent<UISprite>().spriteName = "icon_notice";
 		top.icon_albumtNotice.SetActive(false);
 
-		c.Add<FeverController>("FeverController");
+		FeverController fever = c.Add<FeverController>("FeverController");
+		Marker(Composer.Child(fever.transform, "spr_fever"), "fever");
+		Composer.Child(fever.transform, "shine_slider").AddComponent<UISlider>().value = 0f;
 		c.Add<ComboController>("ComboController");
 		EventController events = c.Add<EventController>("EventController");
 		events.pool = Pool(events.transform, "pool", events.transform, ItemPrefabs(c));

@@ -176,13 +176,16 @@ public class StageTests {
 	public void J15_fever_at_full_gauge_darkens_and_speeds_the_belt_then_drains() {
 		Player p = Start("1");
 		UITexture field = Player.Find("FieldController/tex_field").GetComponent<UITexture>();
+		Assert.Contains("shine_slider: slider=0.00", p.Run("screen FeverController"));
 		CatchAll(p, () => FeverController.status == FeverController.STATUS.FEVER);
+		Assert.Contains("FeverController/spr_fever: sprite=fever", p.Run("screen FeverController"));
 		Assert.Equal(1, UserData.Instance.statistics.TotalFever);
 		Assert.NotEqual(Color.white, field.color);
 		p.Wait(0.1f);
 		Assert.All(Belt(), t => Assert.Equal(150, t.speed));
 		Assert.True(Until(p, () => FeverController.status == FeverController.STATUS.NORMAL, 11));
 		Assert.Equal(Color.white, field.color);
+		Assert.DoesNotContain("spr_fever", p.Run("screen FeverController"));
 		Assert.All(Belt(), t => Assert.Equal(100, t.speed));
 		Assert.Equal(1, UserData.Instance.statistics.TotalFever);
 	}
