@@ -48,6 +48,7 @@ public class ListAlbum : MonoBehaviour
 
         spr_build.gameObject.SetActive(false);
         combo.SetActive(false);
+        space.SetActive(false);
 
         switch ((AlbumBase.KIND)baseData.ID)
         {

@@ -224,7 +224,7 @@ public class ListItemAlly : MonoBehaviour
             price += allyData.GetData(i).levelCost;
         }
         price /= 10;
-        if (price < 0)
+        if (price <= 0)
             price = 1;
 
         return price;
@@ -374,9 +374,9 @@ public class ListItemAlly : MonoBehaviour
         if (!allyData.isPoison)
             return;
 
-        TimeSpan span = Defines.GetRemainTime(allyData.poisonTime);
+        TimeSpan span = Defines.GetRemainTime(allyData.poisonTime + 1);
 
-        string timeString = string.Format(Defines.TimeFormat[0], span.Hours, span.Minutes, span.Seconds + 1);
+        string timeString = string.Format(Defines.TimeFormat[0], span.Hours, span.Minutes, span.Seconds);
         lb_poisonTime.text = timeString;
 
         allyData.poisonTime -= Defines.timeUnScale;

@@ -63,6 +63,12 @@ public class ListItemBuild : MonoBehaviour
         SetLocalize();
     }
 
+    void OnDestroy()
+    {
+        if (item_timer != null)
+            Destroy(item_timer);
+    }
+
     void ClickBuy(GameObject go)
     {
         if (data == null)
@@ -91,19 +97,19 @@ public class ListItemBuild : MonoBehaviour
         SetBase(baseData);
     }
 
-    public void SetBase(BuildBase data)
+    public void SetBase(BuildBase baseData)
     {
-        this.baseData = data;
+        this.baseData = baseData;
 
-        Defines.LocalizeLabel(lb_detail, data.detailKey);
-        Defines.LocalizeLabel(lb_name, data.nameKey);
-        icon.spriteName = data.iconName;
+        Defines.LocalizeLabel(lb_detail, baseData.detailKey);
+        Defines.LocalizeLabel(lb_name, baseData.nameKey);
+        icon.spriteName = baseData.iconName;
         icon.MakePixelPerfect();
 
         UISprite sprite;
         UILabel label;
 
-        if (data.ID == 0)
+        if (baseData.ID == 0)
         {
             sprite = spr_buy_cost;
             label = lb_buy_cost;
@@ -118,7 +124,7 @@ public class ListItemBuild : MonoBehaviour
             bg.spriteName = "img_list_bg01";
         }
 
-        switch (data.priceKind)
+        switch (baseData.priceKind)
         {
             case BuildBase.PRICE_KIND.COIN:
                 sprite.spriteName = "icon_coin_s";
@@ -130,7 +136,7 @@ public class ListItemBuild : MonoBehaviour
                 sprite.spriteName = "icon_ruby";
                 break;
         }
-        label.text = string.Format("{0:#,##0}", data.priceValue);
+        label.text = string.Format("{0:#,##0}", baseData.priceValue);
     }
 
     public void SetData(Build data)

@@ -198,8 +198,8 @@ public class ListItemSkill : MonoBehaviour
 		{
 			SetEnableButtonSkill( false );
 
-			System.TimeSpan ts = Defines.GetRemainTime( data.remainTime );
-			lb_cooltime.text = string.Format( Defines.TimeFormat[1], ts.Minutes, ts.Seconds + 1 );
+			System.TimeSpan ts = Defines.GetRemainTime( data.remainTime + 1 );
+			lb_cooltime.text = string.Format( Defines.TimeFormat[1], ts.Minutes, ts.Seconds );
 		}
 	}
 

@@ -89,7 +89,10 @@ public class NoticePopup : MonoBehaviour
 	 */
 	public NoticeInfo Open(NoticeInfo queue)
 	{
-		return Open (queue.type, queue.msg);
+		NoticeInfo info = Open (queue.type, queue.msg);
+		info.YesFunction = queue.YesFunction;
+		info.NoFunction = queue.NoFunction;
+		return info;
 	}
 
 	public NoticeInfo Open(TYPE type, string msg)

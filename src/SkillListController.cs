@@ -34,14 +34,14 @@ public class SkillListController : MonoBehaviour
 
     void MakeList(int ID)
     {
-		GameObject obj = NGUITools.AddChild(parent, listPrefab);
-
-        ListItemSkill item = obj.GetComponent<ListItemSkill>();
-
         Skill data = UserData.Instance.skillList.Find(Skill => Skill.ID == ID);
 
         if (data == null)
             return;
+
+		GameObject obj = NGUITools.AddChild(parent, listPrefab);
+
+        ListItemSkill item = obj.GetComponent<ListItemSkill>();
 
         item.SetData(data);
         listItem.Add(item);

@@ -82,8 +82,9 @@ namespace UnityEngine {
 			if (Tick != null) Tick();
 			foreach (MonoBehaviour b in behaviours.ToArray()) b.StepRoutines(true);
 			keysDown.Clear();
-			foreach (Object o in toDestroy.ToArray()) Object.DestroyImmediate(o);
-			toDestroy.Clear();
+			Object[] dying = toDestroy.ToArray();
+			toDestroy.Clear(); // what their OnDestroy destroys goes at the next frame's end
+			foreach (Object o in dying) Object.DestroyImmediate(o);
 			if (pendingScene != null) {
 				string s = pendingScene;
 				pendingScene = null;

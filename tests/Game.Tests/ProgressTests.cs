@@ -186,13 +186,15 @@ public class ProgressTests {
 		b = U.buildList.Find(x => x.level == 2);
 		Assert.Contains("Lv.2", p.Text("TextNotice/box/lb_text"));
 		int contract = (int)U.contract;
-		string row = string.Format("{0}{1:D2}_build", Build, b.ID);
+		string row = string.Format("{0}{1:D2}_build", Build, b.ID), timer = string.Format("{0:D2}_build_{0}", b.ID);
+		Assert.Contains(Host.Roots, g => g.name == timer);
 		Assert.True(p.Tap(row + "/btnSell"));
 		p.Tap(Notice + "buttonYes");
 		Assert.Equal(contract + 2, (int)U.contract);
 		Assert.DoesNotContain(U.buildList, x => x.ID == b.ID);
 		p.Wait(0.1f);
 		Assert.DoesNotContain(row, p.Screen("BotUI/go_Build"));
+		Assert.DoesNotContain(Host.Roots, g => g.name == timer); // the row's cooldown timer goes with it
 	}
 
 	/// <summary>A hero strong enough for the first bosses (power about 500), with the field tab open.</summary>
