@@ -183,7 +183,7 @@ public class BalanceManager {
 			temp.level = ObjectToInt (data [strNum] [Ally_Value.Level.ToString ()]);
 			temp.coinPower = ObjectToInt(data [strNum] [Ally_Value.Power.ToString ()]);
 			temp.levelCost = ObjectToInt(data [strNum] [Ally_Value.LevelCost.ToString ()]);
-			temp.coolTime = ObjectToInt(data [strNum] [Ally_Value.Cooltime.ToString ()]);
+			temp.coolTime = ObjectToFloat(data [strNum] [Ally_Value.Cooltime.ToString ()]);
 		}
 		return temp;
 	}

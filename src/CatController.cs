@@ -29,8 +29,8 @@ public class CatController : MonoBehaviour
 		GameObject obj = pool.GetObject(true);
 		CharCat cat = obj.GetComponent<CharCat>();
 		cat.transform.localPosition = Vector3.zero;
-		catList.Add(cat);
 		cat.SetPos(GetBlankPos());
+		catList.Add(cat);
 		cat.Finish = FinishAction;
 		cat.Play(coinPower);
 		

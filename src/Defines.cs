@@ -176,7 +176,7 @@ public class Defines {
 	}
 
 	public static string ReplacePrice(int price){
-		return ReplacePrice((float)price);
+		return string.Format("{0:#,##0}", price);
 	}
 
 	public static string ReplacePrice(float price){		

@@ -118,7 +118,7 @@ public class EffectManager : MonoBehaviour
     public GameObject GetEffect(NAME name, Vector3 pos, GameObject renderGO = null, 
         RenderQueueModifier.renderType renderType = RenderQueueModifier.renderType.front, bool isPreload = false)
     {
-        GameObject go = pool.Find((GameObject) => { return !GameObject.activeInHierarchy && GameObject.name.IndexOf(name.ToString()) != -1; });
+        GameObject go = pool.Find((GameObject) => { return !GameObject.activeInHierarchy && GameObject.name == name.ToString() + "(Clone)"; });
         if (go == null)
         {
             go = Load(name);
@@ -137,7 +137,7 @@ public class EffectManager : MonoBehaviour
         RenderQueueModifier.renderType renderType = RenderQueueModifier.renderType.front, bool isPreload = false)
     {
 
-        GameObject go = GetEffect(name, pos, renderGO, renderType);
+        GameObject go = GetEffect(name, pos, renderGO, renderType, isPreload);
         if (go == null) return null;
 
         go.transform.position = pos;

@@ -639,7 +639,7 @@ public static class EventManager {
 		List<Delegate> callbacks;
 		if (m_EnumListener.TryGetValue(eventID, out callbacks)) {
 			foreach (Delegate callback in callbacks) {
-				if (callback.Target == null || callback.Target.ToString() == "null")
+				if (callback.Target != null && callback.Target.ToString() == "null")
 					tmpDelete.Add(callback);
 				else
 					tmpAll.Add(callback);
@@ -668,7 +668,7 @@ public static class EventManager {
 		List<Delegate> callbacks;
 		if (m_EnumListener.TryGetValue(eventID, out callbacks)) {
 			foreach (Delegate callback in callbacks) {
-				if (callback.Target == null || callback.Target.ToString() == "null")
+				if (callback.Target != null && callback.Target.ToString() == "null")
 					tmpDelete.Add(callback);
 				else
 					tmpAll.Add(callback);
@@ -697,7 +697,7 @@ public static class EventManager {
 		List<Delegate> callbacks;
 		if (m_EnumListener.TryGetValue(eventID, out callbacks)) {
 			foreach (Delegate callback in callbacks) {
-				if (callback.Target == null || callback.Target.ToString() == "null")
+				if (callback.Target != null && callback.Target.ToString() == "null")
 					tmpDelete.Add(callback);
 				else
 					tmpAll.Add(callback);
@@ -726,7 +726,7 @@ public static class EventManager {
 		List<Delegate> callbacks;
 		if (m_EnumListener.TryGetValue(eventID, out callbacks)) {
 			foreach (Delegate callback in callbacks) {
-				if (callback.Target == null || callback.Target.ToString() == "null")
+				if (callback.Target != null && callback.Target.ToString() == "null")
 					tmpDelete.Add(callback);
 				else
 					tmpAll.Add(callback);
@@ -755,7 +755,7 @@ public static class EventManager {
 		List<Delegate> callbacks;
 		if (m_EnumListener.TryGetValue(eventID, out callbacks)) {
 			foreach (Delegate callback in callbacks) {
-				if (callback.Target == null || callback.Target.ToString() == "null")
+				if (callback.Target != null && callback.Target.ToString() == "null")
 					tmpDelete.Add(callback);
 				else
 					tmpAll.Add(callback);
@@ -784,7 +784,7 @@ public static class EventManager {
 		List<Delegate> callbacks;
 		if (m_EnumListener.TryGetValue(eventID, out callbacks)) {
 			foreach (Delegate callback in callbacks) {
-				if (callback.Target == null || callback.Target.ToString() == "null")
+				if (callback.Target != null && callback.Target.ToString() == "null")
 					tmpDelete.Add(callback);
 				else
 					tmpAll.Add(callback);
@@ -818,7 +818,7 @@ public static class EventManager {
 		List<Delegate> callbacks;
 		if (m_EnumListener.TryGetValue(eventID, out callbacks)) {
 			foreach (Delegate callback in callbacks) {
-				if (callback.Target == null || callback.Target.ToString() == "null")
+				if (callback.Target != null && callback.Target.ToString() == "null")
 					tmpDelete.Add(callback);
 				else
 					tmpAll.Add(callback);
@@ -852,7 +852,7 @@ public static class EventManager {
 		List<Delegate> callbacks;
 		if (m_EnumListener.TryGetValue(eventID, out callbacks)) {
 			foreach (Delegate callback in callbacks) {
-				if (callback.Target == null || callback.Target.ToString() == "null")
+				if (callback.Target != null && callback.Target.ToString() == "null")
 					tmpDelete.Add(callback);
 				else
 					tmpAll.Add(callback);
@@ -881,7 +881,7 @@ public static class EventManager {
 		List<Delegate> callbacks;
 		if (m_EnumListener.TryGetValue(eventID, out callbacks)) {
 			foreach (Delegate callback in callbacks) {
-				if (callback.Target == null || callback.Target.ToString() == "null")
+				if (callback.Target != null && callback.Target.ToString() == "null")
 					tmpDelete.Add(callback);
 				else
 					tmpAll.Add(callback);
@@ -910,7 +910,7 @@ public static class EventManager {
 		List<Delegate> callbacks;
 		if (m_EnumListener.TryGetValue(eventID, out callbacks)) {
 			foreach (Delegate callback in callbacks) {
-				if (callback.Target == null || callback.Target.ToString() == "null")
+				if (callback.Target != null && callback.Target.ToString() == "null")
 					tmpDelete.Add(callback);
 				else
 					tmpAll.Add(callback);
@@ -949,7 +949,7 @@ public static class EventManager {
         {
             foreach (Delegate callback in callbacks)
             {
-                if (callback.Target == null || callback.Target.ToString() == "null")
+                if (callback.Target != null && callback.Target.ToString() == "null")
                     tmpDelete.Add(callback);
                 else
                     tmpAll.Add(callback);
@@ -986,7 +986,7 @@ public static class EventManager {
         {
             foreach (Delegate callback in callbacks)
             {
-                if (callback.Target == null || callback.Target.ToString() == "null")
+                if (callback.Target != null && callback.Target.ToString() == "null")
                     tmpDelete.Add(callback);
                 else
                     tmpAll.Add(callback);
@@ -1023,7 +1023,7 @@ public static class EventManager {
         {
             foreach (Delegate callback in callbacks)
             {
-                if (callback.Target == null || callback.Target.ToString() == "null")
+                if (callback.Target != null && callback.Target.ToString() == "null")
                     tmpDelete.Add(callback);
                 else
                     tmpAll.Add(callback);
@@ -1060,7 +1060,7 @@ public static class EventManager {
         {
             foreach (Delegate callback in callbacks)
             {
-                if (callback.Target == null || callback.Target.ToString() == "null")
+                if (callback.Target != null && callback.Target.ToString() == "null")
                     tmpDelete.Add(callback);
                 else
                     tmpAll.Add(callback);
@@ -1097,7 +1097,7 @@ public static class EventManager {
         {
             foreach (Delegate callback in callbacks)
             {
-                if (callback.Target == null || callback.Target.ToString() == "null")
+                if (callback.Target != null && callback.Target.ToString() == "null")
                     tmpDelete.Add(callback);
                 else
                     tmpAll.Add(callback);
@@ -1134,7 +1134,7 @@ public static class EventManager {
         {
             foreach (Delegate callback in callbacks)
             {
-                if (callback.Target == null || callback.Target.ToString() == "null")
+                if (callback.Target != null && callback.Target.ToString() == "null")
                     tmpDelete.Add(callback);
                 else
                     tmpAll.Add(callback);
@@ -1179,7 +1179,7 @@ public static class EventManager {
         {
             foreach (Delegate callback in callbacks)
             {
-                if (callback.Target == null || callback.Target.ToString() == "null")
+                if (callback.Target != null && callback.Target.ToString() == "null")
                     tmpDelete.Add(callback);
                 else
                     tmpAll.Add(callback);
@@ -1224,7 +1224,7 @@ public static class EventManager {
         {
             foreach (Delegate callback in callbacks)
             {
-                if (callback.Target == null || callback.Target.ToString() == "null")
+                if (callback.Target != null && callback.Target.ToString() == "null")
                     tmpDelete.Add(callback);
                 else
                     tmpAll.Add(callback);
@@ -1261,7 +1261,7 @@ public static class EventManager {
         {
             foreach (Delegate callback in callbacks)
             {
-                if (callback.Target == null || callback.Target.ToString() == "null")
+                if (callback.Target != null && callback.Target.ToString() == "null")
                     tmpDelete.Add(callback);
                 else
                     tmpAll.Add(callback);
@@ -1298,7 +1298,7 @@ public static class EventManager {
         {
             foreach (Delegate callback in callbacks)
             {
-                if (callback.Target == null || callback.Target.ToString() == "null")
+                if (callback.Target != null && callback.Target.ToString() == "null")
                     tmpDelete.Add(callback);
                 else
                     tmpAll.Add(callback);

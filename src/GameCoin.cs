@@ -118,7 +118,7 @@ public class GameCoin : MonoBehaviour
 		Tweener tween1 = transform.DOLocalMoveY(startPos1.y, 0.3f).SetEase(Ease.OutSine);
 		Tweener tween2 = transform.DOLocalMoveX(startPos1.x, 0.3f).SetEase(Ease.InSine);
 		Tweener tween3 = transform.DOLocalMoveY(startPos2.y, 0.1f).SetEase(Ease.InSine);
-		Tweener tween4 = transform.DOLocalMoveX(startPos1.x, 0.1f).SetEase(Ease.OutSine);
+		Tweener tween4 = transform.DOLocalMoveX(startPos2.x, 0.1f).SetEase(Ease.OutSine);
 
 		Tweener tween5 = transform.DOMoveX(endPos.x, 0.2f).SetEase(Ease.InSine);
 		Tweener tween6 = transform.DOMoveY(endPos.y, 0.2f).SetEase(Ease.InSine);

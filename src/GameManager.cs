@@ -801,7 +801,10 @@ public class GameManager : MonoBehaviour {
             });
             if (APopups != null)
                 for (var i = 0; i < APopups.Count; ++i)
+                {
                     APopups[i].Close();
+                    OpenPopupList.Remove(APopups[i]);
+                }
         }
 
         OpenPopupList.Add(Popup);
@@ -828,6 +831,8 @@ public class GameManager : MonoBehaviour {
     }
     public void ClosePopup(APopup popup)
     {
+        OpenPopupList.Remove(popup);
+        OpenPopupList.Add(popup);
         CloseLastPopup();
     }
 }

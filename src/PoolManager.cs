@@ -117,7 +117,7 @@ public class PoolManager : MonoBehaviour {
 			go.transform.localScale = poolObject.scale;
 			poolObject.isActive = true;
 
-			go.SetActive (true);
+			go.SetActive (isActive);
 		}
 	}
 

@@ -86,6 +86,7 @@ public class PopupAlbumNews : APopup
         anim.Stop();
         anim.Rewind();
         Defines.timeScale = 1;
+        SceneManager.Instance.isTouch = true;
         base.Close();
     }
 

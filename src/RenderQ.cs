@@ -10,7 +10,7 @@ public class RenderQ : MonoBehaviour {
         ParticleSystemRenderer[] particles = gameObject.GetComponentsInChildren<ParticleSystemRenderer>();
         for(int i=0;i< particles.Length;i++)
         {
-            particles[i].sharedMaterial.renderQueue = uiP.startingRenderQueue + 1;
+            particles[i].material.renderQueue = uiP.startingRenderQueue + 1;
         }
     }
 }

@@ -1115,6 +1115,10 @@ public class SortComparer : IComparer<GameTarget>
         {
             return -1;
         }
+        else if (x.transform.localPosition.x < y.transform.localPosition.x)
+        {
+            return 1;
+        }
         else
         {
             return 0;

@@ -57,7 +57,7 @@ namespace UnityEngine
 		public static Color paleturquoise = new Color (0xaf/255f,0xee/255f,0xee/255f); //AFEEEE
 		public static Color lightcyan = new Color (0xe0/255f,0xff/255f,0xff/255f); //E0FFFF
 		public static Color lightblue = new Color (0xad/255f,0xd8/255f,0xe6/255f); //ADD8E6
-		public static Color lightsteelblue = new Color (0xad/255f,0xd8/255f,0xe6/255f); //ADD8E6
+		public static Color lightsteelblue = new Color (0xb0/255f,0xc4/255f,0xde/255f); //B0C4DE
 		public static Color turquoise = new Color (0x40/255f,0xe0/255f,0xd0/255f); //40E0D0
 		public static Color mediumturquoise = new Color (0x48/255f,0xd1/255f,0xcc/255f); //48D1CC
 		public static Color aqua = new Color (0x00/255f,0xff/255f,0xff/255f); //00FFFF

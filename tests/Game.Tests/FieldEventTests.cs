@@ -74,6 +74,7 @@ public class FieldEventTests {
 				p.Tap("GameManager/popupOption/btn_close");
 			} else p.Key("escape");
 			Assert.False(Player.Find("GameManager/" + popup).activeSelf);
+			Assert.False(Defines.backspacePopup); // no popup left open
 			Assert.Equal(EventController.STATUS.NORMAL, EventController.status);
 			Until(p, () => Item() != null, 45);
 			Assert.NotNull(Item());

@@ -180,7 +180,11 @@ public class LifeTests {
 		Player p = Play.Start(Play.NewData(), "--platform", "Android");
 		p.Key("escape");
 		Assert.True(Player.Find("GameManager/popupIntro").activeSelf);
+		p.Tap("TopUI/btn_option"); // in the intro: the intro closes itself, not this one
 		p.Wait(6);
+		Assert.False(Player.Find("GameManager/popupIntro").activeSelf);
+		Assert.True(Player.Find("GameManager/popupOption").activeSelf);
+		p.Key("escape");
 		p.Tap("TopUI/btn_option");
 		p.Key("escape");
 		Assert.False(Player.Find("GameManager/popupOption").activeSelf);

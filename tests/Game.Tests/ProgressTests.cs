@@ -158,6 +158,7 @@ public class ProgressTests {
 		Assert.Equal(1, b.level);
 		Assert.Equal("New building: " + Localization.Get("Name_Build" + b.ID) + "!", p.Text("GameManager/popupAlbumNews/lb_news_detail"));
 		p.Tap("GameManager/popupAlbumNews/btn_close");
+		p.Key("escape"); // the back key cuts its flight into the album short (J08): touch comes back
 		p.Wait(2);
 		Assert.Equal("4", p.Text(Build + "00_build/lb_buy_cost"));
 		p.Tap(Build + "00_build/btnBuy");

@@ -204,6 +204,7 @@ public class StageTests {
 			CloseNews(p);
 		}
 		Assert.Equal("5 Five cats show up!", seen[0]);
+		Assert.All(Player.Find("CatController").GetComponentsInChildren<CharCat>(false), c => Assert.InRange(X(c), -270, 270)); // each in a slot
 		Assert.True(UserData.Instance.achievement.Find(a => a.kind == KiwiCommon.ACHIEVEMENT_KIND.EVENT_CAT_10).isComplete);
 		Assert.True(Until(p, () => !first.gameObject.activeSelf, 310));
 	}
