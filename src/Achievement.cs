@@ -13,8 +13,8 @@ public class Achievement
 
 	public Achievement(string id, KiwiCommon.ACHIEVEMENT_KIND kind, bool complete)
 	{
-		this.Id = this.TransID(id);
 		this.Id = id;
+		this.Id = this.TransID(id);
 		this.kind = kind;
 		this.isComplete = complete;
 	}

@@ -99,10 +99,11 @@ public class KiwiCommon : MonoBehaviour
             return;
         Kiwi.Instance.Response -= ResponseVersion;
 
-        // Versions are compared as floats. For example, a server "1.3" against client 1.2 opens
-        // the popup, while an equal or lower server version does nothing.
-        float serverVersion = float.Parse(response.RESPONSE_VERSION.serverVersion);
-        float clientVersion = (float)Kiwi.Instance.clientVersion;
+        // Versions are compared part by part, whatever the device's number format. For example, a
+        // server "1.10" against client 1.9 opens the popup, while an equal or lower server version
+        // does nothing.
+        Version serverVersion = new Version(response.RESPONSE_VERSION.serverVersion);
+        Version clientVersion = new Version(((float)Kiwi.Instance.clientVersion).ToString("0.0######", System.Globalization.CultureInfo.InvariantCulture));
         if (serverVersion > clientVersion)
         {
             Defines.isNeedUpdate = true;
@@ -463,6 +464,7 @@ public class KiwiCommon : MonoBehaviour
 
         SceneManager.Instance.isTouch = true;
         UM_ShareUtility.FacebookShare("share", tex);
+        Destroy(tex);
 
         // Only on Android is success reported, after a fixed three-second wait; on other platforms
         // the callback stays pending.

@@ -10,6 +10,7 @@ public class KiwiDAU : MonoBehaviour
     private float time = 0;
     public string id = string.Empty;
     public float updateTime = 60f;
+    private WWW www = null;
     private void Update()
     {
         if ( !IsCheck() ) {
@@ -28,7 +29,8 @@ public class KiwiDAU : MonoBehaviour
     private void SendPacket()
     {
         var url = "http://whos.amung.us/cwidget/{0}/ffffff000000.png";
-        WWW www = new WWW(string.Format(url, id));
+        if (www != null) www.Dispose();
+        www = new WWW(string.Format(url, id));
     }
     private bool IsCheck()
     {

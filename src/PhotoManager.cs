@@ -225,6 +225,7 @@ public class PhotoManager : MonoBehaviour
             if (timer > 10)
             {
                 timer = 0;
+                StopAllCoroutines();
                 www.Dispose();
                 ContinueDownload();
             }
@@ -355,7 +356,7 @@ public class PhotoManager : MonoBehaviour
         {
             string name = localList[UnityEngine.Random.Range(0, localList.Count)];
 
-            return GetMaterial(photoDB[name]);
+            return GetMaterial(LocalDownload(name) ? photoDB[name] : null);
         }
         return null;
     }
@@ -381,10 +382,11 @@ public class PhotoManager : MonoBehaviour
         }
 
 
-        FileStream fstream = File.OpenWrite(filePath);
-        BinaryWriter writer = new BinaryWriter(fstream);
-        writer.Write(bbyt);
-        fstream.Close();
+        using (FileStream fstream = File.OpenWrite(filePath))
+        {
+            BinaryWriter writer = new BinaryWriter(fstream);
+            writer.Write(bbyt);
+        }
 
         localList.Add(name);
 

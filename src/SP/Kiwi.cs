@@ -283,11 +283,6 @@ public class Kiwi : MonoBehaviour
         Dictionary<string, object> sendDictionary = sendDataList[0];
         string str = JsonWriter.Serialize(sendDictionary);
 
-        if (Request != null)
-        {
-            Request();
-        }
-
         StartCoroutine(IE_RequestData(str));
     }
 

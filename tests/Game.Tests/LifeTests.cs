@@ -1,5 +1,6 @@
 using System;
 using System.Diagnostics;
+using System.Globalization;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
@@ -119,6 +120,14 @@ public class LifeTests {
 			p.Wait(300);
 			Assert.False(Player.Find("SceneManager/NoticePopup").activeSelf);
 		}
+	}
+
+	[Fact]
+	public void J05_same_server_version_asks_nothing_where_a_comma_is_the_decimal_point() {
+		CultureInfo culture = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+		try { J05_same_server_version_asks_nothing(); }
+		finally { CultureInfo.CurrentCulture = culture; }
 	}
 
 	[Fact]
