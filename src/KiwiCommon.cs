@@ -99,11 +99,10 @@ public class KiwiCommon : MonoBehaviour
             return;
         Kiwi.Instance.Response -= ResponseVersion;
 
-        // Versions are compared part by part, whatever the device's number format. For example, a
-        // server "1.10" against client 1.9 opens the popup, while an equal or lower server version
-        // does nothing.
-        Version serverVersion = new Version(response.RESPONSE_VERSION.serverVersion);
-        Version clientVersion = new Version(((float)Kiwi.Instance.clientVersion).ToString("0.0######", System.Globalization.CultureInfo.InvariantCulture));
+        // Versions are compared as floats, read the same on every device. For example, a server "1.3"
+        // against client 1.2 opens the popup, while an equal or lower server version does nothing.
+        float serverVersion = float.Parse(response.RESPONSE_VERSION.serverVersion, System.Globalization.CultureInfo.InvariantCulture);
+        float clientVersion = (float)Kiwi.Instance.clientVersion;
         if (serverVersion > clientVersion)
         {
             Defines.isNeedUpdate = true;

@@ -114,20 +114,16 @@ public class LifeTests {
 	}
 
 	[Fact]
-	public void J05_same_server_version_asks_nothing() {
-		using (Server server = new Server("1.0")) {
-			Player p = Play.Start(Play.NewData(), "--server", server.Url);
-			p.Wait(300);
-			Assert.False(Player.Find("SceneManager/NoticePopup").activeSelf);
-		}
-	}
-
-	[Fact]
-	public void J05_same_server_version_asks_nothing_where_a_comma_is_the_decimal_point() {
+	public void J05_same_server_version_asks_nothing_where_a_comma_is_the_decimal_point_too() {
 		CultureInfo culture = CultureInfo.CurrentCulture;
-		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
-		try { J05_same_server_version_asks_nothing(); }
-		finally { CultureInfo.CurrentCulture = culture; }
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE"); // "1.0" is not read as 10
+		try {
+			using (Server server = new Server("1.0")) {
+				Player p = Play.Start(Play.NewData(), "--server", server.Url);
+				p.Wait(300);
+				Assert.False(Player.Find("SceneManager/NoticePopup").activeSelf);
+			}
+		} finally { CultureInfo.CurrentCulture = culture; }
 	}
 
 	[Fact]
