@@ -99,9 +99,9 @@ public class KiwiCommon : MonoBehaviour
             return;
         Kiwi.Instance.Response -= ResponseVersion;
 
-        // Versions are compared as floats. For example, a server "1.3" against client 1.2 opens
-        // the popup, while an equal or lower server version does nothing.
-        float serverVersion = float.Parse(response.RESPONSE_VERSION.serverVersion);
+        // Versions are compared as floats, read the same on every device. For example, a server "1.3"
+        // against client 1.2 opens the popup, while an equal or lower server version does nothing.
+        float serverVersion = float.Parse(response.RESPONSE_VERSION.serverVersion, System.Globalization.CultureInfo.InvariantCulture);
         float clientVersion = (float)Kiwi.Instance.clientVersion;
         if (serverVersion > clientVersion)
         {
@@ -463,6 +463,7 @@ public class KiwiCommon : MonoBehaviour
 
         SceneManager.Instance.isTouch = true;
         UM_ShareUtility.FacebookShare("share", tex);
+        Destroy(tex);
 
         // Only on Android is success reported, after a fixed three-second wait; on other platforms
         // the callback stays pending.
