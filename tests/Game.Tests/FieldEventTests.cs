@@ -275,7 +275,7 @@ public class FieldEventTests {
 
 	[Fact]
 	public void J36_spaceship_shot_down_pays_coins_and_the_ally_stays() {
-		Player p = Play.Start("--seed", "31");
+		Player p = Play.Start(Play.NewData(), "--seed", "31");
 		Hire(p);
 		Until(p, () => Item() == null);
 		EventManager.Broadcast(ItemEvent.EVENT.MAKE, ItemEvent.KIND.SPACE_SHIP);
