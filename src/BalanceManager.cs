@@ -74,7 +74,7 @@ public class BalanceManager {
 	{
 		string key = "BuildPick";
 		
-		Dictionary<string,Dictionary<string,object>> data = BuildPickDataList [key.ToString()];
+		Dictionary<string,Dictionary<string,object>> data = BuildPickDataList [key];
 		string strNum = "1";
 
 		BuildPickData temp = new BuildPickData ();
@@ -112,7 +112,7 @@ public class BalanceManager {
 	{
 		string key = "Map";
 		
-		Dictionary<string,Dictionary<string,object>> data = MapDataList [key.ToString()];
+		Dictionary<string,Dictionary<string,object>> data = MapDataList [key];
 		string strNum = stage.ToString();
 		
 		TargetMapData temp = new TargetMapData ();

@@ -52,7 +52,7 @@ public class StoreListController : MonoBehaviour
             if (UserData.Instance.allyList[i].level <= 0)
                 continue;
             coinPower = UserData.Instance.allyList[i].coinPower * 3600;
-            coinPower = (int)((float)coinPower / UserData.Instance.allyList[i].cooltime);
+            coinPower = (int)(coinPower / UserData.Instance.allyList[i].cooltime);
             total += coinPower;
         }
 

@@ -428,7 +428,7 @@ public class UserData
     }
     public void SetVolumeMusic(float vol)
     {
-        SoundManager.SetVolumeMusic((float)isBGM * vol);
+        SoundManager.SetVolumeMusic(isBGM * vol);
     }
 
     public int isSFX
@@ -446,7 +446,7 @@ public class UserData
     }
     public void SetVolumeSFX(float vol)
     {
-        SoundManager.SetVolumeSFX((float)isSFX * vol);
+        SoundManager.SetVolumeSFX(isSFX * vol);
     }
 
     //의상 넘버
