@@ -70,7 +70,7 @@ public class BalanceManager {
 		string key = "BuildPick";
 		BuildPickDataList [key] = CSVReader.ReadForDictionary (path + key);
 	}
-	public static BuildPickData GetBuilPickData()
+	public static BuildPickData GetBuildPickData()
 	{
 		string key = "BuildPick";
 		

@@ -65,7 +65,7 @@ public class BuildListController : MonoBehaviour
         }
 
         //  뽑기
-        buildPickData = BalanceManager.GetBuilPickData();
+        buildPickData = BalanceManager.GetBuildPickData();
         EventManager.AddListener<ListItemBuild>(ListItemBuild.EVENT.BUY, OnBuyConfirm);
         EventManager.AddListener<ListItemBuild>(ListItemBuild.EVENT.SELL, OnSellConfirm);
 

@@ -14,7 +14,7 @@ public class CSVData : MonoBehaviour {
 
 	public static void LoadDataAll() {
 		LoadPriceData (KEY.Store);
-		LoadCostomeData (KEY.Costume);
+		LoadCostumeData (KEY.Costume);
 		LoadFieldData (KEY.Field);
 		LoadBuildData (KEY.Build);
 	}
@@ -119,10 +119,10 @@ public class CSVData : MonoBehaviour {
 		public enum BUILD_VALUE{
 			ID,CoinPower, Cooltime, PriceKind,PriceValue,IconName, SpriteName, NameKey, DetailKey
 		}
-		public static int GetCostomeCount() {
+		public static int GetCostumeCount() {
 			return CostumeList [KEY.Costume.ToString ()].Count;
 		}
-		public static void LoadCostomeData(KEY key)
+		public static void LoadCostumeData(KEY key)
 		{
 			string strNum = key.ToString ();
 			CostumeList [strNum] = CSVReader.ReadForDictionary (path + strNum);

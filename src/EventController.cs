@@ -161,7 +161,7 @@ public class EventController : MonoBehaviour {
 			list.Add ((ItemEvent.KIND)i);
 		}
 
-		if (!KiwiCommon.Instance.IsAVailVideo ())
+		if (!KiwiCommon.Instance.IsAvailVideo ())
 			list.Remove (ItemEvent.KIND.NEWS_PAPER);
 
 		// 쿨타임 남았으면 못나옴

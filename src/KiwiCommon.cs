@@ -416,7 +416,7 @@ public class KiwiCommon : MonoBehaviour
     /// <summary>
     /// Checks the same three networks in a different order, which does not change the answer.
     /// </summary>
-    public bool IsAVailVideo()
+    public bool IsAvailVideo()
     {
         if (Kiwi_AppLovin.IsAvailVideo())
             return true;

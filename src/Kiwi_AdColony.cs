@@ -24,9 +24,9 @@ public class Kiwi_AdColony : MonoBehaviour
     }
     private void Start()
     {        
-        SetConfigue();
+        SetConfigure();
     }
-    void SetConfigue()
+    void SetConfigure()
     {
         AdColony.Configure(UserData.Instance.clientVersion.ToString(), appID, zoneID);
 

@@ -248,7 +248,7 @@ public class PopupLotto : APopup
 					OnFail();
 				else
 				{
-					if(KiwiCommon.Instance.IsAVailVideo())
+					if(KiwiCommon.Instance.IsAvailVideo())
 						SetButtonState(BUTTON_STATE.RETRY);
 					else
 						OnFail();

@@ -112,7 +112,7 @@ public class SaveData
 		}
 		if (!buildList.Exists(Build => Build.ID == 0))
 			buildList.Insert(0, new Build { ID = 0, level = 1 });
-		for (int i = 1; i <= CSVData.GetCostomeCount(); i++)
+		for (int i = 1; i <= CSVData.GetCostumeCount(); i++)
 		{
 			if (!costumeList.Exists(Costume => Costume.ID == i))
 				costumeList.Add(new Costume { ID = i });

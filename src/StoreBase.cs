@@ -28,12 +28,12 @@ public class StoreBase {
 
 	public StoreBase(){	}
 
-	public StoreBase(int id, KIND kind, int priceValue, PRICE_KIND pricType, int priceCount, string sprite)
+	public StoreBase(int id, KIND kind, int priceValue, PRICE_KIND priceKind, int priceCount, string sprite)
 	{
 		ID = id;
 		this.Kind = kind;
 		this.priceValue = priceValue;
-		this.priceKind = pricType;
+		this.priceKind = priceKind;
 		this.priceCount = priceCount;
 		this.iconName = sprite;
 	}

@@ -560,16 +560,16 @@ public class UserData
         albumBaseList.Add(new AlbumBase(id: 44, code: 410, spriteName: "album_king", subSpriteName: string.Empty, nameKey: "AlbumNews_Title44"));
 
         costumeBaseList.Clear();
-        for (int i = 1; i <= CSVData.GetCostomeCount(); i++)
+        for (int i = 1; i <= CSVData.GetCostumeCount(); i++)
         {
             costumeBaseList.Add(CSVData.GetCostumeData(i));
         }
 
         storeBaseList.Clear();
-        storeBaseList.Add(new StoreBase(id: 10, kind: StoreBase.KIND.Coin, priceValue: 0, pricType: StoreBase.PRICE_KIND.RUBY, priceCount: 100, sprite: "pic_shop_coin"));
-        storeBaseList.Add(new StoreBase(id: 11, kind: StoreBase.KIND.Skill1, priceValue: 300, pricType: StoreBase.PRICE_KIND.RUBY, priceCount: 30, sprite: "pic_skill_auto"));
-        storeBaseList.Add(new StoreBase(id: 12, kind: StoreBase.KIND.Skill2, priceValue: 0, pricType: StoreBase.PRICE_KIND.RUBY, priceCount: 30, sprite: "pic_shop_reset"));
-        storeBaseList.Add(new StoreBase(id: 13, kind: StoreBase.KIND.Skill3, priceValue: 10800, pricType: StoreBase.PRICE_KIND.RUBY, priceCount: 30, sprite: "pic_skill_thiefstop"));
+        storeBaseList.Add(new StoreBase(id: 10, kind: StoreBase.KIND.Coin, priceValue: 0, priceKind: StoreBase.PRICE_KIND.RUBY, priceCount: 100, sprite: "pic_shop_coin"));
+        storeBaseList.Add(new StoreBase(id: 11, kind: StoreBase.KIND.Skill1, priceValue: 300, priceKind: StoreBase.PRICE_KIND.RUBY, priceCount: 30, sprite: "pic_skill_auto"));
+        storeBaseList.Add(new StoreBase(id: 12, kind: StoreBase.KIND.Skill2, priceValue: 0, priceKind: StoreBase.PRICE_KIND.RUBY, priceCount: 30, sprite: "pic_shop_reset"));
+        storeBaseList.Add(new StoreBase(id: 13, kind: StoreBase.KIND.Skill3, priceValue: 10800, priceKind: StoreBase.PRICE_KIND.RUBY, priceCount: 30, sprite: "pic_skill_thiefstop"));
         storeBaseList.Add(CSVData.GetPriceData(CSVData.KEY.Store, CSVData.STORE_KEY.Tier1));
         storeBaseList.Add(CSVData.GetPriceData(CSVData.KEY.Store, CSVData.STORE_KEY.Tier2));
         storeBaseList.Add(CSVData.GetPriceData(CSVData.KEY.Store, CSVData.STORE_KEY.Tier3));
