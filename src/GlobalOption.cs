@@ -113,10 +113,10 @@ public class GlobalOption : MonoBehaviour {
 	}
 	private void LoadCSV()
 	{
-		TextAsset[] thisTarget = Resources.LoadAll<TextAsset>("CSV/Localization");
+		TextAsset[] localizationFiles = Resources.LoadAll<TextAsset>("CSV/Localization");
 
-		for (int i = 0; i < thisTarget.Length; i++)
-			Localization.LoadCSV(thisTarget[i], true);
+		for (int i = 0; i < localizationFiles.Length; i++)
+			Localization.LoadCSV(localizationFiles[i], true);
 	}
 	private void Update()
 	{

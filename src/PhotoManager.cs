@@ -7,7 +7,7 @@ public class PhotoManager : MonoBehaviour
 {
 
     public delegate void CompleteDelegate();
-    public delegate void LoadingDelegate(int c, int t);
+    public delegate void LoadingDelegate(int current, int total);
 
     public CompleteDelegate Complete;
     public LoadingDelegate Loading;
@@ -374,7 +374,7 @@ public class PhotoManager : MonoBehaviour
         {
             return;
         }
-        byte[] bbyt = photo.EncodeToPNG();
+        byte[] bytes = photo.EncodeToPNG();
 
         if (File.Exists(filePath))
         {
@@ -385,7 +385,7 @@ public class PhotoManager : MonoBehaviour
         using (FileStream fstream = File.OpenWrite(filePath))
         {
             BinaryWriter writer = new BinaryWriter(fstream);
-            writer.Write(bbyt);
+            writer.Write(bytes);
         }
 
         localList.Add(name);
@@ -394,12 +394,12 @@ public class PhotoManager : MonoBehaviour
 
     string GetPath()
     {
-        string fname = Application.temporaryCachePath + "/photo/";
-        if (!Directory.Exists(fname))
+        string path = Application.temporaryCachePath + "/photo/";
+        if (!Directory.Exists(path))
         {
-            Directory.CreateDirectory(fname);
+            Directory.CreateDirectory(path);
         }
-        return fname;
+        return path;
     }
 
     public string GetName(string url)
@@ -439,12 +439,12 @@ public class PhotoManager : MonoBehaviour
         }
 
         FileStream fstream = File.OpenRead(filePath);
-        byte[] bbyt = new byte[fstream.Length];
-        fstream.Read(bbyt, 0, (int)fstream.Length);
+        byte[] bytes = new byte[fstream.Length];
+        fstream.Read(bytes, 0, (int)fstream.Length);
         fstream.Close();
 
         Texture2D tex = new Texture2D(size, size, TextureFormat.ETC_RGB4, false, false);
-        tex.LoadImage(bbyt);
+        tex.LoadImage(bytes);
 
         photoDB[filename] = tex;
 
