@@ -79,7 +79,7 @@ public class BalanceManager {
 
 		BuildPickData temp = new BuildPickData ();
 		if (data != null) {
-			temp.Level = ObjectToInt (data [strNum] [Map_Value.Level.ToString ()]);
+			temp.Level = ObjectToInt (data [strNum] [BuildPick_Value.Level.ToString ()]);
 		
 			temp.Build1 = ObjectToInt (data [strNum] [BuildPick_Value.Build1.ToString ()]);
 			temp.Build2 = ObjectToInt (data [strNum] [BuildPick_Value.Build2.ToString ()]);
