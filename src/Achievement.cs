@@ -23,20 +23,18 @@ public class Achievement
 	{
 		// Fills the template's first placeholder with Id, so an Id of "3" puts 3 into that slot of
 		// the name text.
-		string result = string.Format(Defines.CSVFormat(Defines.CSV.Achievement_Name), new object[]
+		return string.Format(Defines.CSVFormat(Defines.CSV.Achievement_Name), new object[]
 		{
 			this.Id
 		});
-		return result;
 	}
 
 	public string GetDescription()
 	{
-		string result = string.Format(Defines.CSVFormat(Defines.CSV.Achievement_Detail), new object[]
+		return string.Format(Defines.CSVFormat(Defines.CSV.Achievement_Detail), new object[]
 		{
 			this.Id
 		});
-		return result;
 	}
 
 	/// <summary>

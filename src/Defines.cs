@@ -205,8 +205,7 @@ public class Defines {
 	/// 컬러를 hex코드로 변환
 	/// </summary>
 	public static string ColorToHex(Color32 color) {
-		string hex = color.r.ToString("X2") + color.g.ToString("X2") + color.b.ToString("X2");
-		return hex;
+		return color.r.ToString("X2") + color.g.ToString("X2") + color.b.ToString("X2");
 	}
 
 	/// <summary>

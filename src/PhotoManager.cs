@@ -257,8 +257,7 @@ public class PhotoManager : MonoBehaviour
                 {
                     if (www.texture.width > 10)
                     {
-                        Texture2D tex = www.texture;
-                        SaveWWWToLocal(GetName(www.url), tex);
+                        SaveWWWToLocal(GetName(www.url), www.texture);
                     }
                 }
                 ContinueDownload();

@@ -142,8 +142,7 @@ public class UserData
     }
     public string GetSaveData()
     {
-        string json = ObscuredPrefs.GetString(PREFS.USER_DATA.ToString());
-        return json;
+        return ObscuredPrefs.GetString(PREFS.USER_DATA.ToString());
     }
     public void Load()
     {
