@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Banner and interstitial ads. Answers KiwiCommon's banner events through the ad stand-in and tells GameManager
+/// Banner and interstitial ads. Answers KiwiCommon's banner events through AdBanner and tells GameManager
 /// the banner's height (BANNER_SIZE, 0 once the banner is removed). An interstitial is kept loaded: one at the
 /// start and the next one after each showing.
 /// </summary>
