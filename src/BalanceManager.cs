@@ -70,16 +70,16 @@ public class BalanceManager {
 		string key = "BuildPick";
 		BuildPickDataList [key] = CSVReader.ReadForDictionary (path + key);
 	}
-	public static BuildPickData GetBuilPickData()
+	public static BuildPickData GetBuildPickData()
 	{
 		string key = "BuildPick";
 		
-		Dictionary<string,Dictionary<string,object>> data = BuildPickDataList [key.ToString()];
+		Dictionary<string,Dictionary<string,object>> data = BuildPickDataList [key];
 		string strNum = "1";
 
 		BuildPickData temp = new BuildPickData ();
 		if (data != null) {
-			temp.Level = ObjectToInt (data [strNum] [Map_Value.Level.ToString ()]);
+			temp.Level = ObjectToInt (data [strNum] [BuildPick_Value.Level.ToString ()]);
 		
 			temp.Build1 = ObjectToInt (data [strNum] [BuildPick_Value.Build1.ToString ()]);
 			temp.Build2 = ObjectToInt (data [strNum] [BuildPick_Value.Build2.ToString ()]);
@@ -112,7 +112,7 @@ public class BalanceManager {
 	{
 		string key = "Map";
 		
-		Dictionary<string,Dictionary<string,object>> data = MapDataList [key.ToString()];
+		Dictionary<string,Dictionary<string,object>> data = MapDataList [key];
 		string strNum = stage.ToString();
 		
 		TargetMapData temp = new TargetMapData ();

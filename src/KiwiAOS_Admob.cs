@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Banner and interstitial ads. Answers KiwiCommon's banner events through the ad stand-in and tells GameManager
+/// Banner and interstitial ads. Answers KiwiCommon's banner events through AdBanner and tells GameManager
 /// the banner's height (BANNER_SIZE, 0 once the banner is removed). An interstitial is kept loaded: one at the
 /// start and the next one after each showing.
 /// </summary>
@@ -25,7 +25,7 @@ public class KiwiAOS_Admob : MonoBehaviour
 	void ShowBanner()
 	{
 		AdBanner.Show();
-		EventManager.Broadcast<int>(EVENT.BANNER_SIZE, (int)AdBanner.height);
+		EventManager.Broadcast<int>(EVENT.BANNER_SIZE, AdBanner.height);
 	}
 
 	void RemoveBanner()
