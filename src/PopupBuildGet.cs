@@ -1,5 +1,4 @@
 using UnityEngine;
-using UICollections.ObjectPool;
 
 public class PopupBuildGet : APopup
 {
