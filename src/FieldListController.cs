@@ -115,25 +115,25 @@ public class FieldListController : MonoBehaviour
             itemList[i].Refresh();
     }
 
-    void AddBase(FieldBase db)
+    void AddBase(FieldBase baseData)
     {
 		GameObject obj = NGUITools.AddChild(parent, listPrefab);
         ListItemField item = obj.GetComponent<ListItemField>();
 
-        item.SetBase(db);
+        item.SetBase(baseData);
         itemList.Add(item);
     }
 
     void SetData(Field data)
     {
-        ListItemField findList = itemList.Find(delegate(ListItemField ListItemField)
+        ListItemField item = itemList.Find(delegate(ListItemField ListItemField)
         {
             return ListItemField.baseData.ID == data.ID;
         });
 
-        if (findList == null)
+        if (item == null)
             return;
 
-        findList.SetData(data);
+        item.SetData(data);
     }
 }

@@ -69,9 +69,9 @@ public class ListItemCostume : MonoBehaviour
 		btn_action_on.SetActive( enable );
 	}
 
-	public void SetBase( CostumeBase db )
+	public void SetBase( CostumeBase baseData )
 	{
-		baseData = db;
+		this.baseData = baseData;
 
 		Defines.LocalizeLabel( lb_name, baseData.nameKey );
 		Defines.LocalizeLabel( lb_detail, baseData.detailKey );

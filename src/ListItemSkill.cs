@@ -100,10 +100,10 @@ public class ListItemSkill : MonoBehaviour
 		if( item_timer == null )
 			item_timer = new GameObject();
 
-		ListItemSkillTimer i = NGUITools.AddMissingComponent<ListItemSkillTimer>( item_timer );
-		i.data = this.data;
+		ListItemSkillTimer timer = NGUITools.AddMissingComponent<ListItemSkillTimer>( item_timer );
+		timer.data = this.data;
 
-		i.gameObject.name = string.Format( this.name + "_" + data.ID );
+		timer.gameObject.name = string.Format( this.name + "_" + data.ID );
 	}
 
 	void Start()
@@ -398,19 +398,19 @@ public class ListItemSkill : MonoBehaviour
 				int powDelta  = nextdata.power - data.power;
 				int timeDelta = (int)( nextdata.time - data.skilltime );
 
-				string forward = "+{0:#,##0}";
+				string format = "+{0:#,##0}";
 
 				switch( data.kind )
 				{
 					case Skill.KIND.SKILL:
-						lb_levelUpPower.text = string.Format( forward, powDelta );
+						lb_levelUpPower.text = string.Format( format, powDelta );
 						break;
 
 					case Skill.KIND.AUTO:
 					case Skill.KIND.ZONEUP:
 					case Skill.KIND.SPEEDUP:
 					case Skill.KIND.BONUSUP:
-						lb_levelUpPower.text = string.Format( forward, timeDelta );
+						lb_levelUpPower.text = string.Format( format, timeDelta );
 						break;
 				}
 				break;

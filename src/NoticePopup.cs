@@ -97,16 +97,16 @@ public class NoticePopup : MonoBehaviour
 
 	public NoticeInfo Open(TYPE type, string msg)
 	{
-		NoticeInfo _queue = new NoticeInfo ();
-		_queue.type = type;
-		_queue.msg = msg;
-		this.queueList.Add (_queue);
+		NoticeInfo info = new NoticeInfo ();
+		info.type = type;
+		info.msg = msg;
+		this.queueList.Add (info);
 
 		if (isActive == false) {
 			Show ();
 		}
 
-		return _queue;
+		return info;
 	}
 
 	private void Show() {
@@ -118,13 +118,13 @@ public class NoticePopup : MonoBehaviour
 		this.type = noticeInfo.type;
 
 		
-		UILocalize label = this.lb_text.gameObject.AddMissingComponent<UILocalize>();
+		UILocalize localize = this.lb_text.gameObject.AddMissingComponent<UILocalize>();
 		if (Localization.Exists(this.noticeInfo.msg)) {
 
 			if(this.lb_text.text.IndexOf("[-]") == -1)
 				this.lb_text.color = NGUIMath.HexToColor(0x362200ff);
 
-			label.ChangeKey(this.noticeInfo.msg);
+			localize.ChangeKey(this.noticeInfo.msg);
 
 			lb_text.text = Defines.HexToString(lb_text.text, "362200");
 		}

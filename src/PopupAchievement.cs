@@ -56,34 +56,34 @@ public class PopupAchievement : APopup
         }
 
         // 빈칸을 앞으로 땡기기위해 리워드받은녀석들은 뒤로 우선순위를 부여했다.
-        int tempCase = 0;
+        int sortGroup = 0;
         if (data.isReward == true)
         {
-            tempCase = 1;
+            sortGroup = 1;
         }
 
         // Rewarded rows get the prefix mission_1 and others mission_0, with the index padded to
         // three digits: an unrewarded row at index 7 is mission_0_007.
-        string name = string.Format("mission_{0}_{1:D3}", tempCase, index);
+        string name = string.Format("mission_{0}_{1:D3}", sortGroup, index);
 
-        ListAchievement list = null;
+        ListAchievement item = null;
         
-        list = itemList.Find((ListAchievement) => { return ListAchievement.data.Id == data.Id; });
+        item = itemList.Find((ListAchievement) => { return ListAchievement.data.Id == data.Id; });
 
-        if (list != null)
+        if (item != null)
         {
-            list.SetData(data);
-            list.gameObject.name = name;
+            item.SetData(data);
+            item.gameObject.name = name;
             return;
         }
 
         var go = NGUITools.AddChild(this.grid.gameObject, this.listPrefab);
         go.name = name;
 
-        list = go.GetComponent<ListAchievement>();
+        item = go.GetComponent<ListAchievement>();
 
-        list.SetData(data);
+        item.SetData(data);
 
-        itemList.Add(list);
+        itemList.Add(item);
     }
 }

@@ -66,28 +66,28 @@ public class PopupAlbum : APopup
             return;
         }
 
-        ListAlbum list = null;
+        ListAlbum item = null;
 
         // An existing row only gets fresh data and keeps its name.
-        list = itemList.Find((ListAlbum) => { return ListAlbum.data.ID == data.ID; });
+        item = itemList.Find((ListAlbum) => { return ListAlbum.data.ID == data.ID; });
 
-        if (list != null)
+        if (item != null)
         {
-            list.SetData(data);
+            item.SetData(data);
             return;
         }
 
         // New rows are named from the matching AlbumBase's index, not the album ID: index 5
         // becomes album005.
-        AlbumBase tempBase = UserData.Instance.albumBaseList.Find((AlbumBase) => { return AlbumBase.ID == data.ID; });
+        AlbumBase baseData = UserData.Instance.albumBaseList.Find((AlbumBase) => { return AlbumBase.ID == data.ID; });
 
         var go = NGUITools.AddChild(this.table.gameObject, this.listPrefab);
-        go.name = string.Format("album{0:D3}", tempBase.index);
+        go.name = string.Format("album{0:D3}", baseData.index);
 
-        list = go.GetComponent<ListAlbum>();
+        item = go.GetComponent<ListAlbum>();
 
-        list.SetData(data);
+        item.SetData(data);
 
-        itemList.Add(list);
+        itemList.Add(item);
     }
 }

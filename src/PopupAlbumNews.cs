@@ -279,7 +279,7 @@ public class PopupAlbumNews : APopup
 
     Texture2D Load(string name)
     {
-        Texture2D ex = Resources.Load<Texture2D>("Album/" + name);
-        return ex;
+        Texture2D tex = Resources.Load<Texture2D>("Album/" + name);
+        return tex;
     }
 }
