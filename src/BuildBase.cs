@@ -15,8 +15,7 @@ public class BuildBase {
 	public int _cooltime;
 	public int cooltime {
 		get{
-			int ret = 0;
-			ret = _cooltime;
+			int ret = _cooltime;
 			int level = UserData.Instance.GetBuildLevelForPower(11);
 			ret -= Mathf.CeilToInt(_cooltime * (level * 0.01f));
 			return ret;

@@ -134,8 +134,7 @@ public class ListItemSkill : MonoBehaviour
 		Defines.PlayCappedSFX( "Click", "Click" );
 
 		Buff.KIND kind = (Buff.KIND)data.ID;
-		Skill skill = new Skill();
-		skill = data.Clone();
+		Skill skill = data.Clone();
 
 		switch( kind )
 		{

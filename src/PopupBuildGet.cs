@@ -22,8 +22,6 @@ public class PopupBuildGet : APopup
 
 	public void SetBuild(int ID)
 	{
-        Vector3 binPos = gameObject.transform.position;
-        binPos = Defines.GetOffset(binPos, 0, 300);
         Defines.PlaySFX("NewBuild");
         EffectManager.Instance.Play(EffectManager.NAME.CFXM4_Wave_Explosion, transform.position, icon_build.gameObject, RenderQueueModifier.renderType.front, false);
         icon_build.spriteName = string.Format("img_building{0:D3}", ID);
