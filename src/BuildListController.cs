@@ -207,8 +207,8 @@ public class BuildListController : MonoBehaviour
     }
 
     /// <summary>
-    /// The int cast drops any fraction of contract, so a balance of 4.9 against a price of 5 is
-    /// refused before the popup opens.
+    /// The contract balance is a whole number read through the int cast; a balance below the
+    /// price shows the want-contract notice instead of the popup.
     /// </summary>
     void OnBuyConfirm(ListItemBuild item)
     {
