@@ -281,8 +281,8 @@ public class BuildListController : MonoBehaviour
             //  1. 증가
             data.level++;
 
-            // Clamps the level at 10 after the increment.
-            if (data.level >= 10) { data.level = 10; }
+            // Clamps the level at maxLevel after the increment.
+            if (data.level >= maxLevel) { data.level = maxLevel; }
 
             //  2. 노티스
             string name = Defines.GetLocalization("Name_Build" + data.ID);
