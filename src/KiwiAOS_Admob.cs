@@ -25,7 +25,7 @@ public class KiwiAOS_Admob : MonoBehaviour
 	void ShowBanner()
 	{
 		AdBanner.Show();
-		EventManager.Broadcast<int>(EVENT.BANNER_SIZE, AdBanner.height);
+		EventManager.Broadcast<int>(EVENT.BANNER_SIZE, (int)AdBanner.height);
 	}
 
 	void RemoveBanner()
