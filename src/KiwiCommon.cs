@@ -12,7 +12,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using DG.Tweening;
-using DarkTonic.MasterAudio;
 using ObscuredTypes = CodeStage.AntiCheat.ObscuredTypes;
 
 public class KiwiCommon : MonoBehaviour

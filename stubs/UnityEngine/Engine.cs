@@ -174,8 +174,3 @@ namespace UnityEngine {
 		public static bool isDebugBuild { get { return false; } }
 	}
 }
-
-namespace UnityEngine.Events {
-	public delegate void UnityAction();
-	public delegate void UnityAction<T0>(T0 arg0);
-}
