@@ -89,9 +89,9 @@ public class CoinController : MonoBehaviour
     {
         // Puts the coin on the controller's z so it is drawn in the same plane.
         startPos.z = this.transform.position.z;
-        GameObject _coin = popupCoinPool.GetObject(true);
-        _coin.transform.position = startPos;
-        GameCoin gameCoin = _coin.AddMissingComponent<GameCoin>();
+        GameObject coinObject = popupCoinPool.GetObject(true);
+        coinObject.transform.position = startPos;
+        GameCoin gameCoin = coinObject.AddMissingComponent<GameCoin>();
         gameCoin.value = coinPower;
         gameCoin.Play(myCoin.transform.position, kind);
         gameCoin.ActionFinish = GetCoin;
@@ -100,9 +100,9 @@ public class CoinController : MonoBehaviour
     private void MakeCoin(Vector3 startPos, int coinPower, GameCoin.KIND kind)
     {
         startPos.z = this.transform.position.z;
-        GameObject _coin = coinPool.GetObject(true);
-        _coin.transform.position = startPos;
-        GameCoin gameCoin = _coin.AddMissingComponent<GameCoin>();
+        GameObject coinObject = coinPool.GetObject(true);
+        coinObject.transform.position = startPos;
+        GameCoin gameCoin = coinObject.AddMissingComponent<GameCoin>();
         gameCoin.value = coinPower;
         gameCoin.Play(myCoin.transform.position, kind);
         gameCoin.ActionFinish = GetCoin;
@@ -114,9 +114,9 @@ public class CoinController : MonoBehaviour
     /// </summary>
     private void ThiefCoin(Vector3 endPos, int coinPower, GameCoin.KIND kind)
     {
-        GameObject _coin = coinPool.GetObject(true);
-        _coin.transform.position = myCoin.transform.position;
-        GameCoin gameCoin = _coin.AddMissingComponent<GameCoin>();
+        GameObject coinObject = coinPool.GetObject(true);
+        coinObject.transform.position = myCoin.transform.position;
+        GameCoin gameCoin = coinObject.AddMissingComponent<GameCoin>();
         gameCoin.value = coinPower;
         gameCoin.Play(endPos, kind);
         gameCoin.ActionFinish = FinishThiefCoin;

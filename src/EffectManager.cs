@@ -86,8 +86,8 @@ public class EffectManager : MonoBehaviour
     GameObject Load(NAME name)
     {
         string pathRes = string.Format("Effect/{0}", name.ToString());
-        GameObject gor = Resources.Load<GameObject>(pathRes);
-        GameObject go = NGUITools.AddChild(this.gameObject, gor);
+        GameObject prefab = Resources.Load<GameObject>(pathRes);
+        GameObject go = NGUITools.AddChild(this.gameObject, prefab);
         if (go == null) return null;
 
         go.SetActive(false);

@@ -33,28 +33,28 @@ public class FeverController : MonoBehaviour
         EventManager.AddListener<float>(EVENT.GAUGE_DOWN, DownGauge);
     }
 
-    void UpGauge(float f)
+    void UpGauge(float amount)
     {
         if (status == STATUS.FEVER)
             return;
 
-        SetGauge(gaugeValue + f);
+        SetGauge(gaugeValue + amount);
     }
 
-    void DownGauge(float f)
+    void DownGauge(float amount)
     {
-        SetGauge(gaugeValue - f);
+        SetGauge(gaugeValue - amount);
     }
 
-    void SetGauge(float f)
+    void SetGauge(float value)
     {
-        if (f < 0)
-            f = 0;
-        else if (f > 100)
-            f = 100;
+        if (value < 0)
+            value = 0;
+        else if (value > 100)
+            value = 100;
         
-        gaugeValue = f;
-        slider.value = f * 0.01f;
+        gaugeValue = value;
+        slider.value = value * 0.01f;
         shine_slider.value = slider.value;
 
         if(gaugeValue >= 100 && status != STATUS.FEVER)
@@ -69,7 +69,7 @@ public class FeverController : MonoBehaviour
 
     void Update()
     {
-        UpdateGuage();
+        UpdateGauge();
     }
 
     float downPower
@@ -88,7 +88,7 @@ public class FeverController : MonoBehaviour
         }
     }
 
-    void UpdateGuage()
+    void UpdateGauge()
     {
         switch(status)
         {

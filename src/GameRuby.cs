@@ -52,15 +52,15 @@ public class GameRuby : MonoBehaviour
 
 	public void PlayType1(Vector3 endPos)
 	{
-		float x1 = UnityEngine.Random.Range(-100f, 100f);
-		float x2 = UnityEngine.Random.Range(-150f, 150f);
+		float offsetY = UnityEngine.Random.Range(-100f, 100f);
+		float offsetX = UnityEngine.Random.Range(-150f, 150f);
 		Vector3 startPos1 = gameObject.transform.localPosition;
-		startPos1.y += x1;
-		startPos1.x += x2;
+		startPos1.y += offsetY;
+		startPos1.x += offsetX;
 
 		Vector3 startPos2 = gameObject.transform.localPosition;
-		startPos2.y += x1 * -0.5f;
-		startPos2.x += x2 * -0.5f;
+		startPos2.y += offsetY * -0.5f;
+		startPos2.x += offsetX * -0.5f;
 
 		Sequence seq = DOTween.Sequence();
 

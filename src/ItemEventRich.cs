@@ -65,11 +65,11 @@ public class ItemEventRich : ItemEvent
 
         // One coin per whole point of coinPower, truncated by the cast: a coinPower of 3.7 yields
         // 3 coins.
-        int count = (int)UserData.Instance.coinPower;
+        int coinPower = (int)UserData.Instance.coinPower;
 
         RandomPos tempPos = new RandomPos(this.btn_coinPos.transform.position, new Vector2(-50.0f, 50.0f), new Vector2(-10.0f, 10.0f));
 
-        EventManager.Broadcast<RandomPos, int, int, GameCoin.KIND>(GameCoin.EVENT.MAKE_COINS, tempPos, count, 3, GameCoin.KIND.BELT_JUMP);
+        EventManager.Broadcast<RandomPos, int, int, GameCoin.KIND>(GameCoin.EVENT.MAKE_COINS, tempPos, coinPower, 3, GameCoin.KIND.BELT_JUMP);
 
         Defines.PlaySFX("Hit_09");
         EventManager.Broadcast(ComboController.EVENT.COMBO_SUCCESS);

@@ -49,13 +49,13 @@ public class ItemEventThief : ItemEvent
 
     private void SetDepth()
     {
-        int depth = 0;
+        int i = 0;
 
         var uiWidgetArray = gameObject.GetComponentsInChildren<UIWidget>(true);
 
-        for (depth = 0; depth < uiWidgetArray.Length; ++depth)
+        for (i = 0; i < uiWidgetArray.Length; ++i)
         {
-            uiWidgetArray[depth].depth = (int)Mathf.Abs(this.btn_item.transform.localPosition.y);
+            uiWidgetArray[i].depth = (int)Mathf.Abs(this.btn_item.transform.localPosition.y);
         }
     }
 

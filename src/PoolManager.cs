@@ -32,14 +32,14 @@ public class PoolManager : MonoBehaviour {
 		if (isActive == false) {
 			return list.Count;
 		} else {
-			int c = 0;
+			int count = 0;
 			for (int i = 0; i < list.Count; i++) {
 				if (list[i].AddMissingComponent<PoolObject>().isActive == true) {
-					c++;
+					count++;
 				}
 			}
 			
-			return c;
+			return count;
 		}
 	}
 

@@ -53,16 +53,16 @@ public class TalkBox : MonoBehaviour
     {
         this.talkIndexList.Clear();
 
-        string tempID;
+        string key;
         List<int> tempList = new List<int>();
 
         // Only indices 0 to 9 are probed. If keys exist for 0, 1 and 4, the list holds those three
         // in random order.
         for (int i = 0; i < 10; ++i)
         {
-            tempID = string.Format(Defines.CSVFormat(Defines.CSV.Talk_Ally), this.ID, i);
+            key = string.Format(Defines.CSVFormat(Defines.CSV.Talk_Ally), this.ID, i);
 
-            if (Localization.Exists(tempID) == true)
+            if (Localization.Exists(key) == true)
             {
                 tempList.Add(i);
             }

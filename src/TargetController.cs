@@ -566,9 +566,9 @@ public class TargetController : MonoBehaviour {
     //2개 동시 터치 확인
     private bool CheckSuccessDouble(GameTarget target)
     {
-        float screenSize = 50;
+        float margin = 50;
 
-        if (target.transform.localPosition.x > spr_zone.transform.localPosition.x + screenSize)
+        if (target.transform.localPosition.x > spr_zone.transform.localPosition.x + margin)
         {
             return true;
         }

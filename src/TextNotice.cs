@@ -21,8 +21,8 @@ public class TextNotice : MonoBehaviour
         box.SetActive(false);
 
         EventManager.AddListener<Buff.KIND, Skill>(EVENT.BUFF_ON, SetText);
-        EventManager.AddListener<ListItemCostume>(ListItemCostume.EVENT.DRESS, SetText2);
-        EventManager.AddListener<string>(EVENT.CUSTOM_TEXT, SetText3);
+        EventManager.AddListener<ListItemCostume>(ListItemCostume.EVENT.DRESS, SetCostumeText);
+        EventManager.AddListener<string>(EVENT.CUSTOM_TEXT, SetCustomText);
     }
 
     public void SetText(Buff.KIND kind, Skill skill)
@@ -55,7 +55,7 @@ public class TextNotice : MonoBehaviour
         SetText(key);
     }
 
-    void SetText2(ListItemCostume item)
+    void SetCostumeText(ListItemCostume item)
     {
         VectorUtil.localy(gameObject.transform, defaultPosY);
 
@@ -81,7 +81,7 @@ public class TextNotice : MonoBehaviour
         showTime = 3.0f;
     }
 
-    void SetText3(string text)
+    void SetCustomText(string text)
     {
         VectorUtil.localy(gameObject.transform, -50f);
         

@@ -197,7 +197,7 @@ public class TopUI : MonoBehaviour
 		}
 		else if (go == btn_mission)
 		{
-			ShowMisson();
+			ShowMission();
 		}
 		else if (go == btn_ranking)
 		{
@@ -245,7 +245,7 @@ public class TopUI : MonoBehaviour
 		EventManager.Broadcast(KiwiAOS_GooglePlay.EVENT.ShowAchievementsUI);
 	}
 
-	void ShowMisson()
+	void ShowMission()
 	{
 		UpdateAchievementNotice();
 
@@ -258,11 +258,11 @@ public class TopUI : MonoBehaviour
 	/// </summary>
 	void UpdateAchievementNotice()
 	{
-		Achievement comlpleteAchievement = UserData.Instance.achievement.Find((Achievement)=> {
+		Achievement completeAchievement = UserData.Instance.achievement.Find((Achievement)=> {
 			return Achievement.isComplete && !Achievement.isReward;
 		});
 
-		icon_achievementNotice.SetActive(comlpleteAchievement == null ? false : true);
+		icon_achievementNotice.SetActive(completeAchievement == null ? false : true);
 	}
 
 	void OnAlbumNotice()
