@@ -51,15 +51,15 @@ public class GameCoin : MonoBehaviour
 		switch (kind)
 		{
 			case KIND.BELT_JUMP:
-				PlayType1(endPos);
+				PlayBeltJump(endPos);
 				break;
 
 			case KIND.BOT_COIN:
-				PlayType2(endPos);
+				PlayBotCoin(endPos);
 				break;
 
 			case KIND.CENTER_COIN:
-				PlayType3(endPos);
+				PlayCenterCoin(endPos);
 				break;
 
 			case KIND.DIRECT:
@@ -102,7 +102,7 @@ public class GameCoin : MonoBehaviour
 		tween.OnComplete(OnComplete);
 	}
 
-	public void PlayType1(Vector3 endPos)
+	public void PlayBeltJump(Vector3 endPos)
 	{
 		float x1 = UnityEngine.Random.Range(-30f, 30f);
 		Vector3 startPos1 = gameObject.transform.localPosition;
@@ -136,7 +136,7 @@ public class GameCoin : MonoBehaviour
 	}
 
 	//아래-> 위
-	public void PlayType2(Vector3 endPos)
+	public void PlayBotCoin(Vector3 endPos)
 	{
 		float offsetY = UnityEngine.Random.Range(-100f, 50f);
 		float offsetX = UnityEngine.Random.Range(50f, 150f);
@@ -171,7 +171,7 @@ public class GameCoin : MonoBehaviour
 		seq.OnComplete(OnComplete);
 	}
 
-	void PlayType3(Vector3 endPos)
+	void PlayCenterCoin(Vector3 endPos)
 	{
 		float x1 = UnityEngine.Random.Range(-100f, 100f);
 		float y1 = UnityEngine.Random.Range(-100f, 100f);

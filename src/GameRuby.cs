@@ -41,16 +41,16 @@ public class GameRuby : MonoBehaviour
 		switch (kind)
 		{
 			case KIND.TOP_RUBY:
-				PlayType1(endPos);
+				PlayTopRuby(endPos);
 				break;
 
 			case KIND.BELT_JUMP:
-				PlayType2(endPos);
+				PlayBeltJump(endPos);
 				break;
 		}
 	}
 
-	public void PlayType1(Vector3 endPos)
+	public void PlayTopRuby(Vector3 endPos)
 	{
 		float offsetY = UnityEngine.Random.Range(-100f, 100f);
 		float offsetX = UnityEngine.Random.Range(-150f, 150f);
@@ -84,7 +84,7 @@ public class GameRuby : MonoBehaviour
 		seq.OnComplete(OnComplete);
 	}
 
-	public void PlayType2(Vector3 endPos)
+	public void PlayBeltJump(Vector3 endPos)
 	{
 		float x1 = UnityEngine.Random.Range(-30f, 30f);
 		Vector3 startPos1 = gameObject.transform.localPosition;

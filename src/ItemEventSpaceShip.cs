@@ -24,7 +24,7 @@ public class ItemEventSpaceShip : ItemEvent
     public GameObject spr_spotlight;
 
     /// <summary>
-    /// The ally chosen by RandomSelect. OnComplete1 and ClickItem toggle its space state, and
+    /// The ally chosen by RandomSelect. OnFlyInComplete and ClickItem toggle its space state, and
     /// Remove reads its ID.
     /// </summary>
     private CharAlly selectAlly;
@@ -56,7 +56,7 @@ public class ItemEventSpaceShip : ItemEvent
         switch (result)
         {
             case "FinishAnim" :
-                PlayType2();
+                PlayFlyOut();
                 break;
         }
     }
@@ -96,7 +96,7 @@ public class ItemEventSpaceShip : ItemEvent
             return CharAlly.data.isSpace == false && CharAlly.data.isLive == true && (CharAlly.kind != CharAlly.KIND.HERO);
         });
 
-        // With no candidate, Remove runs before PlayType1, so no flight starts and selectAlly
+        // With no candidate, Remove runs before PlayFlyIn, so no flight starts and selectAlly
         // stays null.
         if (findAllyList == null || findAllyList.Count == 0)
         {
@@ -112,7 +112,7 @@ public class ItemEventSpaceShip : ItemEvent
         // The flight ends 100 units above the ally's local position.
         endPos.y += 100;
 
-        PlayType1(endPos);
+        PlayFlyIn(endPos);
     }
 
     /// <summary>
@@ -121,7 +121,7 @@ public class ItemEventSpaceShip : ItemEvent
     /// with the X tween appended before it. Midpoints fall between -200 and 200 on X and between
     /// -300 and -150 on Y.
     /// </summary>
-    public void PlayType1(Vector3 endPos)
+    public void PlayFlyIn(Vector3 endPos)
     {
         Defines.PlaySFX("SpaceFly");
 
@@ -151,10 +151,10 @@ public class ItemEventSpaceShip : ItemEvent
 
         this.s1.Play();
 
-        this.s1.OnComplete(OnComplete1);
+        this.s1.OnComplete(OnFlyInComplete);
     }
 
-    public void PlayType2()
+    public void PlayFlyOut()
     {
         Defines.PlaySFX("SpaceFly");
 
@@ -168,7 +168,7 @@ public class ItemEventSpaceShip : ItemEvent
 
         this.s2.Play();
 
-        this.s2.OnComplete(OnComplete2);
+        this.s2.OnComplete(OnFlyOutComplete);
     }
 
     private void PlayAnim()
@@ -196,14 +196,14 @@ public class ItemEventSpaceShip : ItemEvent
         this.anim[this.anim.clip.name].time = 0;
     }
 
-    private void OnComplete1()
+    private void OnFlyInComplete()
     {
         PlayAnim();
 
         this.selectAlly.OnSpace(true);
     }
 
-    private void OnComplete2()
+    private void OnFlyOutComplete()
     {
         SetEnableButton(false);
 
