@@ -104,8 +104,7 @@ public class BossManager : MonoBehaviour
 
 	Texture2D Load(string name)
 	{
-		Texture2D tex = Resources.Load<Texture2D>("Field/" + name);
-		return tex;
+		return Resources.Load<Texture2D>("Field/" + name);
 	}
 
 	#endregion
@@ -166,9 +165,7 @@ public class BossManager : MonoBehaviour
 		remainTime = time;
 		sliderTimer.value = remainTime / timeLimit;
 		var tempTS = Defines.GetRemainTime(remainTime);
-		string tempTime = string.Format(Defines.TimeFormat[1], tempTS.Minutes, tempTS.Seconds + 1);
-		
-		lb_timer.text = tempTime;
+		lb_timer.text = string.Format(Defines.TimeFormat[1], tempTS.Minutes, tempTS.Seconds + 1);
 	}
 	#endregion
 	

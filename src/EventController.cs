@@ -177,7 +177,7 @@ public class EventController : MonoBehaviour {
 
 		// The int overload of Random.Range excludes its upper bound, so every remaining kind is
 		// equally likely.
-		ItemEvent.KIND kind = list [(int)Random.Range (0, list.Count)];
+		ItemEvent.KIND kind = list [Random.Range (0, list.Count)];
 		// Armed here so that RemoveItem can send one follow-up bus.
 		isFirstBus = true;
 		MakeItem (kind);

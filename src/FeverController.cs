@@ -94,9 +94,7 @@ public class FeverController : MonoBehaviour
         {
             case STATUS.FEVER:
                 {
-                    float value = gaugeValue - downPower;
-
-                    SetGauge(value);
+                    SetGauge(gaugeValue - downPower);
 
                     if (gaugeValue <= 0)
                     {

@@ -166,8 +166,6 @@ public class FieldController : MonoBehaviour
 
     Texture2D Load(string name)
     {
-        Texture2D texture = Resources.Load<Texture2D>("Field/" + name);
-
-        return texture;
+        return Resources.Load<Texture2D>("Field/" + name);
     }
 }

@@ -311,8 +311,7 @@ public class GameManager : MonoBehaviour {
 
         Kiwi.Instance.Response -= ResponseServerTime;
 
-        int serverTime = response.RESPONSE_TIME.time;
-        SyncServerTime(serverTime);
+        SyncServerTime(response.RESPONSE_TIME.time);
     }
     private void SyncServerTime(int serverTime)
     {

@@ -179,8 +179,6 @@ public class TalkBox : MonoBehaviour
 
         this.talkIndexList.RemoveAt(0);
 
-        string tempKey = string.Format(Defines.CSVFormat(Defines.CSV.Talk_Ally), this.ID, talkIndex);
-
-        Show(tempKey);
+        Show(string.Format(Defines.CSVFormat(Defines.CSV.Talk_Ally), this.ID, talkIndex));
     }
 }

@@ -333,7 +333,7 @@ public class TargetController : MonoBehaviour {
                 {
                     if (bonusUpValue < skill.power)
                     {
-                        bonusUpValue = (int)skill.power;
+                        bonusUpValue = skill.power;
                     }
 
                     ChangeBonusUp(true);
