@@ -40,7 +40,7 @@ public class CatController : MonoBehaviour
 	
 	int GetBlankPos()
 	{
-		for (int i=0;i<10;i++)
+		for (int i=0;i<MaxCat;i++)
 		{
 			if (catList.Find(CharCat => CharCat.posIndex == i) == null)
 			{

@@ -246,26 +246,26 @@ public class EventController : MonoBehaviour {
 
 		switch (random) {
 		case 0:
-			skill.ID = 2;
+			skill.ID = (int)Buff.KIND.AUTO;
 			// Each buff is sent twice with the same Skill, first to the on-screen notice and then
 			// to the buff system, and every buff lasts skilltime 10.
 			EventManager.Broadcast (TextNotice.EVENT.BUFF_ON, Buff.KIND.AUTO, skill);
 			EventManager.Broadcast (Buff.EVENT.BUFF_ON, Buff.KIND.AUTO, skill);
 			break;
 		case 1:
-			skill.ID = 3;
+			skill.ID = (int)Buff.KIND.ZONEUP;
 			skill.power = 100;
 			EventManager.Broadcast (TextNotice.EVENT.BUFF_ON, Buff.KIND.ZONEUP, skill);
 			EventManager.Broadcast (Buff.EVENT.BUFF_ON, Buff.KIND.ZONEUP, skill);
 			break;
 		case 2:
-			skill.ID = 4;
+			skill.ID = (int)Buff.KIND.SPEEDUP;
 			skill.power = 50;
 			EventManager.Broadcast (TextNotice.EVENT.BUFF_ON, Buff.KIND.SPEEDUP, skill);
 			EventManager.Broadcast (Buff.EVENT.BUFF_ON, Buff.KIND.SPEEDUP, skill);
 			break;
 		case 3:
-			skill.ID = 5;
+			skill.ID = (int)Buff.KIND.BONUSUP;
 			skill.power = 2;
 			EventManager.Broadcast (TextNotice.EVENT.BUFF_ON, Buff.KIND.BONUSUP, skill);
 			EventManager.Broadcast (Buff.EVENT.BUFF_ON, Buff.KIND.BONUSUP, skill);

@@ -1082,7 +1082,7 @@ public class TargetController : MonoBehaviour {
             ID = finds[UnityEngine.Random.Range(0, finds.Count)].ID;
         }
 
-        string content = string.Format(Defines.CSVFormat(Defines.CSV.Talk_Event), ID, 1);
+        string content = string.Format(Defines.CSVFormat(Defines.CSV.Talk_Event), ID, (int)TalkBox.EVENT_KIND.BOMB);
 
         EventManager.Broadcast<CharAlly.KIND, string>(CharController.EVENT.TALK, (CharAlly.KIND)ID, content);
 
