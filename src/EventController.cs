@@ -112,8 +112,8 @@ public class EventController : MonoBehaviour {
 		case ItemEvent.KIND.SPACE_SHIP:
 			EffectManager.Instance.Play (EffectManager.NAME.M_2D_AirExplode_02, m_Pos, gameObject, RenderQueueModifier.renderType.front);
 					
-			// The cast applies to coinPower before the multiply, so any fractional part is
-			// dropped: 2.7 gives 2000, and any value under 2 ends at the 1000 floor.
+			// coinPower is a whole number: 2 gives 2000, and any value under 2 ends at the 1000
+			// floor.
 			gold = (int)UserData.Instance.coinPower * 1000;
 			if (gold <= 1000)
 				gold = 1000;

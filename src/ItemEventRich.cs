@@ -63,8 +63,7 @@ public class ItemEventRich : ItemEvent
 
         this.btn_item.transform.DOShakePosition(0.1f, new Vector3(10.0f, 0.0f, 0.0f), 10, 90f, false);
 
-        // One coin per whole point of coinPower, truncated by the cast: a coinPower of 3.7 yields
-        // 3 coins.
+        // Three coins fly per touch: the first carries coinPower, the other two carry nothing.
         int coinPower = (int)UserData.Instance.coinPower;
 
         RandomPos tempPos = new RandomPos(this.btn_coinPos.transform.position, new Vector2(-50.0f, 50.0f), new Vector2(-10.0f, 10.0f));

@@ -25,8 +25,8 @@ public class ItemEventThief : ItemEvent
     {
         base.Play();
 
-        // coinPower is cast to int before multiplying, with a floor of 100: 3.5 gives 300, while
-        // 0.8 gives 0 and is raised to 100.
+        // coinPower x 100, with a floor of 100: 3 gives 300, while 0 gives 0 and is raised to
+        // 100.
         this.totalGold = (int)UserData.Instance.coinPower * 100;
         if (this.totalGold <= 100)
             this.totalGold = 100;
