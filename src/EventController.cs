@@ -112,8 +112,8 @@ public class EventController : MonoBehaviour {
 		case ItemEvent.KIND.SPACE_SHIP:
 			EffectManager.Instance.Play (EffectManager.NAME.M_2D_AirExplode_02, m_Pos, gameObject, RenderQueueModifier.renderType.front);
 					
-			// The cast applies to coinPower before the multiply, so any fractional part is
-			// dropped: 2.7 gives 2000, and any value under 2 ends at the 1000 floor.
+			// coinPower is a whole number: 2 gives 2000, and any value under 2 ends at the 1000
+			// floor.
 			gold = (int)UserData.Instance.coinPower * 1000;
 			if (gold <= 1000)
 				gold = 1000;
@@ -177,7 +177,7 @@ public class EventController : MonoBehaviour {
 
 		// The int overload of Random.Range excludes its upper bound, so every remaining kind is
 		// equally likely.
-		ItemEvent.KIND kind = list [(int)Random.Range (0, list.Count)];
+		ItemEvent.KIND kind = list [Random.Range (0, list.Count)];
 		// Armed here so that RemoveItem can send one follow-up bus.
 		isFirstBus = true;
 		MakeItem (kind);
@@ -246,26 +246,26 @@ public class EventController : MonoBehaviour {
 
 		switch (random) {
 		case 0:
-			skill.ID = 2;
+			skill.ID = (int)Buff.KIND.AUTO;
 			// Each buff is sent twice with the same Skill, first to the on-screen notice and then
 			// to the buff system, and every buff lasts skilltime 10.
 			EventManager.Broadcast (TextNotice.EVENT.BUFF_ON, Buff.KIND.AUTO, skill);
 			EventManager.Broadcast (Buff.EVENT.BUFF_ON, Buff.KIND.AUTO, skill);
 			break;
 		case 1:
-			skill.ID = 3;
+			skill.ID = (int)Buff.KIND.ZONEUP;
 			skill.power = 100;
 			EventManager.Broadcast (TextNotice.EVENT.BUFF_ON, Buff.KIND.ZONEUP, skill);
 			EventManager.Broadcast (Buff.EVENT.BUFF_ON, Buff.KIND.ZONEUP, skill);
 			break;
 		case 2:
-			skill.ID = 4;
+			skill.ID = (int)Buff.KIND.SPEEDUP;
 			skill.power = 50;
 			EventManager.Broadcast (TextNotice.EVENT.BUFF_ON, Buff.KIND.SPEEDUP, skill);
 			EventManager.Broadcast (Buff.EVENT.BUFF_ON, Buff.KIND.SPEEDUP, skill);
 			break;
 		case 3:
-			skill.ID = 5;
+			skill.ID = (int)Buff.KIND.BONUSUP;
 			skill.power = 2;
 			EventManager.Broadcast (TextNotice.EVENT.BUFF_ON, Buff.KIND.BONUSUP, skill);
 			EventManager.Broadcast (Buff.EVENT.BUFF_ON, Buff.KIND.BONUSUP, skill);

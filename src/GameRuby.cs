@@ -41,26 +41,26 @@ public class GameRuby : MonoBehaviour
 		switch (kind)
 		{
 			case KIND.TOP_RUBY:
-				PlayType1(endPos);
+				PlayTopRuby(endPos);
 				break;
 
 			case KIND.BELT_JUMP:
-				PlayType2(endPos);
+				PlayBeltJump(endPos);
 				break;
 		}
 	}
 
-	public void PlayType1(Vector3 endPos)
+	public void PlayTopRuby(Vector3 endPos)
 	{
-		float x1 = UnityEngine.Random.Range(-100f, 100f);
-		float x2 = UnityEngine.Random.Range(-150f, 150f);
+		float offsetY = UnityEngine.Random.Range(-100f, 100f);
+		float offsetX = UnityEngine.Random.Range(-150f, 150f);
 		Vector3 startPos1 = gameObject.transform.localPosition;
-		startPos1.y += x1;
-		startPos1.x += x2;
+		startPos1.y += offsetY;
+		startPos1.x += offsetX;
 
 		Vector3 startPos2 = gameObject.transform.localPosition;
-		startPos2.y += x1 * -0.5f;
-		startPos2.x += x2 * -0.5f;
+		startPos2.y += offsetY * -0.5f;
+		startPos2.x += offsetX * -0.5f;
 
 		Sequence seq = DOTween.Sequence();
 
@@ -84,7 +84,7 @@ public class GameRuby : MonoBehaviour
 		seq.OnComplete(OnComplete);
 	}
 
-	public void PlayType2(Vector3 endPos)
+	public void PlayBeltJump(Vector3 endPos)
 	{
 		float x1 = UnityEngine.Random.Range(-30f, 30f);
 		Vector3 startPos1 = gameObject.transform.localPosition;

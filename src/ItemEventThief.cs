@@ -25,8 +25,8 @@ public class ItemEventThief : ItemEvent
     {
         base.Play();
 
-        // coinPower is cast to int before multiplying, with a floor of 100: 3.5 gives 300, while
-        // 0.8 gives 0 and is raised to 100.
+        // coinPower x 100, with a floor of 100: 3 gives 300, while 0 gives 0 and is raised to
+        // 100.
         this.totalGold = (int)UserData.Instance.coinPower * 100;
         if (this.totalGold <= 100)
             this.totalGold = 100;
@@ -49,13 +49,13 @@ public class ItemEventThief : ItemEvent
 
     private void SetDepth()
     {
-        int depth = 0;
+        int i = 0;
 
         var uiWidgetArray = gameObject.GetComponentsInChildren<UIWidget>(true);
 
-        for (depth = 0; depth < uiWidgetArray.Length; ++depth)
+        for (i = 0; i < uiWidgetArray.Length; ++i)
         {
-            uiWidgetArray[depth].depth = (int)Mathf.Abs(this.btn_item.transform.localPosition.y);
+            uiWidgetArray[i].depth = (int)Mathf.Abs(this.btn_item.transform.localPosition.y);
         }
     }
 

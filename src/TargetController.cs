@@ -333,7 +333,7 @@ public class TargetController : MonoBehaviour {
                 {
                     if (bonusUpValue < skill.power)
                     {
-                        bonusUpValue = (int)skill.power;
+                        bonusUpValue = skill.power;
                     }
 
                     ChangeBonusUp(true);
@@ -566,9 +566,9 @@ public class TargetController : MonoBehaviour {
     //2개 동시 터치 확인
     private bool CheckSuccessDouble(GameTarget target)
     {
-        float screenSize = 50;
+        float margin = 50;
 
-        if (target.transform.localPosition.x > spr_zone.transform.localPosition.x + screenSize)
+        if (target.transform.localPosition.x > spr_zone.transform.localPosition.x + margin)
         {
             return true;
         }
@@ -1082,7 +1082,7 @@ public class TargetController : MonoBehaviour {
             ID = finds[UnityEngine.Random.Range(0, finds.Count)].ID;
         }
 
-        string content = string.Format(Defines.CSVFormat(Defines.CSV.Talk_Event), ID, 1);
+        string content = string.Format(Defines.CSVFormat(Defines.CSV.Talk_Event), ID, (int)TalkBox.EVENT_KIND.BOMB);
 
         EventManager.Broadcast<CharAlly.KIND, string>(CharController.EVENT.TALK, (CharAlly.KIND)ID, content);
 
