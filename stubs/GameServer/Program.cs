@@ -1,4 +1,4 @@
-// Stand-in for the game's HTTP server (the Kiwi protocol of src/Kiwi.cs), on 127.0.0.1.
+// Stand-in for the game's HTTP server (the Kiwi protocol of src/SP/Kiwi.cs), on 127.0.0.1.
 // Kiwi posts {userId, osType, clientVersion, sendData} (JSON, or the same as form fields), where sendData is the
 // JSON of {"REQUEST_TIME":{}, "REQUEST_VERSION":{}, ...}. The answer is one SP.RESPONSE: RESPONSE_COMMON always,
 // RESPONSE_TIME {time: epoch seconds now} and RESPONSE_VERSION {serverVersion} when asked for.
